@@ -14,6 +14,7 @@ namespace Designer
     using System.IO;
     using System.IO.IsolatedStorage;
     using System.Collections.Generic;
+    using System.Linq;
     using System.Windows.Controls.Primitives;
     using Ical.Net;
     using Ical.Net.DataTypes;
@@ -1981,7 +1982,7 @@ namespace Designer
                                 DoubleAnimation theAnimation1 = new DoubleAnimation();
                                 theAnimation1.From = 0.0;
                                 theAnimation1.To = 1;
-                                theAnimation1.Duration = new Duration(TimeSpan.FromSeconds(2));
+                                theAnimation1.Duration = new System.Windows.Duration(TimeSpan.FromSeconds(2));
 
                                 Storyboard.SetTarget(theAnimation1, theRTB);
                                 Storyboard.SetTargetProperty(theAnimation1, new PropertyPath("Opacity", new object[] { }));
@@ -3523,7 +3524,7 @@ namespace Designer
 
 
                 CalDateTime temp = new CalDateTime(nYear, nMonth, nDay);
-                HashSet<Ical.Net.DataTypes.Occurrence> evaluations = this.m_CalendarCollection.GetOccurrences(temp);
+                HashSet<Ical.Net.DataTypes.Occurrence> evaluations = new HashSet<Ical.Net.DataTypes.Occurrence>(this.m_CalendarCollection.GetOccurrences(temp).TakeWhile(o => o.Period.StartTime.Date <= temp.Date));
 
                 int in1 = evaluations.Count;
                 if (in1.Equals(0))
@@ -3540,7 +3541,7 @@ namespace Designer
                     evt = evaluation.Source as Ical.Net.CalendarComponents.CalendarEvent;
                     if (evt != null)
                     {
-                        calTemp = (CalDateTime)evaluation.Period.StartTime.Date;
+                        calTemp = new CalDateTime(evaluation.Period.StartTime.Date);
                         // For all-day iCalendar events DTEND is the day after the last day. One
                         // day is taken off, and then both ends are compared inclusively.
                         CalDateTime dtTemp2 = evt.End.AddDays(-1) as CalDateTime;

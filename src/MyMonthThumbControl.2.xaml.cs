@@ -2687,7 +2687,7 @@ namespace Designer
                 Ical.Net.DataTypes.CalDateTime myDate = new CalDateTime(nYear, nMonth, nDay);
 
 
-                var occurrences = m_CalendarCollection.GetOccurrences(myDate);
+                var occurrences = m_CalendarCollection.GetOccurrences(myDate).TakeWhile(o => o.Period.StartTime.Date <= myDate.Date).ToList();
 
                 if (occurrences.Count.Equals(0)) return bSchoolHolidayFound;
 
@@ -2716,7 +2716,7 @@ namespace Designer
 
                     // The start is compared on date only, so the first day of the event counts as
                     // the beginning.
-                    CalDateTime startDateTime = (CalDateTime)occurrence.Period.StartTime.Date;
+                    CalDateTime startDateTime = new CalDateTime(occurrence.Period.StartTime.Date);
 
                     if (myDate.Equals(startDateTime))
                     {
