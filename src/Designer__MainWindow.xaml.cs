@@ -13,7 +13,6 @@ using Ical.Net.DataTypes;
 using Ical.Net.Serialization;
 using Renci.SshNet;
 using WinSCP;
-using WpfCustomProgressBar;
 using Xceed.Wpf.Toolkit;
 using Button = System.Windows.Controls.Button;
 using CheckBox = System.Windows.Controls.CheckBox;

@@ -1,7 +1,6 @@
 using Ical.Net;
 using Ical.Net.CalendarComponents;
 using Ical.Net.DataTypes;
-using Ical.Net.Interfaces.DataTypes;
 using ICSharpCode.SharpZipLib.Zip;
 using Microsoft.Win32;
 using System;
@@ -24,8 +23,6 @@ using ListView = System.Windows.Controls.ListView;
 using Point = System.Windows.Point;
 using TextBox = System.Windows.Controls.TextBox;
 using Xceed.Wpf.Toolkit;
-using Xceed.Wpf.Toolkit.PropertyGrid;
-using Xceed.Wpf.Toolkit.Primitives;
 using Renci.SshNet;
 
 

@@ -1,6 +1,6 @@
 namespace Designer
 {
-    public partial class MainWindow : System.Windows.Window, System.Windows.Markup.IComponentConnector, System.Windows.Markup.IStyleConnector
+    public partial class MainWindow : System.Windows.Window
     {
         // Keyboard Control over Elements
         private void ViewBox01_KeyDown(object sender, System.Windows.Input.KeyEventArgs e)

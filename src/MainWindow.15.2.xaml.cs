@@ -21,7 +21,6 @@ using ColorConverter = System.Windows.Media.ColorConverter;
 using FontFamily = System.Windows.Media.FontFamily;
 using Image = System.Windows.Controls.Image;
 using MessageBox = Xceed.Wpf.Toolkit.MessageBox;
-using Orientation = System.Drawing.Printing.PageOrientation;
 using ParserContext = System.Windows.Markup.ParserContext;
 using Path = System.IO.Path;
 using Point = System.Windows.Point;
@@ -32,7 +31,7 @@ namespace Designer
 	/// <summary>
 	/// Interaction logic for MainWindow.xaml
 	/// </summary>
-	public partial class MainWindow : Window, IComponentConnector, IStyleConnector
+	public partial class MainWindow : Window
 	{
 		//! MonthThumbs
 		private void NumericSizeMonthThumbsTitle_ValueChanged(object sender, RoutedPropertyChangedEventArgs<object> e)

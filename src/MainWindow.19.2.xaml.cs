@@ -11,7 +11,6 @@ using WinSCP;
 using System.Net.NetworkInformation;
 using System.Net.Mail;
 using ICSharpCode.SharpZipLib.Zip;
-using Ical.Net.Serialization.iCalendar.Serializers;
 using Ical.Net;
 
 using WinForms = System.Windows.Forms;

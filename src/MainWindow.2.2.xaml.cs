@@ -359,7 +359,7 @@ namespace Designer
                 UpdateTabAnschrift();
                 RadioUploadPNG.IsChecked = true;
                 RadioWandkalender.IsChecked = true;
-                RadioCollage_TKexeSize.IsChecked = true;
+                RadioCollage_SyriRelSize.IsChecked = true;
                 RadioCropImage_Free.IsChecked = true;
                 NewPage_LayoutTemplate.IsChecked = true;
                 NewPageCalendar_LayoutTemplate.IsChecked = true;

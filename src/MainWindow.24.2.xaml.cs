@@ -775,7 +775,7 @@ namespace Designer
                                                             img.SetStrokeDistance(Convert.ToDouble(reader.Value.Replace(",", ".")), false);
                                                             break;
                                                         case "StrokeRadius":
-                                                            img.SetStrokeRadius(Convert.ToDouble(reader.Value.Replace(",", ".")), false);
+                                                            img.SetRoundedCorners(Convert.ToDouble(reader.Value.Replace(",", ".")), false);
                                                             break;
                                                         case "StrokeColor":
                                                             Color strokeColor = Colors.Gray;

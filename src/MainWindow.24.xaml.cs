@@ -26,7 +26,6 @@ using System.Drawing;
 using System.Drawing.Imaging;
 
 using Ical.Net;
-using Ical.Net.General;
 using Ical.Net.DataTypes;
 
 using WinSCP;

@@ -7,8 +7,6 @@ using System.Windows.Threading;
 using System.IO.IsolatedStorage;
 
 using System.Drawing.Printing;
-using ExtendedFontDialogForWPF;
-using GifFileReader;
 
 using PdfSharp.Pdf;
 using PdfSharp.Pdf.Advanced;
@@ -16,9 +14,7 @@ using PdfSharp.Drawing;
 using PdfSharp.Drawing.BarCodes;
 
 using WinSCP;
-using DWC_WPFCSWindowNLB;
 using System.Windows.Input;
-using DeepZoom.Collections;
 using Microsoft.Win32;
 using Ical.Net;
 using Ical.Net.DataTypes;

@@ -238,7 +238,7 @@ namespace Designer
 			}
 			catch (Exception ex)
 			{
-				this.AddError("GetPageSizeTemplate", ex.Message);
+				AddError("GetPageSizeTemplate", ex.Message);
 			}
 		}
 		/// <summary>

@@ -187,7 +187,7 @@ namespace Designer
                 }
 
                 // Einstellungen sichern
-                SetBackgroundColor(bSaveUndo: false, bIsLoading: false);
+                SetBackgroundColor(false, false);
             }
             catch (Exception excep)
             {
@@ -220,7 +220,7 @@ namespace Designer
             {
                 // Gradient edits redraw without an undo snapshot, unlike the transparency setting
                 // below.
-                SetBackgroundColor(bSaveUndo: false, bIsLoading: false);
+                SetBackgroundColor(false, false);
             }
         }
 
@@ -239,7 +239,7 @@ namespace Designer
             }
             else
             {
-                SetBackgroundColor(bSaveUndo: false, bIsLoading: false);
+                SetBackgroundColor(false, false);
             }
         }
 
@@ -258,7 +258,7 @@ namespace Designer
             }
             else
             {
-                SetBackgroundColor(bSaveUndo: false, bIsLoading: false);
+                SetBackgroundColor(false, false);
             }
         }
 
@@ -277,7 +277,7 @@ namespace Designer
             }
             else
             {
-                SetBackgroundColor(bSaveUndo: false, bIsLoading: false);
+                SetBackgroundColor(false, false);
             }
         }
 
@@ -296,7 +296,7 @@ namespace Designer
             }
             else
             {
-                SetBackgroundColor(bSaveUndo: false, bIsLoading: false);
+                SetBackgroundColor(false, false);
             }
         }
 
@@ -315,7 +315,7 @@ namespace Designer
             }
             else
             {
-                SetBackgroundColor(bSaveUndo: false, bIsLoading: false);
+                SetBackgroundColor(false, false);
             }
         }
 
@@ -334,7 +334,7 @@ namespace Designer
             }
             else
             {
-                SetBackgroundColor(bSaveUndo: false, bIsLoading: false);
+                SetBackgroundColor(false, false);
             }
         }
 
@@ -353,7 +353,7 @@ namespace Designer
             }
             else
             {
-                SetBackgroundColor(bSaveUndo: false, bIsLoading: false);
+                SetBackgroundColor(false, false);
             }
         }
 
@@ -374,7 +374,7 @@ namespace Designer
             {
                 // A transparency change is the only background setting here that also saves undo
                 // settings.
-                SetBackgroundColor(bSaveUndo: true, bIsLoading: false);
+                SetBackgroundColor(true, false);
             }
         }
 

@@ -19,7 +19,7 @@ namespace Designer
             if (m_bHandleSizeSelection == false || m_bInitReady == false) return;
 
             m_bCollageCustomerSize = true;
-            PanelCollage_TKexeSize.Visibility = Visibility.Collapsed;
+            PanelCollage_SyriRelSize.Visibility = Visibility.Collapsed;
             PanelTemplatesFormatsCollage.Visibility = Visibility.Collapsed;
             PanelCollage_CustomerSizeWidth.Visibility = Visibility.Visible;
             PanelCollage_CustomerSizeHeight.Visibility = Visibility.Visible;

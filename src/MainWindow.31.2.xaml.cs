@@ -11,17 +11,10 @@ using Microsoft.Win32;
 using System.Runtime.Serialization.Json;
 using System.Windows.Media.Effects;
 using Xceed.Wpf.Toolkit;
-using Xceed.Wpf.Toolkit.Primitives;
-using Xceed.Wpf.Toolkit.PropertyGrid;
-using Xceed.Wpf.Toolkit.PropertyGrid.Converters;
-using Xceed.Wpf.Toolkit.PropertyGrid.Attributes;
-using Xceed.Wpf.Toolkit.Zoombox;
-using Xceed.Wpf.Toolkit.Core.Utilities;
 using System.Linq.Expressions;
 using SAXReader = System.Xml.XmlDocument;
 using SAXReaderText = System.Xml.XmlTextReader;
 using SAXNode = System.Xml.XmlNode;
-using ITunesLikePlayer;
 using Ical.Net;
 using System.Runtime.Serialization.Formatters.Binary;
 

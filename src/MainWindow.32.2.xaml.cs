@@ -13,19 +13,16 @@ using Ical.Net;
 using System.Xml.Serialization;
 using System.Xml.Schema;
 using System.Management;
-using Xceed.Wpf.Toolkit.Zoombox;
 using System.Runtime.CompilerServices;
-using Xceed.Wpf.Toolkit.Primitives;
 using System.ComponentModel;
 using System.Windows.Interop;
-using Xceed.Wpf.Toolkit.PropertyGrid;
 
 namespace Designer
 {
     /// <summary>
     /// Logik für MainWindow.xaml
     /// </summary>
-    public partial class MainWindow : Window, IComponentConnector, IStyleConnector
+    public partial class MainWindow : Window
     {
         private void UpdatePriceOverviewAfterRabatt()
         {

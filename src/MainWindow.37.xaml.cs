@@ -9,7 +9,6 @@ using System.Windows.Interop;
 using System.ComponentModel;
 using System.Windows.Media.Effects;
 
-using Designer.Pages.Additional;
 using Xceed.Wpf.Toolkit;
 using System.Windows.Shapes;
 using ICSharpCode.SharpZipLib;
@@ -19,9 +18,7 @@ using System.Runtime.ConstrainedExecution;
 using Ical.Net;
 using Ical.Net.Evaluation;
 using Ical.Net.Serialization;
-using Ical.Net.Serialization.iCalendar.Serializers;
 using Ical.Net.DataTypes;
-using Ical.Net.Serialization.iCalendar.Factory;
 using System.Net.NetworkInformation;
 using System.Resources;
 
@@ -40,6 +37,8 @@ namespace Designer
         internal TextBlock InfoPanel_Text;
         internal StackPanel InfoPanel02;
         internal TextBlock InfoPanel_Text02;
+        internal StackPanel PanelBroadcast;
+        internal TextBlock TextBroadcast;
         internal TabControl MainTabControl;
 
         internal TabItem TabLayout;
@@ -48,6 +47,7 @@ namespace Designer
         internal TextBox InfoImportProject01;
         internal TextBox InfoImportProject02;
         internal ProgressBar ProgressImportProject;
+        internal StackPanel ExportProjektAutoFolder;
         internal GroupBox BoxNewProjects;
         internal Button ButtonNewCalendar;
         internal StackPanel Panel_ButtonNewCalendar_Img;
@@ -198,7 +198,16 @@ namespace Designer
         internal Button ButtonInfoImageWholePage;
         internal TextBlock TextInfoBlitzer;
         internal CheckBox CheckImageKeepRatio;
+        internal Slider SliderImageOtherRatioMoveH;
+        internal Slider SliderImageOtherRatioMoveV;
+        internal Slider SliderImageZoom;
+        internal StackPanel ImageZoomMoveH;
+        internal Slider SliderImageZoomMoveH;
+        internal StackPanel ImageZoomMoveV;
+        internal Slider SliderImageZoomMoveV;
         internal DoubleUpDown UpDownImageBorderRadius;
+        internal CheckBox CheckImageCornerRadius;
+        internal Slider SliderImageCornerRadius;
         internal RadioButton CheckImageBorderNONE;
         internal RadioButton CheckImageBorder;
         internal Grid GridImageStroke;
@@ -243,6 +252,7 @@ namespace Designer
         internal DoubleUpDown UpDownImageOpacityMaskRadiusY;
         internal DoubleUpDown UpDownImageOpacityGradientOriginX;
         internal DoubleUpDown UpDownImageOpacityGradientOriginY;
+        internal CheckBox CheckImageSkew;
         internal DoubleUpDown UpDownImageSkewX;
         internal DoubleUpDown UpDownImageSkewY;
         internal Expander ExpanderImageCrop;
@@ -266,6 +276,8 @@ namespace Designer
         internal ListBox ListImagesOnlineThumbs;
         internal Button ButtonReplaceOnlineImage;
         internal Button ButtonAddOnlineImage;
+        internal ComboBox ComboClipartsOnline_Themes;
+        internal ListBox ListClipartsOnline_Thumbs;
 
         internal Expander ExpanderBackground;
         internal Grid GridBackgroundRadios;
@@ -428,6 +440,9 @@ namespace Designer
         internal Button ColorPickerSchoolHolidays;
         internal CheckBox CheckSchoolHolidays;
         internal ComboBox ComboSchoolHolidaysLaender;
+        internal StackPanel ControlsSchoolHolidays;
+        internal CheckBox CheckSchoolHolidays_Force;
+        internal TextBlock InfoSchoolHolidays;
         internal Expander ExpanderSpecialDays;
         internal Button ColorPickerSpecialDays;
         internal Button ButtonSpecialDaysExport;
@@ -490,6 +505,7 @@ namespace Designer
         internal DoubleUpDown UpDownDaysSkewY;
 
         internal Expander ExpanderMonthThumbs;
+        internal TextBlock InfoApplySettingsMonthThumbs;
         internal Button ButtonAddMonthThumb;
         internal ComboBox ComboMonthThumbSelectMonth;
         internal ComboBox ComboMonthThumbSelectYear;
@@ -532,6 +548,7 @@ namespace Designer
         internal StackPanel PanelMonthThumbsSchoolHolidays;
         internal CheckBox CheckMonthThumbsSchoolHolidays;
         internal ComboBox ComboMonthThumbsSchoolHolidaysLaender;
+        internal TextBlock InfoSchoolHolidaysMonthThumbs;
         internal Expander ExpanderMonthThumbWeekNumbers;
         internal CheckBox CheckMonthThumbsShowWeekNumbers;
         internal StackPanel PanelSettingsWeekNumbers_MonthThumbs;
@@ -686,6 +703,7 @@ namespace Designer
         internal TextBox BoxPLZ;
         internal TextBox BoxOrt;
         internal TextBox BoxMail;
+        internal CheckBox check_DHL_Mail;
         internal Button ButtonAdressDataSave;
         internal Button ButtonAdressDataOpen;
         internal TextBox TextBoxKommentar;
@@ -917,6 +935,10 @@ namespace Designer
             InfoPanel02 = AddTo(MainDockPanel, new StackPanel());
             DockPanel.SetDock(InfoPanel02, Dock.Top);
             InfoPanel_Text02 = AddTo(InfoPanel02, new TextBlock());
+            PanelBroadcast = AddTo(MainDockPanel, new StackPanel());
+            DockPanel.SetDock(PanelBroadcast, Dock.Top);
+            TextBroadcast = AddTo(PanelBroadcast, new TextBlock());
+            AddTo(PanelBroadcast, new Button()).Click += BroadcastHide_Click;
             MainTabControl = AddTo(MainDockPanel, new TabControl());
             MainTabControl.SelectionChanged += MainTabControl_SelectionChanged;
 
@@ -944,6 +966,9 @@ namespace Designer
             InfoImportProject01 = AddTo(BoxInfoImportProject, new TextBox());
             InfoImportProject02 = AddTo(BoxInfoImportProject, new TextBox());
             ProgressImportProject = AddTo(BoxInfoImportProject, new ProgressBar());
+
+            ExportProjektAutoFolder = AddTo(layout, new StackPanel());
+            AddTo(ExportProjektAutoFolder, new Button()).Click += ButtonExportProjektAutoFolder_AfterStart_Click;
 
             BoxNewProjects = AddTo(layout, new GroupBox());
             // A WrapPanel lets the six product buttons flow onto more rows when the window is
@@ -1273,9 +1298,27 @@ namespace Designer
             ButtonInfoImageWholePage.Content = TextInfoBlitzer;
             CheckImageKeepRatio = AddTo(size, new CheckBox());
             CheckImageKeepRatio.Click += CheckImageKeepRatio_Click;
+            SliderImageOtherRatioMoveH = AddTo(size, new Slider());
+            SliderImageOtherRatioMoveH.ValueChanged += SliderImageOtherRatioMove_ValueChanged;
+            SliderImageOtherRatioMoveV = AddTo(size, new Slider());
+            SliderImageOtherRatioMoveV.ValueChanged += SliderImageOtherRatioMove_ValueChanged;
+            // The two offset sliders share the zoom handler, which applies zoom and both offsets
+            // together.
+            SliderImageZoom = AddTo(size, new Slider());
+            SliderImageZoom.ValueChanged += SliderImageZoom_ValueChanged;
+            ImageZoomMoveH = AddTo(size, new StackPanel());
+            SliderImageZoomMoveH = AddTo(ImageZoomMoveH, new Slider());
+            SliderImageZoomMoveH.ValueChanged += SliderImageZoom_ValueChanged;
+            ImageZoomMoveV = AddTo(size, new StackPanel());
+            SliderImageZoomMoveV = AddTo(ImageZoomMoveV, new Slider());
+            SliderImageZoomMoveV.ValueChanged += SliderImageZoom_ValueChanged;
 
             UpDownImageBorderRadius = AddTo(PanelImageSettings, new DoubleUpDown());
             UpDownImageBorderRadius.ValueChanged += UpDownImageBorderRadius_ValueChanged;
+            CheckImageCornerRadius = AddTo(PanelImageSettings, new CheckBox());
+            CheckImageCornerRadius.Click += CheckImageCornerRadius_Click;
+            SliderImageCornerRadius = AddTo(PanelImageSettings, new Slider());
+            SliderImageCornerRadius.ValueChanged += SliderImageCornerRadius_ValueChanged;
             // CheckImageBorderNONE, CheckImageBorder, CheckImageEffektShadow and
             // CheckImageEffektFrame share PanelImageSettings and form one radio group, so border,
             // shadow and frame exclude each other.
@@ -1373,6 +1416,8 @@ namespace Designer
             UpDownImageOpacityGradientOriginX.ValueChanged += UpDownImageOpacityGradientOriginX_ValueChanged;
             UpDownImageOpacityGradientOriginY = AddTo(GridImageOpacityMask, new DoubleUpDown());
             UpDownImageOpacityGradientOriginY.ValueChanged += UpDownImageOpacityGradientOriginY_ValueChanged;
+            CheckImageSkew = AddTo(PanelImageSettings, new CheckBox());
+            CheckImageSkew.Click += CheckImageSkew_Click;
             UpDownImageSkewX = AddTo(PanelImageSettings, new DoubleUpDown());
             UpDownImageSkewX.ValueChanged += UpDownImageSkewX_ValueChanged;
             UpDownImageSkewY = AddTo(PanelImageSettings, new DoubleUpDown());
@@ -1420,6 +1465,16 @@ namespace Designer
             ButtonReplaceOnlineImage.Click += ButtonReplaceOnlineImage_Click;
             ButtonAddOnlineImage = AddTo(online, new Button());
             ButtonAddOnlineImage.Click += ButtonAddOnlineImage_Click;
+
+            var clipartsOnlineExpander = AddTo(PanelEditorExpanders, new Expander());
+            clipartsOnlineExpander.Expanded += ExpanderClipartsOnline_Expanded;
+            var clipartsOnline = ContentPanel(clipartsOnlineExpander);
+            ComboClipartsOnline_Themes = AddTo(clipartsOnline, new ComboBox());
+            ComboClipartsOnline_Themes.SelectionChanged += ComboClipartsOnline_Themes_SelectionChanged;
+            ListClipartsOnline_Thumbs = AddTo(clipartsOnline, new ListBox());
+            ListClipartsOnline_Thumbs.MouseDoubleClick += ListClipartsOnlineThumbs_MouseDoubleClick;
+            AddTo(clipartsOnline, new Button()).Click += ButtonReplaceClipartsOnline_Click;
+            AddTo(clipartsOnline, new Button()).Click += ButtonAddClipartsOnline_Click;
         }
 
         /// <summary>
@@ -1763,6 +1818,10 @@ namespace Designer
             CheckSchoolHolidays.Click += CheckSchoolHolidays_Click;
             ComboSchoolHolidaysLaender = AddTo(schoolHolidays, new ComboBox());
             ComboSchoolHolidaysLaender.SelectionChanged += ComboSchoolHolidaysLaender_SelectionChanged;
+            ControlsSchoolHolidays = AddTo(schoolHolidays, new StackPanel());
+            CheckSchoolHolidays_Force = AddTo(ControlsSchoolHolidays, new CheckBox());
+            CheckSchoolHolidays_Force.Click += CheckSchoolHolidays_Force_Click;
+            InfoSchoolHolidays = AddTo(schoolHolidays, new TextBlock());
 
             ExpanderSpecialDays = AddTo(days, new Expander());
             var specialDays = ContentPanel(ExpanderSpecialDays);
@@ -1896,6 +1955,7 @@ namespace Designer
             ExpanderMonthThumbs.Expanded += ExpanderMonthThumbs_Expanded;
             ExpanderMonthThumbs.Collapsed += ExpanderMonthThumbs_Collapsed;
             var thumbs = ContentPanel(ExpanderMonthThumbs);
+            InfoApplySettingsMonthThumbs = AddTo(thumbs, new TextBlock());
             ButtonAddMonthThumb = AddTo(thumbs, new Button());
             ButtonAddMonthThumb.Click += ButtonAddMonthThumb_Click;
             ComboMonthThumbSelectMonth = AddTo(thumbs, new ComboBox());
@@ -1976,6 +2036,7 @@ namespace Designer
             CheckMonthThumbsSchoolHolidays.Click += CheckMonthThumbsSchoolHolidays_Click;
             ComboMonthThumbsSchoolHolidaysLaender = AddTo(PanelMonthThumbsSchoolHolidays, new ComboBox());
             ComboMonthThumbsSchoolHolidaysLaender.SelectionChanged += ComboMonthThumbsSchoolHolidaysLaender_SelectionChanged;
+            InfoSchoolHolidaysMonthThumbs = AddTo(PanelMonthThumbsSchoolHolidays, new TextBlock());
 
             // The week number expander sits inside PanelMonthThumbsData, so hiding that panel also
             // hides it.
@@ -2321,6 +2382,7 @@ namespace Designer
             BoxPLZ = AddTo(address, new TextBox());
             BoxOrt = AddTo(address, new TextBox());
             BoxMail = AddTo(address, new TextBox());
+            check_DHL_Mail = AddTo(address, new CheckBox());
             ButtonAdressDataSave = AddTo(address, new Button());
             ButtonAdressDataSave.Click += ButtonAdressDataSave_Click;
             ButtonAdressDataOpen = AddTo(address, new Button());

@@ -22,7 +22,6 @@ using System.Windows.Markup;
 using PdfSharp.Pdf;
 using PdfSharp.Drawing;
 using System.Management;
-using Designer.assets.myClasses;		// user defined class
 using Ical.Net;
 using System.Xml.Serialization;
 using System.ComponentModel;

@@ -17,10 +17,7 @@ using System.IO.IsolatedStorage;
 using Microsoft.Win32;
 using System.Runtime.Serialization.Json;
 using Ical.Net;
-using Ical.Net.Calendars;
 using Ical.Net.DataTypes;
-using Ical.Net.Interfaces.Components;
-using Ical.Net.Serialization.iCalendar.Serializers;
 using System.Windows.Markup;
 using System.Windows.Automation;
 
@@ -210,76 +207,8 @@ namespace Designer
             return bOK;
         }
 
-        private void SetAdvanced_ImageSettings()
-        {
-          try
-          {
-            // IsChecked is nullable, so a null value makes this cast throw and ends in the message
-            // below. The choice is saved in the settings and pushed to every image control.
-            bool bIgnoreColorProfile = (bool)Check_IgnoreColorProfile.IsChecked;
 
-            Designer.Properties.Settings.Default.IgnoreColorProfile = bIgnoreColorProfile;
-            Designer.Properties.Settings.Default.Save();
 
-            foreach (MyImageControl theImage in ArrayImages)
-            {
-                theImage.m_bIgnoreColorProfile = bIgnoreColorProfile;
-            }
-
-          }
-          catch (Exception e)
-          {
-              Xceed.Wpf.Toolkit.MessageBox.Show(Application.Current.MainWindow, "Ausnahme in SetAdvanced_ImageSettings.\nFehlerbeschreibung: " + e.Message);
-          }
-        }
-
-        private void Check_IgnoreColorProfile_Click(object sender, RoutedEventArgs e)
-        {
-            SetAdvanced_ImageSettings();
-        }
-
-        private void AddFonts()
-        {
-          try
-          {
-            Cursor = Cursors.Wait;
-            DoEvents(true);
-
-            // The check runs after the item is added, so up to nCount + 1 families are listed (401
-            // or 2001) before the notice appears.
-            int nCount = m_bIs32Bit ? 400 : 2000;
-            System.Drawing.Text.InstalledFontCollection installedFontCollection = new System.Drawing.Text.InstalledFontCollection();
-
-            var fonts = installedFontCollection.Families;
-            for (int i = 0; i < installedFontCollection.Families.Length; i++)
-            {
-                ListBoxItem item = new ListBoxItem();
-                item.FontSize = 16;
-                item.Content = installedFontCollection.Families[i].Name;
-
-                FontFamily font = new FontFamily(installedFontCollection.Families[i].Name);
-                item.FontFamily = font;
-                SelectFont_ListBoxFonts.Items.Add(item);
-                if (i.Equals(nCount))
-                {
-                    Xceed.Wpf.Toolkit.MessageBox.Show(Application.Current.MainWindow, "Es werden maximal " + nCount.ToString() + " Schriftarten geladen.", "Hinweis",
-                        MessageBoxButton.OK, MessageBoxImage.Information);
-                    break;
-                }
-            }
-
-            // The sort applies to the view of the list, so the order of adding does not affect
-            // what is displayed.
-            SelectFont_ListBoxFonts.Items.SortDescriptions.Add(new SortDescription("Content", ListSortDirection.Ascending));
-          }
-          catch (Exception e)
-          {
-              Xceed.Wpf.Toolkit.MessageBox.Show(Application.Current.MainWindow, "Ausnahme bei AddFonts:\n" + e.Message);
-          }
-          // This runs after the catch as well, so the wait cursor is reset even when loading
-          // fails.
-          Cursor = null;
-        }
 
         private void AddStamps()
         {

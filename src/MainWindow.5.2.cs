@@ -28,8 +28,6 @@ using System.Windows.Markup;
 using System.Windows.Threading;
 using WinSCP;
 using Xceed.Wpf.Toolkit;
-using Xceed.Wpf.Toolkit.Core.Input;
-using Xceed.Wpf.Toolkit.Primitives;
 using Microsoft.Win32.SafeHandles;
 using System.Windows.Media.Effects;
 using System.Xml.Serialization;
@@ -37,7 +35,7 @@ namespace Designer
 {
     // Main-Class, Startet das Designer-Fenster
     // ----------------------------------------
-    public partial class MainWindow : System.Windows.Window, System.Windows.Markup.IComponentConnector, System.Windows.Markup.IStyleConnector
+    public partial class MainWindow : System.Windows.Window
     {
         // ############################################
         // check BEFORE upload if test pages are missing sets; return false = to cancel the upload

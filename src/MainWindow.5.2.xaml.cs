@@ -7,7 +7,6 @@ using System.Globalization;
 using System.Xml.Serialization;
 using Microsoft.Win32;
 using Xceed.Wpf.Toolkit;
-using Xceed.Wpf.Toolkit.Primitives;
 using System.Windows.Media.Effects;
 
 

@@ -14,7 +14,7 @@ namespace Designer
     /// <summary>
     /// Interaction logic for MainWindow.xaml
     /// </summary>
-    public partial class MainWindow : Window, IComponentConnector, IStyleConnector
+    public partial class MainWindow : Window
     {
         private void CanvasPage_Drop(object sender, DragEventArgs e)
         {

@@ -2,7 +2,6 @@ using System;
 using System.Windows;
 using System.Windows.Controls;
 using Xceed.Wpf.Toolkit;
-using Xceed.Wpf.Toolkit.Primitives;
 using System.Security;
 using System.Security.Cryptography;
 using System.Windows.Markup;
@@ -102,13 +101,13 @@ namespace Designer
 				// The order expander and the "Bestellen" caption need both that flag and a price
 				// list from GetPriceList.
 				bool bDinPossible = bDinNotPossible && bIsPriceList;
-				this.ExpanderOrderTKexe.Visibility = bDinPossible ? Visibility.Visible : Visibility.Collapsed;
+				this.ExpanderOrderSyriRel.Visibility = bDinPossible ? Visibility.Visible : Visibility.Collapsed;
 				this.Text_TabOrder.Text = bDinPossible ? "Drucken / Bestellen" : "Drucken";
 				this.ButtonTabOrder.Width = (bDinPossible ? NR_OF_MAX_PRICES : 110);
 
 				// Shown exactly where the order expander is ruled out by page size (A size or
 				// customer size), and only for types below 5.
-				this.InfoDinNoTKexe.Visibility = (!bDinNotPossible && m_nProductType < 5) ? Visibility.Visible : Visibility.Collapsed;
+				this.InfoDinNoSyriRel.Visibility = (!bDinNotPossible && m_nProductType < 5) ? Visibility.Visible : Visibility.Collapsed;
 				this.ButtonDataLayout00.Visibility = (m_nProductType == 1 || m_nProductType == 4 ? Visibility.Collapsed : Visibility.Visible);
 				
 				this.ExpanderDayNames.Visibility = (m_nProductType == 1 || !m_DateControl.m_bShow ? Visibility.Collapsed : Visibility.Visible);

@@ -16,104 +16,6 @@ namespace Designer
 	/// </summary>
 	public partial class MainWindow : Window
 	{
-		/// <summary>
-		/// Flags focused images whose edge sits close to, but not on, the page edge. Positions are
-		/// in page pixels and are turned into millimetres with px * 25.4 / dpi. At 300 dpi, 59 px
-		/// gives about 4.99 mm and is flagged, while 60 px gives 5.08 mm and is not.
-		/// </summary>
-		private void CheckImageBlitzer()
-		{
-			bool bWarning = false;
-			double dDpi = 300d;
-			// These three page sizes are measured at 260 dpi instead of 300, so the same pixel
-			// distance counts as more millimetres on them.
-			if (m_sizePage.Equals(m_sizePage_61x41) || m_sizePage.Equals(m_sizePage_41x61) || m_sizePage.Equals(m_sizePage_61x61))
-			{
-				dDpi = 260d;
-			}
-
-			// Only focused images are checked. If several are focused, the box colours show the
-			// last one, but the warning flag collects all of them.
-			foreach (MyImageControl image in ArrayImages)
-			{
-				if (!image.m_bHasFocus)
-				{
-					continue;
-				}
-
-				double dLeft = image.m_PosX * 25.4 / dDpi;
-				// The band is open at both ends. A distance of 0.05 mm or less counts as flush
-				// with the edge, and 5 mm or more counts as a safe margin. Only the range in
-				// between is a warning.
-				if (dLeft > 0.05 && dLeft < 5d)
-				{
-					UpDownImagePosX.Background = new SolidColorBrush(Colors.Red);
-					bWarning = true;
-				}
-				else
-				{
-					UpDownImagePosX.Background = new SolidColorBrush(Colors.Green);
-				}
-
-				// The right margin has no box of its own, so the X position box turns red too.
-				// Otherwise a bad right edge would show only on the width box.
-				double dRight = (CanvasPage.Width - (image.m_PosX + image.m_Width)) * 25.4 / dDpi;
-				if (dRight > 0.05 && dRight < 5d)
-				{
-					UpDownImageWidth.Background = new SolidColorBrush(Colors.Red);
-					UpDownImagePosX.Background = new SolidColorBrush(Colors.Red);
-					bWarning = true;
-				}
-				else
-				{
-					UpDownImageWidth.Background = new SolidColorBrush(Colors.Green);
-					// The X box is decided again here, so it stays red when the left edge is in
-					// the band and the right edge is not.
-					if (dLeft > 0.05 && dLeft < 5d)
-					{
-						UpDownImagePosX.Background = new SolidColorBrush(Colors.Red);
-						bWarning = true;
-					}
-					else
-					{
-						UpDownImagePosX.Background = new SolidColorBrush(Colors.Green);
-					}
-				}
-
-				double dTop = image.m_PosY * 25.4 / dDpi;
-				if (dTop > 0.05 && dTop < 5d)
-				{
-					UpDownImagePosY.Background = new SolidColorBrush(Colors.Red);
-					bWarning = true;
-				}
-				else
-				{
-					UpDownImagePosY.Background = new SolidColorBrush(Colors.Green);
-				}
-
-				// The bottom edge shares the Y box with the top edge. The box is red if either of
-				// them falls in the band.
-				double dBottom = (CanvasPage.Height - (image.m_PosY + image.m_dHeight)) * 25.4 / dDpi;
-				if (dBottom > 0.05 && dBottom < 5d)
-				{
-					UpDownImagePosY.Background = new SolidColorBrush(Colors.Red);
-					bWarning = true;
-				}
-				else if (dTop > 0.05 && dTop < 5d)
-				{
-					UpDownImagePosY.Background = new SolidColorBrush(Colors.Red);
-					bWarning = true;
-				}
-				else
-				{
-					UpDownImagePosY.Background = new SolidColorBrush(Colors.Green);
-				}
-			}
-
-			// The warning text and the whole-page image button are never visible together.
-			TextInfoBlitzer.Visibility = bWarning ? Visibility.Visible : Visibility.Collapsed;
-			ButtonInfoImageWholePage.Visibility = !bWarning ? Visibility.Visible : Visibility.Collapsed;
-		}
 
 		/// <summary>
 		/// Fills the project combo box from the user's isolated store. Each top-level folder counts
@@ -611,7 +513,7 @@ namespace Designer
 					UpDownImageBorderDistance.Value = 0d;
 					image.SetStrokeDistance(Convert.ToDouble(UpDownImageBorderDistance.Value), true);
 					UpDownImageBorderRadius.Value = 0d;
-					image.SetStrokeRadius(Convert.ToDouble(UpDownImageBorderRadius.Value), true);
+					image.SetRoundedCorners(Convert.ToDouble(UpDownImageBorderRadius.Value), true);
 					ColorPickerImageBorder.Background = new SolidColorBrush(Colors.Gray);
 					image.SetStrokeColor(Colors.Gray);
 

@@ -30,7 +30,7 @@ using WpfRectangle = System.Windows.Shapes.Rectangle;
 
 namespace Designer
 {
-    public partial class MainWindow : System.Windows.Window, System.Windows.Markup.IComponentConnector, System.Windows.Markup.IStyleConnector {
+    public partial class MainWindow : System.Windows.Window {
         /// <summary>
         /// Refreshes every page object's own activation state and copies the focused object's
         /// settings into its side panel. When bExpandExpander is true, it also opens the matching
@@ -208,7 +208,7 @@ namespace Designer
                         this.UpDownImageMirrorGradientStop01.Value = item.m_dMirrorGradientStop01;
                         this.UpDownImageMirrorGradientStop02.Value = item.m_dMirrorGradientStop02;
                         this.CheckImageOpacityWholeImage.IsChecked = new bool?(item.m_bOpacity);
-                        this.UpDownImageTransparency.Value = (double)item.m_nOpacity;
+                        this.UpDownImageTransparency.Value = item.m_nOpacity;
                         this.CheckImageOpacityMask.IsChecked = new bool?(item.m_bShowOpacityMask);
                         this.UpDownImageOpacityMaskGradientStop01.Value = item.m_dOpacityMaskGradientStop01;
                         this.UpDownImageOpacityMaskGradientStop02.Value = item.m_dOpacityMaskGradientStop02;
@@ -564,7 +564,7 @@ namespace Designer
                 }
             }
             catch (Exception ex) {
-                this.AddError("UpdateActivation", ex.Message);
+                AddError("UpdateActivation", ex.Message);
             }
             this.m_bUpdateControls = true;
             // Runs only after the flag is back on.

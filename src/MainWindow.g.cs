@@ -5,7 +5,7 @@ namespace Designer {
     /// <summary>
     /// MainWindow
     /// </summary>
-    public partial class MainWindow : System.Windows.Window, System.Windows.Markup.IComponentConnector, System.Windows.Markup.IStyleConnector {
+    public partial class MainWindow : System.Windows.Window {
         private void m_TimerAfterXML_Tick(object sender, System.EventArgs e) {
             m_TimerAfterXML.Stop();
             if (m_DateControl.m_bUploadRunning) {

@@ -11,7 +11,6 @@ using System.Windows.Threading;
 using System.Runtime.Serialization.Json;
 using System.Windows.Media.Effects;
 using Xceed.Wpf.Toolkit;
-using Xceed.Wpf.Toolkit.Primitives;
 using System.Drawing.Printing;
 using System.Security.Cryptography;
 using System.Windows.Interop;

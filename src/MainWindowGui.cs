@@ -516,7 +516,7 @@ namespace Designer
 		/// Shows the error in a message box; a failure while showing it is reported by a second,
 		/// plain message box.
 		/// </summary>
-		private void AddError(string strWo, string strWas)
+		private static void AddError(string strWo, string strWas)
 		{
 			try { System.Windows.MessageBox.Show("Fehler bei " + strWo + ":\n" + strWas, "", MessageBoxButton.OK, MessageBoxImage.Error); }
 			catch (Exception ex) { System.Windows.MessageBox.Show("Ausnahme bei AddError:\n" + ex.Message); return; }

@@ -24,30 +24,30 @@ namespace Designer
                 // background color button.
                 case 1:
                     //The language is German
-                    ColorPicker_SelectColorBG1.Content = "| 1 | Hintergrund";
+                    ColorPickerBackground1.Content = "| 1 | Hintergrund";
 
                     break;
 
                 case 2:
                     //The language is English
-                    ColorPicker_SelectColorBG1.Content = "| 1 | Background";
+                    ColorPickerBackground1.Content = "| 1 | Background";
                     break;
 
                 case 3:
                     //The language is French
-                    ColorPicker_SelectColorBG1.Content = "| 1 | Contexte";
+                    ColorPickerBackground1.Content = "| 1 | Contexte";
 
                     break;
 
                 case 4:
                     //The language is Spain
-                    ColorPicker_SelectColorBG1.Content = "| 1 | Contexte";
+                    ColorPickerBackground1.Content = "| 1 | Contexte";
 
                     break;
 
                 case 5:
                     //The language is USA
-                    ColorPicker_SelectColorBG1.Content = "| 1 | Background";
+                    ColorPickerBackground1.Content = "| 1 | Background";
 
                     break;
             }

@@ -96,7 +96,11 @@ namespace Designer
 					page.Height = PdfSharp.Drawing.XUnit.FromMillimeter(dHeight);
 					 
 					XGraphics gfx = XGraphics.FromPdfPage(page);
-					XImage img = XImage.FromBitmapSource(m_RenderTargetBitmap);
+					PngBitmapEncoder encoder = new PngBitmapEncoder();
+					encoder.Frames.Add(BitmapFrame.Create(m_RenderTargetBitmap));
+					MemoryStream pngStream = new MemoryStream();
+					encoder.Save(pngStream);
+					XImage img = XImage.FromStream(pngStream);
 					// The bitmap is stretched over the whole page, so the pixel grid is not
 					// changed, only the page size.
 					gfx.DrawImage(img, 0, 0, page.Width, page.Height);
@@ -490,7 +494,11 @@ namespace Designer
 						m_RenderTargetBitmap.Render(CanvasPage);
 
 						XGraphics gfx = XGraphics.FromPdfPage(page);
-						XImage img = XImage.FromBitmapSource(m_RenderTargetBitmap);
+						PngBitmapEncoder encoder = new PngBitmapEncoder();
+						encoder.Frames.Add(BitmapFrame.Create(m_RenderTargetBitmap));
+						MemoryStream pngStream = new MemoryStream();
+						encoder.Save(pngStream);
+						XImage img = XImage.FromStream(pngStream);
 						gfx.DrawImage(img, 0, 0, page.Width, page.Height);
 					}
 				}

@@ -20,6 +20,8 @@ namespace Designer
 		public double m_dMinPosY;
 		public double m_dMaxPosY;
         public int m_nZIndex;
+        public int m_nYearCopied = 0;
+        public int m_nMonthCopied = 0;
         public double m_dContainerWidth;
         public double m_dContainerHeight;
        

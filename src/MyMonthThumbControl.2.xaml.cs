@@ -9,6 +9,8 @@ using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Shapes;
 using System.IO;
+using System.IO.IsolatedStorage;
+using System.Net;
 using System.Globalization;
 using System.ComponentModel;
 using System.Windows.Media.Effects;
@@ -161,6 +163,11 @@ namespace Designer
         Ical.Net.CalendarCollection m_CalendarCollection = null;
 
         public string m_strSchoolHolidaysCountry = "";
+        /// <summary>
+        /// Set by the window (Land list or project file) and used in the cache file name and the
+        /// download request of ReloadCalendarCollection.
+        /// </summary>
+        public string m_strSchoolHolidaysCountryCode = "";
 
 
 
@@ -2804,6 +2811,100 @@ namespace Designer
             }
 
             return bSchoolHolidayFound;
+        }
+
+        public bool ReloadCalendarCollection()
+        {
+            bool bRet = false;
+
+            try
+            {
+                if (this.m_bSchoolHolidays == true)
+                {
+                    string strXMLText = "";
+                    bool bReadFromFile = false;
+                    string strApplicationDataStoreFolder = "school_holidays";
+                    // The file name holds the subdivision code and m_nYear, e.g.
+                    // "DE_DE-SN_<year>.ics". m_nYear comes from the last SetDates, so after a year
+                    // change call this method and then SetDates again.
+                    string strApplicationDataStoreFile = "DE" + "_" + m_strSchoolHolidaysCountryCode + "_" + m_nYear.ToString() + ".ics";
+                    string strApplicationDataStorePath = strApplicationDataStoreFolder + "/" + strApplicationDataStoreFile;
+
+                    // ReadApplicationDataStoreFile >>>
+                    using (var iStore = IsolatedStorageFile.GetUserStoreForApplication())
+                    {
+                        // A cached file is used whenever it exists, with no age check. The
+                        // download below happens only when the file for this code and year is
+                        // missing.
+                        if (iStore.FileExists(strApplicationDataStorePath) == true)
+                        {
+                            using (IsolatedStorageFileStream iStream = iStore.OpenFile(strApplicationDataStorePath, FileMode.Open, FileAccess.Read))
+                            {
+                                using (StreamReader iReader = new StreamReader(iStream))
+                                {
+                                    strXMLText = iReader.ReadToEnd();
+                                }
+                                iStream.Close();
+                                bReadFromFile = true;
+                            }
+                        }
+                    }
+                    // ReadApplicationDataStoreFile <<<
+
+                    if (bReadFromFile == false)
+                    {
+                        System.Net.ServicePointManager.Expect100Continue = true;
+                        // ServicePointManager settings apply to the whole process. This assignment
+                        // replaces the protocol list, so later connections from this process offer
+                        // only TLS 1.2.
+                        System.Net.ServicePointManager.SecurityProtocol = System.Net.SecurityProtocolType.Tls12;
+                        string nUrl = "https://openholidaysapi.org/SchoolHolidays?countryIsoCode=DE&subdivisionCode=" + m_strSchoolHolidaysCountryCode + "&languageIsoCode=DE&validFrom=" + m_nYear.ToString() + "-01-01&validTo=" + m_nYear.ToString() + "-12-31";
+                        using (var wb = new WebClient())
+                        {
+                            // Requests iCalendar text so the response can go straight into
+                            // CalendarCollection.Load and into the .ics cache file.
+                            wb.Headers.Add("accept", "text/calendar");
+                            using (Stream o = wb.OpenRead(nUrl))
+                            using (var sr = new StreamReader(o))
+                                strXMLText = sr.ReadToEnd();
+                        }
+
+                        // >>> WriteApplicationDataStoreFile:
+                        using (var iStore = IsolatedStorageFile.GetUserStoreForApplication())
+                        {
+                            if (iStore.DirectoryExists(strApplicationDataStoreFolder) == false)
+                            {
+                                iStore.CreateDirectory(strApplicationDataStoreFolder);
+                            }
+                            // CreateFile overwrites an existing file of the same name.
+                            using (IsolatedStorageFileStream iStream = iStore.CreateFile(strApplicationDataStorePath))
+                            {
+                                using (StreamWriter iWriter = new StreamWriter(iStream))
+                                {
+                                    iWriter.Write(strXMLText);
+                                    iWriter.Flush();
+                                    iWriter.Close();
+                                }
+                                iStream.Close();
+                            }
+                        }
+                        // <<< WriteApplicationDataStoreFile:
+                    }
+                    // Texts of two characters or fewer leave m_CalendarCollection as it was. When
+                    // school holidays are off, it is also left unchanged. The collection from an
+                    // earlier load can therefore remain.
+                    if (strXMLText.Length > 2)
+                        m_CalendarCollection = CalendarCollection.Load(strXMLText);
+                }
+                // Returns true also when school holidays are off. Only an exception, whose message
+                // is discarded, gives false.
+                bRet = true;
+            }
+            catch (Exception ex)
+            {
+                string strError = ex.Message;
+            }
+            return bRet;
         }
 
 

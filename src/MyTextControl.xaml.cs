@@ -70,7 +70,7 @@ namespace Designer
         public double m_FontLinearGradientEndX = 50;
         public double m_FontLinearGradientEndY = 100;
         public double m_dFontSizeRel = 50;
-        public double m_RTB_WidthMin;
+        public double m_dRTB_WidthMin;
         public double m_dRTB_Width;
         public double m_dRTB_Height;
         public double m_dCanvasPageWidth;
@@ -78,6 +78,8 @@ namespace Designer
         public double m_dTextBox_ActualWidth = 0;
         public bool m_bIsFreeDaysTextField = false;
         public int m_nZIndex = 1;
+        public int m_nYearCopied = 0;
+        public int m_nMonthCopied = 0;
         private double m_PosX_Temp = 0;
         private double m_PosY_Temp = 0;
 
@@ -164,7 +166,7 @@ namespace Designer
                 System.Windows.MessageBox.Show("Ausnahme bei SetThumbSize:\n" + ex.Message);
             }
         }
-        public void SetText(String strText, double dFontSize)
+        public void SetText(String strText, double dFontSize = 0)
         {
             try
             {
@@ -644,9 +646,9 @@ namespace Designer
         {
             // X-Achse
             double dX = e.HorizontalChange;
-            // The width change is dropped if it would go below m_RTB_WidthMin or push the right
+            // The width change is dropped if it would go below m_dRTB_WidthMin or push the right
             // edge past the page width.
-            if (m_dRTB_Width + dX < m_RTB_WidthMin)
+            if (m_dRTB_Width + dX < m_dRTB_WidthMin)
             {
                 return;
             }

@@ -1,10 +1,6 @@
-using INI;
 using PdfSharp.Pdf;
 using PdfSharp.Pdf.IO;
 using PdfSharp.Pdf.Security;
-using Designer.classes;
-using Designer.dialogs;
-using Designer.pages;
 using System;
 using System.ComponentModel;
 using System.Windows;
@@ -18,7 +14,7 @@ namespace Designer
     /// <summary>
     /// Interaktionslogik für MainWindow.xaml
     /// </summary>
-    public partial class MainWindow : Window, System.Windows.Markup.IComponentConnector, System.Windows.Markup.IStyleConnector
+    public partial class MainWindow : Window
     {
         /// <summary>
         /// Copies the look and date settings of the first day grid onto the second grid, which
