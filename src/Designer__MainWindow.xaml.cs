@@ -258,7 +258,7 @@ namespace Designer
                             // m_nFirstDay up to m_nLastDay, are exported.
                             if (m_nProductType.Equals((byte) MyResources.enumProductType.TageskalenderMitMV))
                             {
-                                nFirstDay = m_DateControl.m_nFirstDay;
+                                nFirstDay = m_DateControl.m_nFirstDay - 1;
                                 nLastDay = m_DateControl.m_nLastDay;
 
                                 // m_nMonth -> Monat 1 - 12 ermitteln
@@ -878,9 +878,9 @@ namespace Designer
                     myMonthThumbControl.Visibility = Visibility.Visible;
                     myMonthThumbControl.m_bHasFocus = true;
 
-                    // For the Urlaubsplaner the thumb keeps its sizes. The other types get the
-                    // stored relative column width and row height applied again.
-                    if (m_nProductType != (byte) MyResources.enumProductType.Urlaubsplaner)
+                    // For product type 2 (Jahreskalender) the thumb keeps its sizes. The other types
+                    // get the stored relative column width and row height applied again.
+                    if (m_nProductType != 2)
                     {
                         myMonthThumbControl.SetColumnWidth(myMonthThumbControl.m_dColumnWidthRel);
                         myMonthThumbControl.SetRowHeight(myMonthThumbControl.m_dRowHeightRel);
@@ -895,7 +895,7 @@ namespace Designer
                     myMonthThumbControl.ReloadCalendarCollection(); 
 
                     myMonthThumbControl.SetDates( nYear, 
-                                                  (ComboMonthThumbSelectMonth.SelectedIndex + 1));
+                                                  (ComboMonthThumbSelectMonth.SelectedIndex + 1), false);
 
                     // damit bei Klick auf Plus neue Monatsvorschau eine Zeile weiter unten angezeigt wird
                     myMonthThumbControl.m_PosXRel = 2 + nCurrentNumberOfMonthThumbs;
@@ -971,7 +971,7 @@ namespace Designer
                         myMonthThumbControl.ReloadCalendarCollection();
 
                         myMonthThumbControl.SetDates( nYear, 
-                                                      (ComboMonthThumbSelectMonth.SelectedIndex + 1));
+                                                      (ComboMonthThumbSelectMonth.SelectedIndex + 1), false);
 
                         break;
                     }

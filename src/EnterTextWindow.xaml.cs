@@ -135,8 +135,8 @@ namespace Designer
                             }
                             // DeleteDirectory only removes an empty directory, so the project's
                             // files and its images, thumbs and clipboard subfolders are cleared
-                            // before this call.
-                            isf.DeleteDirectory(m_strText01);
+                            // first; DeleteProject clears the other subfolders (undo, preview, ...).
+                            ((MainWindow)Application.Current.MainWindow).DeleteProject(m_strText01);
                         }
                         else
                         {

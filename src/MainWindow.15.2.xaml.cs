@@ -700,7 +700,8 @@ namespace Designer
 						break;
 
 					monthThumbControl.m_bSchoolHolidays = (bool)CheckMonthThumbsSchoolHolidays.IsChecked;
-					monthThumbControl.m_strSchoolHolidaysCountry = ComboMonthThumbsSchoolHolidaysLaender.SelectedItem.ToString();
+					monthThumbControl.m_strSchoolHolidaysCountry = ((ComboBoxItem)ComboMonthThumbsSchoolHolidaysLaender.SelectedItem).Content.ToString();
+					monthThumbControl.m_strSchoolHolidaysCountryCode = ((ComboBoxItem)ComboMonthThumbsSchoolHolidaysLaender.SelectedItem).Tag.ToString();
 					monthThumbControl.SetDates(monthThumbControl.m_nYear, monthThumbControl.m_nMonth, true);
 				}
 

@@ -1087,6 +1087,9 @@ namespace Designer
  
         Date_SelectionChanged(true);
       }
+
+      // The school holidays are loaded per year, so they are loaded again for the new year.
+      SetSchoolHolidays();
     }
 
     private void ComboYear_SelectionChanged(object sender, System.Windows.Controls.SelectionChangedEventArgs e)
@@ -1197,6 +1200,7 @@ namespace Designer
               // In the weekly product, going back past the first month of a year lands on the last
               // entry of the month list that AddMonthItems built for the earlier year.
               ComboMonth.SelectedIndex = ComboMonth.Items.Count - 1;
+              SetSchoolHolidays();
             }
           }
           else if (this.m_nProductType == 0 || 3 == m_nProductType)
@@ -1210,6 +1214,7 @@ namespace Designer
               // standard and deluxe products that is 12. For the product types handled in this
               // branch, the switch above may leave it at 1.
               ComboMonth.SelectedIndex = nMaxIndex;
+              SetSchoolHolidays();
             }
           }
         }

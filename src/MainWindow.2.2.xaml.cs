@@ -184,23 +184,6 @@ namespace Designer
                 // Index 0 here is "Alle", so selecting 1 starts on the first state, not on all
                 // states.
                 ComboFeiertageLaender.SelectedIndex = 1;
-                ComboSchoolHolidaysLaender.Items.Add("Baden-Württemberg");
-                ComboSchoolHolidaysLaender.Items.Add("Bayern");
-                ComboSchoolHolidaysLaender.Items.Add("Berlin");
-                ComboSchoolHolidaysLaender.Items.Add("Brandenburg");
-                ComboSchoolHolidaysLaender.Items.Add("Bremen");
-                ComboSchoolHolidaysLaender.Items.Add("Hamburg");
-                ComboSchoolHolidaysLaender.Items.Add("Hessen");
-                ComboSchoolHolidaysLaender.Items.Add("Mecklenburg-Vorpommern");
-                ComboSchoolHolidaysLaender.Items.Add("Niedersachsen");
-                ComboSchoolHolidaysLaender.Items.Add("Nordrhein-Westfalen");
-                ComboSchoolHolidaysLaender.Items.Add("Rheinland-Pfalz");
-                ComboSchoolHolidaysLaender.Items.Add("Saarland");
-                ComboSchoolHolidaysLaender.Items.Add("Sachsen");
-                ComboSchoolHolidaysLaender.Items.Add("Sachsen-Anhalt");
-                ComboSchoolHolidaysLaender.Items.Add("Schleswig-Holstein");
-                ComboSchoolHolidaysLaender.Items.Add("Thüringen");
-                ComboSchoolHolidaysLaender.SelectedIndex = 0;
                 ComboFeiertageLaenderSchweiz.Items.Add("Aargau");
                 ComboFeiertageLaenderSchweiz.Items.Add("Bern");
                 ComboFeiertageLaenderSchweiz.Items.Add("Tessin");
@@ -258,23 +241,7 @@ namespace Designer
                 ComboMonthThumbsFeiertageLaenderAu.Items.Add("Wien");
                 ComboMonthThumbsFeiertageLaenderAu.SelectedIndex = 0;
 
-                ComboMonthThumbsSchoolHolidaysLaender.Items.Add("Baden-Württemberg");
-                ComboMonthThumbsSchoolHolidaysLaender.Items.Add("Bayern");
-                ComboMonthThumbsSchoolHolidaysLaender.Items.Add("Berlin");
-                ComboMonthThumbsSchoolHolidaysLaender.Items.Add("Brandenburg");
-                ComboMonthThumbsSchoolHolidaysLaender.Items.Add("Bremen");
-                ComboMonthThumbsSchoolHolidaysLaender.Items.Add("Hamburg");
-                ComboMonthThumbsSchoolHolidaysLaender.Items.Add("Hessen");
-                ComboMonthThumbsSchoolHolidaysLaender.Items.Add("Mecklenburg-Vorpommern");
-                ComboMonthThumbsSchoolHolidaysLaender.Items.Add("Niedersachsen");
-                ComboMonthThumbsSchoolHolidaysLaender.Items.Add("Nordrhein-Westfalen");
-                ComboMonthThumbsSchoolHolidaysLaender.Items.Add("Rheinland-Pfalz");
-                ComboMonthThumbsSchoolHolidaysLaender.Items.Add("Saarland");
-                ComboMonthThumbsSchoolHolidaysLaender.Items.Add("Sachsen");
-                ComboMonthThumbsSchoolHolidaysLaender.Items.Add("Sachsen-Anhalt");
-                ComboMonthThumbsSchoolHolidaysLaender.Items.Add("Schleswig-Holstein");
-                ComboMonthThumbsSchoolHolidaysLaender.Items.Add("Thüringen");
-                ComboMonthThumbsSchoolHolidaysLaender.SelectedIndex = 0;
+                GetSubdivision4Holidays();
 
                 ListImageFramesThumbs.SelectedIndex = 0;
 
@@ -387,6 +354,7 @@ namespace Designer
                 m_SmartGuideV.Opacity = 0.6;
                 m_SmartGuideV.Cursor = Cursors.SizeWE;
                 m_SmartGuideV.DragDelta += new System.Windows.Controls.Primitives.DragDeltaEventHandler(theSmartGuideV_DragDelta);
+                m_SmartGuideV.MouseMove += new MouseEventHandler(M_SmartGuideV_MouseMove);
                 Panel.SetZIndex(m_SmartGuideV, 200);
                 // The vertical guide is pinned to the top and the horizontal guide to the left
                 // edge. Dragging then only moves each guide along its one axis.
@@ -395,6 +363,7 @@ namespace Designer
                 m_SmartGuideH.Opacity = 0.6;
                 m_SmartGuideH.Cursor = Cursors.SizeNS;
                 m_SmartGuideH.DragDelta += new System.Windows.Controls.Primitives.DragDeltaEventHandler(theSmartGuideH_DragDelta);
+                m_SmartGuideH.MouseMove += new MouseEventHandler(M_SmartGuideH_MouseMove);
                 Panel.SetZIndex(m_SmartGuideH, 201);
                 Canvas.SetLeft(m_SmartGuideH, 0d);
                 // The page canvas, background rectangle and border take the page size. The binding
@@ -419,11 +388,19 @@ namespace Designer
                 {
                     AddError("UserControl_Loaded", ex.Message);
                 }
+                // Until the licence code is registered (ButtonLicenseRegister_Click stores IsX86 and
+                // then shows the layout and expert tabs and hides its own), only the licence tab is
+                // offered in their place.
+                TabLicense.Visibility = Designer.Properties.Settings.Default.IsX86 ? Visibility.Collapsed : Visibility.Visible;
+                TabLayout.Visibility = TabExperte.Visibility = Designer.Properties.Settings.Default.IsX86 ? Visibility.Visible : Visibility.Collapsed;
+                if (!Designer.Properties.Settings.Default.IsX86) TabLicense.IsSelected = true;
+                GetBroadcastMessage();
                 GetAvailableIS();
                 GetSelfDefinedColors();
                 // GetSettings runs after the image pool exists, because it pushes the
                 // colour-profile flag into every image control.
                 GetSettings();
+                CheckProjektAutoFolderOnStartup();
                 // Set last, so handlers that check it ignore the events raised while the controls
                 // above were filled and preset.
                 m_bInitReady = true;

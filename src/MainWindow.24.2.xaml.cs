@@ -155,7 +155,7 @@ namespace Designer
                     img.NoCropping();
                     img.m_bCenterY = false;
                     CheckImageCenterY.IsChecked = false;
-                    img.ShowFrame(false, 0, "Frame/001.png", false);
+                    img.ShowFrame(false, 0, "Frames/001.png", false);
 
                     // When a project is already open, opacity and the loaded image source are
                     // kept. Only a fresh load clears them.
@@ -661,9 +661,9 @@ namespace Designer
                                                     m_DateControl.m_bSchoolHolidays = true;
                                                     CheckSchoolHolidays.IsChecked = true;
                                                     m_DateControl.m_strSchoolHolidaysCountry = reader.Value;
-                                                    foreach (string strItem in ComboSchoolHolidaysLaender.Items)
+                                                    foreach (ComboBoxItem strItem in ComboSchoolHolidaysLaender.Items)
                                                     {
-                                                        if (strItem.Equals(m_DateControl.m_strSchoolHolidaysCountry))
+                                                        if (strItem.Content.ToString().Equals(m_DateControl.m_strSchoolHolidaysCountry))
                                                         {
                                                             ComboSchoolHolidaysLaender.SelectedItem = strItem;
                                                             break;
@@ -745,6 +745,21 @@ namespace Designer
                                                             // in the reset.
                                                             img.m_bKeepImageRatio = Convert.ToBoolean(reader.Value); // true nur wenn vorhanden
                                                             break;
+                                                        case "ImageOtherRatioMoveH":
+                                                            img.m_nImageOtherRatioMoveH = Convert.ToInt32(reader.Value);
+                                                            break;
+                                                        case "ImageOtherRatioMoveV":
+                                                            img.m_nImageOtherRatioMoveV = Convert.ToInt32(reader.Value);
+                                                            break;
+                                                        case "ImageZoom":
+                                                            img.m_nImageZoom = Convert.ToInt32(reader.Value);
+                                                            break;
+                                                        case "ImageZoomMoveH":
+                                                            img.m_nImageZoomMoveH = Convert.ToInt32(reader.Value);
+                                                            break;
+                                                        case "ImageZoomMoveV":
+                                                            img.m_nImageZoomMoveV = Convert.ToInt32(reader.Value);
+                                                            break;
                                                         case "Height":
                                                             img.SetHeight(Convert.ToDouble(reader.Value.Replace(",", ".")));
                                                             break;
@@ -759,6 +774,9 @@ namespace Designer
                                                             img.m_nZIndex = Convert.ToInt32(reader.Value.Replace(",", "."));
                                                             break;
 
+                                                        case "Skew":
+                                                            img.ShowSkew(Convert.ToBoolean(reader.Value), false);
+                                                            break;
                                                         case "SkewX":
                                                             img.SetSkewX(Convert.ToDouble(reader.Value.Replace(",", ".")), false);
                                                             break;
@@ -773,6 +791,9 @@ namespace Designer
                                                             break;
                                                         case "StrokeDistance":
                                                             img.SetStrokeDistance(Convert.ToDouble(reader.Value.Replace(",", ".")), false);
+                                                            break;
+                                                        case "RoundedCorners":
+                                                            img.ShowRoundedCorners(Convert.ToBoolean(reader.Value), false);
                                                             break;
                                                         case "StrokeRadius":
                                                             img.SetRoundedCorners(Convert.ToDouble(reader.Value.Replace(",", ".")), false);
@@ -833,11 +854,9 @@ namespace Designer
                                                             break;
                                                         case "MirrorStrength":
                                                             // A saved strength above 100 is capped to 100.
-                                                            // Otherwise the value read from the file is not
-                                                            // assigned here, and the stored strength
-                                                            // m_dMirrorStrength is applied as it is.
                                                             if (Convert.ToDouble(reader.Value.Replace(",", ".")) > 100)
                                                                 img.m_dMirrorStrength = 100;
+                                                            else img.m_dMirrorStrength = Convert.ToDouble(reader.Value.Replace(",", "."));
                                                             img.SetMirrorStrength(img.m_dMirrorStrength);
                                                             break;
 
@@ -1286,6 +1305,7 @@ namespace Designer
                                                         case "MirrorStrength":
                                                             if (Convert.ToDouble(reader.Value.Replace(",", ".")) > 100)
                                                                 txtFeld.m_dMirrorStrength = 100;
+                                                            else txtFeld.m_dMirrorStrength = Convert.ToDouble(reader.Value.Replace(",", "."));
                                                             txtFeld.SetMirrorStrength(txtFeld.m_dMirrorStrength);
                                                             break;
 
@@ -1541,6 +1561,9 @@ namespace Designer
                                                             break;
                                                         case "SchoolHolidaysCountry":
                                                             thumb.m_strSchoolHolidaysCountry = reader.Value;
+                                                            break;
+                                                        case "SchoolHolidaysCountryCode":
+                                                            thumb.m_strSchoolHolidaysCountryCode = reader.Value;
                                                             break;
                                                         case "colorSchoolHolidays":
                                                             textColor.A = byte.Parse(reader.Value.Substring(1, 2), System.Globalization.NumberStyles.HexNumber);
@@ -1899,6 +1922,9 @@ namespace Designer
                                                             break;
                                                         case "WeekNumbersPosition":
                                                             m_DateControl.m_strWeekNumbersPosition = reader.Value;
+                                                            break;
+                                                        case "SchoolHolidaysCountryCode":
+                                                            m_DateControl.m_strSchoolHolidaysCountryCode = reader.Value;
                                                             break;
 
                                                         case "FreeDaysColor":

@@ -133,7 +133,7 @@ namespace Designer
         /// finally the project folder. Any other subfolder makes the final DeleteDirectory fail,
         /// which is reported in the message box. A project folder that does not exist is ignored.
         /// </summary>
-        private void DeleteProject(String strSelectedProject)
+        internal void DeleteProject(String strSelectedProject)
         {
             try
             {

@@ -452,7 +452,7 @@ namespace Designer
                     // SSL is never enabled for the one server compared here. Other servers get SSL
                     // unless CheckNoSSL is checked, and an indeterminate (null) check state also
                     // leaves SSL off.
-                    if (!m_strServer.Equals("ftp://www.photo-print.example"))
+                    if (!m_strServer.Equals("ftp://www.shop-online.example"))
                     {
                         if (CheckNoSSL.IsChecked == false)
                             OrdnerHochladen.EnableSsl = true;
@@ -486,7 +486,7 @@ namespace Designer
                     AddUploadInfoListBox("Erstelle Auftragsdaten", 0);
                     AddLog("Info.. [SendOrder] Erstelle Auftragsdaten");
                     FtpWebRequest FtpReq = (FtpWebRequest)WebRequest.Create(m_strServer + "/" + m_strFolder4Upload + "/OrderData.xml");
-                    if (!m_strServer.Equals("ftp://www.photo-print.example"))
+                    if (!m_strServer.Equals("ftp://www.shop-online.example"))
                     {
                         if (CheckNoSSL.IsChecked == false)
                             FtpReq.EnableSsl = true;

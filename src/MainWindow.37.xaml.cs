@@ -8,6 +8,8 @@ using PdfSharp.Drawing;
 using System.Windows.Interop;
 using System.ComponentModel;
 using System.Windows.Media.Effects;
+using System.Windows.Media.Animation;
+using System.Windows.Data;
 
 using Xceed.Wpf.Toolkit;
 using System.Windows.Shapes;
@@ -928,15 +930,16 @@ namespace Designer
             Closing += Window_Closing;
 
             MainDockPanel = new DockPanel();
-            Content = MainDockPanel;
+            Content = new Grid { Children = { MainDockPanel } };
             InfoPanel = AddTo(MainDockPanel, new StackPanel());
             DockPanel.SetDock(InfoPanel, Dock.Top);
             InfoPanel_Text = AddTo(InfoPanel, new TextBlock());
-            InfoPanel02 = AddTo(MainDockPanel, new StackPanel());
-            DockPanel.SetDock(InfoPanel02, Dock.Top);
+            ((Grid)Content).Children.Add(InfoPanel02 = new StackPanel());
+            InfoPanel02.Visibility = Visibility.Collapsed;
             InfoPanel_Text02 = AddTo(InfoPanel02, new TextBlock());
             PanelBroadcast = AddTo(MainDockPanel, new StackPanel());
             DockPanel.SetDock(PanelBroadcast, Dock.Top);
+            PanelBroadcast.Visibility = Visibility.Collapsed;
             TextBroadcast = AddTo(PanelBroadcast, new TextBlock());
             AddTo(PanelBroadcast, new Button()).Click += BroadcastHide_Click;
             MainTabControl = AddTo(MainDockPanel, new TabControl());
@@ -963,6 +966,7 @@ namespace Designer
             var layout = ContentPanel(TabLayout);
 
             BoxInfoImportProject = AddTo(layout, new StackPanel());
+            BoxInfoImportProject.Visibility = Visibility.Collapsed;
             InfoImportProject01 = AddTo(BoxInfoImportProject, new TextBox());
             InfoImportProject02 = AddTo(BoxInfoImportProject, new TextBox());
             ProgressImportProject = AddTo(BoxInfoImportProject, new ProgressBar());
@@ -1043,13 +1047,28 @@ namespace Designer
             Grid_Templates_Labor_Din = AddTo(PanelTemplatesPhotoCalendars, new Grid());
             ComboProductSizes = AddTo(Grid_Templates_Labor_Din, new ComboBox());
             ComboProductSizes.SelectionChanged += ComboProductSizes_SelectionChanged;
+            // Size items hold the size text that GetPageSizeTemplate and GetPageSize compare; the
+            // list is the one of ComboOpenedProductSizes, with 20x30 (index 9) preselected.
+            foreach (string strSize in new[] { "10x10", "10x20", "13x13", "13x30", "13x45", "15x15", "15x23", "15x30", "15x45", "20x30", "30x30", "30x45", "30x61", "41x61", "61x61" })
+                AddItem(ComboProductSizes).Content = strSize;
+            ComboProductSizes.SelectedIndex = 9;
             ComboProductSizesDIN = AddTo(Grid_Templates_Labor_Din, new ComboBox());
             ComboProductSizesDIN.SelectionChanged += ComboProductSizesDIN_SelectionChanged;
+            // GetPageSizeTemplate knows the DIN sizes A4 and A3.
+            foreach (string strSize in new[] { "A4", "A3" })
+                AddItem(ComboProductSizesDIN).Content = strSize;
+            ComboProductSizesDIN.SelectedIndex = 0;
             PanelTemplatesFormats = AddTo(PanelTemplatesPhotoCalendars, new StackPanel());
             ComboProductFormat = AddTo(PanelTemplatesFormats, new ComboBox());
             ComboProductFormat.SelectionChanged += ComboProductFormat_SelectionChanged;
+            // Format combos are read by index: 0 portrait, 1 landscape.
+            AddItem(ComboProductFormat); AddItem(ComboProductFormat);
+            ComboProductFormat.SelectedIndex = 0;
             ComboProductType = AddTo(PanelTemplatesPhotoCalendars, new ComboBox());
             ComboProductType.SelectionChanged += ComboProductType_SelectionChanged;
+            // The index is the product type (0 to 4) that the calendar code tests.
+            for (int i = 0; i < 5; i++) AddItem(ComboProductType);
+            ComboProductType.SelectedIndex = 0;
             ButtonApplyTemplate = AddTo(PanelTemplatesPhotoCalendars, new Button());
             ButtonApplyTemplate.Click += ButtonApplyTemplate_Click;
             TextSelectedTemplate = AddTo(PanelTemplatesPhotoCalendars, new TextBlock());
@@ -1069,9 +1088,14 @@ namespace Designer
             // This size combo has no SelectionChanged handler, unlike the size combos of the other
             // product panels.
             ComboProductSizes_BoxCalendar = AddTo(PanelTemplatesBoxCalendars, new ComboBox());
+            foreach (string strSize in new[] { "10x15", "13x19", "20x30" })
+                AddItem(ComboProductSizes_BoxCalendar).Content = strSize;
+            ComboProductSizes_BoxCalendar.SelectedIndex = 0;
             PanelTemplatesFormats_BoxCalendar = AddTo(PanelTemplatesBoxCalendars, new StackPanel());
             ComboProductFormat_BoxCalendar = AddTo(PanelTemplatesFormats_BoxCalendar, new ComboBox());
             ComboProductFormat_BoxCalendar.SelectionChanged += ComboProductFormat_BoxCalendar_SelectionChanged;
+            AddItem(ComboProductFormat_BoxCalendar); AddItem(ComboProductFormat_BoxCalendar);
+            ComboProductFormat_BoxCalendar.SelectedIndex = 0;
             ButtonApplyTemplate_BoxCalendar = AddTo(PanelTemplatesBoxCalendars, new Button());
             // Shares its handler with ButtonApplyTemplate, so that handler serves both the photo
             // calendar panel and the box calendar panel.
@@ -1082,9 +1106,14 @@ namespace Designer
             PanelTemplatesCountdownCalendar = AddTo(templates, new StackPanel());
             ComboProductSizesCountdownCalendar = AddTo(PanelTemplatesCountdownCalendar, new ComboBox());
             ComboProductSizesCountdownCalendar.SelectionChanged += ComboProductSizesCountdownCalendar_SelectionChanged;
+            foreach (string strSize in new[] { "20x30", "30x30" })
+                AddItem(ComboProductSizesCountdownCalendar).Content = strSize;
+            ComboProductSizesCountdownCalendar.SelectedIndex = 0;
             PanelTemplatesFormatsCountdownCalendar = AddTo(PanelTemplatesCountdownCalendar, new StackPanel());
             ComboProductFormatCountdownCalendar = AddTo(PanelTemplatesFormatsCountdownCalendar, new ComboBox());
             ComboProductFormatCountdownCalendar.SelectionChanged += ComboProductFormatCountdownCalendar_SelectionChanged;
+            AddItem(ComboProductFormatCountdownCalendar); AddItem(ComboProductFormatCountdownCalendar);
+            ComboProductFormatCountdownCalendar.SelectedIndex = 0;
             ButtonApplyTemplateCountdownCalendar = AddTo(PanelTemplatesCountdownCalendar, new Button());
             ButtonApplyTemplateCountdownCalendar.Click += ButtonApplyTemplateCountdownCalendar_Click;
             TextSelectedTemplateCountdownCalendar = AddTo(PanelTemplatesCountdownCalendar, new TextBlock());
@@ -1098,9 +1127,16 @@ namespace Designer
             PanelCollage_SyriRelSize = AddTo(PanelTemplatesCollage, new StackPanel());
             ComboProductSizesCollage = AddTo(PanelCollage_SyriRelSize, new ComboBox());
             ComboProductSizesCollage.SelectionChanged += ComboProductSizesCollage_SelectionChanged;
+            // Collage templates exist for the ratios 1_1, 1_2, 2_1, 2_3 and 3_2 (card_*), so the
+            // 1:3 sizes 13x45 and 15x45 are left out.
+            foreach (string strSize in new[] { "10x10", "10x20", "13x13", "13x30", "15x15", "15x23", "15x30", "20x30", "30x30", "30x45", "30x61", "41x61", "61x61" })
+                AddItem(ComboProductSizesCollage).Content = strSize;
+            ComboProductSizesCollage.SelectedIndex = 7;
             PanelTemplatesFormatsCollage = AddTo(PanelCollage_SyriRelSize, new StackPanel());
             ComboProductFormatCollage = AddTo(PanelTemplatesFormatsCollage, new ComboBox());
             ComboProductFormatCollage.SelectionChanged += ComboProductFormatCollage_SelectionChanged;
+            AddItem(ComboProductFormatCollage); AddItem(ComboProductFormatCollage);
+            ComboProductFormatCollage.SelectedIndex = 0;
             ButtonApplyTemplateCollage = AddTo(PanelTemplatesCollage, new Button());
             ButtonApplyTemplateCollage.Click += ButtonApplyTemplateCollage_Click;
             RadioCollage_CustomerSize = AddTo(PanelTemplatesCollage, new RadioButton());
@@ -1116,8 +1152,15 @@ namespace Designer
             GridTemplatesGreetingCards = AddTo(PanelTemplatesGreetingCard, new Grid());
             ComboProductThemaGreetingCard = AddTo(GridTemplatesGreetingCards, new ComboBox());
             ComboProductThemaGreetingCard.SelectionChanged += ComboProductThemaGreetingCard_SelectionChanged;
+            // The theme text is the template folder name under templates/gruss (CopyTemplates2IS).
+            foreach (string strThema in new[] { "Liebe", "Neutral", "Ostern", "Schule", "Trauer", "Weihnachten" })
+                AddItem(ComboProductThemaGreetingCard).Content = strThema;
+            ComboProductThemaGreetingCard.SelectedIndex = 0;
             ComboProductSizesGreetingCard = AddTo(GridTemplatesGreetingCards, new ComboBox());
             ComboProductSizesGreetingCard.SelectionChanged += ComboProductSizesGreetingCard_SelectionChanged;
+            foreach (string strSize in new[] { "10x15", "13x19", "10x20" })
+                AddItem(ComboProductSizesGreetingCard).Content = strSize;
+            ComboProductSizesGreetingCard.SelectedIndex = 0;
             PanelTemplatesFormatsGreetingCard = AddTo(GridTemplatesGreetingCards, new StackPanel());
             ComboProductFormatGreetingCard = AddTo(PanelTemplatesFormatsGreetingCard, new ComboBox());
             ComboProductFormatGreetingCard.SelectionChanged += ComboProductFormatGreetingCard_SelectionChanged;
@@ -1125,8 +1168,13 @@ namespace Designer
             // entry directly. Any items added later come after it in the combo.
             ItemGreetingCardFormatHoch = new ComboBoxItem();
             ComboProductFormatGreetingCard.Items.Add(ItemGreetingCardFormatHoch);
+            AddItem(ComboProductFormatGreetingCard);
+            ComboProductFormatGreetingCard.SelectedIndex = 0;
             ComboProductGreetingCard_Style = AddTo(GridTemplatesGreetingCards, new ComboBox());
             ComboProductGreetingCard_Style.SelectionChanged += ComboProductGreetingCard_Style_SelectionChanged;
+            // The index is the card type 0 to 3 (UpdateOrderSettings).
+            for (int i = 0; i < 4; i++) AddItem(ComboProductGreetingCard_Style);
+            ComboProductGreetingCard_Style.SelectedIndex = 0;
             ButtonApplyTemplateGreetingCard = AddTo(PanelTemplatesGreetingCard, new Button());
             ButtonApplyTemplateGreetingCard.Click += ButtonApplyTemplateGreetingCard_Click;
             TextSelectedTemplateGreetingCard = AddTo(PanelTemplatesGreetingCard, new TextBlock());
@@ -1226,7 +1274,12 @@ namespace Designer
             BuildDaysExpander();
             BuildMonthThumbsExpander();
             BuildObjectExpanders();
-            TextInfoApplySetting = AddTo(right, new TextBlock());
+            TextInfoApplySetting = AddTo(right, new TextBlock { Opacity = 0 });
+            var storyApplySetting = new Storyboard();
+            storyApplySetting.Children.Add(new DoubleAnimation(0, 1, System.TimeSpan.FromSeconds(2)) { AutoReverse = true });
+            Storyboard.SetTarget(storyApplySetting, TextInfoApplySetting);
+            Storyboard.SetTargetProperty(storyApplySetting, new PropertyPath(UIElement.OpacityProperty));
+            Resources.Add("Storyboard_TextApplySetting", storyApplySetting);
 
             // The color and font selectors go into the same right-hand panel after the expanders,
             // so they appear below the settings.
@@ -1237,6 +1290,7 @@ namespace Designer
             // left between the two side panels.
             ViewBox01 = AddTo(DockEditor, new ScrollViewer());
             ViewBox01.KeyDown += ViewBox01_KeyDown;
+            ViewBox01.MouseDoubleClick += ViewBox01_MouseDoubleClick;
             // A Viewbox scales the canvas to the available space. The page keeps its own
             // coordinates, and only the zoom changes.
             ViewBox02 = new Viewbox();
@@ -1300,18 +1354,28 @@ namespace Designer
             CheckImageKeepRatio.Click += CheckImageKeepRatio_Click;
             SliderImageOtherRatioMoveH = AddTo(size, new Slider());
             SliderImageOtherRatioMoveH.ValueChanged += SliderImageOtherRatioMove_ValueChanged;
+            SliderImageOtherRatioMoveH.AddHandler(Thumb.DragStartedEvent, new RoutedEventHandler(Slider_DragStarted));
+            SliderImageOtherRatioMoveH.AddHandler(Thumb.DragCompletedEvent, new RoutedEventHandler(Slider_DragCompleted));
             SliderImageOtherRatioMoveV = AddTo(size, new Slider());
             SliderImageOtherRatioMoveV.ValueChanged += SliderImageOtherRatioMove_ValueChanged;
+            SliderImageOtherRatioMoveV.AddHandler(Thumb.DragStartedEvent, new RoutedEventHandler(Slider_DragStarted));
+            SliderImageOtherRatioMoveV.AddHandler(Thumb.DragCompletedEvent, new RoutedEventHandler(Slider_DragCompleted));
             // The two offset sliders share the zoom handler, which applies zoom and both offsets
             // together.
             SliderImageZoom = AddTo(size, new Slider());
             SliderImageZoom.ValueChanged += SliderImageZoom_ValueChanged;
+            SliderImageZoom.AddHandler(Thumb.DragStartedEvent, new RoutedEventHandler(Slider_DragStarted));
+            SliderImageZoom.AddHandler(Thumb.DragCompletedEvent, new RoutedEventHandler(Slider_DragCompleted));
             ImageZoomMoveH = AddTo(size, new StackPanel());
             SliderImageZoomMoveH = AddTo(ImageZoomMoveH, new Slider());
             SliderImageZoomMoveH.ValueChanged += SliderImageZoom_ValueChanged;
+            SliderImageZoomMoveH.AddHandler(Thumb.DragStartedEvent, new RoutedEventHandler(Slider_DragStarted));
+            SliderImageZoomMoveH.AddHandler(Thumb.DragCompletedEvent, new RoutedEventHandler(Slider_DragCompleted));
             ImageZoomMoveV = AddTo(size, new StackPanel());
             SliderImageZoomMoveV = AddTo(ImageZoomMoveV, new Slider());
             SliderImageZoomMoveV.ValueChanged += SliderImageZoom_ValueChanged;
+            SliderImageZoomMoveV.AddHandler(Thumb.DragStartedEvent, new RoutedEventHandler(Slider_DragStarted));
+            SliderImageZoomMoveV.AddHandler(Thumb.DragCompletedEvent, new RoutedEventHandler(Slider_DragCompleted));
 
             UpDownImageBorderRadius = AddTo(PanelImageSettings, new DoubleUpDown());
             UpDownImageBorderRadius.ValueChanged += UpDownImageBorderRadius_ValueChanged;
@@ -1319,6 +1383,8 @@ namespace Designer
             CheckImageCornerRadius.Click += CheckImageCornerRadius_Click;
             SliderImageCornerRadius = AddTo(PanelImageSettings, new Slider());
             SliderImageCornerRadius.ValueChanged += SliderImageCornerRadius_ValueChanged;
+            SliderImageCornerRadius.AddHandler(Thumb.DragStartedEvent, new RoutedEventHandler(Slider_DragStarted));
+            SliderImageCornerRadius.AddHandler(Thumb.DragCompletedEvent, new RoutedEventHandler(Slider_DragCompleted));
             // CheckImageBorderNONE, CheckImageBorder, CheckImageEffektShadow and
             // CheckImageEffektFrame share PanelImageSettings and form one radio group, so border,
             // shadow and frame exclude each other.
@@ -1461,6 +1527,7 @@ namespace Designer
             RadioImagesOnline_ThemaCustomer = AddTo(online, new RadioButton());
             RadioImagesOnline_ThemaCustomer.Click += RadioImagesOnline_ThemaCustomer_Click;
             ListImagesOnlineThumbs = AddTo(online, new ListBox());
+            ListImagesOnlineThumbs.MouseDoubleClick += ListImagesOnlineThumbs_MouseDoubleClick;
             ButtonReplaceOnlineImage = AddTo(online, new Button());
             ButtonReplaceOnlineImage.Click += ButtonReplaceOnlineImage_Click;
             ButtonAddOnlineImage = AddTo(online, new Button());
@@ -1506,9 +1573,10 @@ namespace Designer
             ColorPickerBackground2.Click += ColorPickerBackground2_Click;
             ButtonBackgroundImage = AddTo(background, new Button());
             ButtonBackgroundImage.Click += ButtonBackgroundImage_Click;
-            ComboBackgroundPatterns = AddTo(background, new ComboBox());
+            var patterns = AddTo(GridBackgroundRadios, new StackPanel { Orientation = Orientation.Horizontal });
+            ComboBackgroundPatterns = AddTo(patterns, new ComboBox());
             ComboBackgroundPatterns.SelectionChanged += ComboBackgroundPatterns_SelectionChanged;
-            BackgroundPatternsAnzahl = AddTo(background, new IntegerUpDown());
+            BackgroundPatternsAnzahl = AddTo(patterns, new IntegerUpDown());
             BackgroundPatternsAnzahl.ValueChanged += BackgroundPatternsAnzahl_ValueChanged;
             GridBackgroundSettings = AddTo(background, new Grid());
             LinearGradientStartX = AddTo(GridBackgroundSettings, new DoubleUpDown());
@@ -1959,6 +2027,11 @@ namespace Designer
             ButtonAddMonthThumb = AddTo(thumbs, new Button());
             ButtonAddMonthThumb.Click += ButtonAddMonthThumb_Click;
             ComboMonthThumbSelectMonth = AddTo(thumbs, new ComboBox());
+            // January to December: SelectedIndex + 1 is the month of the thumb. Filled before the
+            // handler is attached, so the first selection raises nothing.
+            foreach (string strMonth in new[] { "Januar", "Februar", "März", "April", "Mai", "Juni", "Juli", "August", "September", "Oktober", "November", "Dezember" })
+                ComboMonthThumbSelectMonth.Items.Add(strMonth);
+            ComboMonthThumbSelectMonth.SelectedIndex = 0;
             ComboMonthThumbSelectMonth.SelectionChanged += ComboMonthThumbSelectMonth_SelectionChanged;
             ComboMonthThumbSelectYear = AddTo(thumbs, new ComboBox());
             ComboMonthThumbSelectYear.SelectionChanged += ComboMonthThumbSelectYear_SelectionChanged;
@@ -2102,6 +2175,11 @@ namespace Designer
             UpDownClipArtRotationZ = AddTo(cliparts, new DoubleUpDown());
             UpDownClipArtRotationZ.ValueChanged += UpDownClipArtRotationZ_ValueChanged;
             ComboClips_Selection = AddTo(cliparts, new ComboBox());
+            foreach (string strClips in new[] { "Liebe", "Ostern", "Pflanzen", "Schule", "Tiere", "Weihnachten" })
+            {
+                AddItem(ComboClips_Selection).Content = strClips;
+            }
+            ComboClips_Selection.SelectedIndex = 0;
             ComboClips_Selection.SelectionChanged += ComboClips_Selection_SelectionChanged;
             ComboClips_Love = AddTo(cliparts, new ComboBox());
             // All six themed clip art combos share ComboClips_SelectionChanged, which must tell
@@ -2180,7 +2258,12 @@ namespace Designer
             RadioBackgroundLine_LinearGradient.Click += OnSetLineColor;
             ColorPickerLinesBackground2 = AddTo(PanelLinesControls, new Button());
             ColorPickerLinesBackground2.Click += ColorPickerLinesBackground2_Click;
-            TextInfoLineWarning = AddTo(PanelLinesControls, new TextBlock());
+            TextInfoLineWarning = AddTo(PanelLinesControls, new TextBlock { Opacity = 0 });
+            var storyLineWarning = new Storyboard();
+            storyLineWarning.Children.Add(new DoubleAnimation(0, 1, System.TimeSpan.FromSeconds(2)) { AutoReverse = true });
+            Storyboard.SetTarget(storyLineWarning, TextInfoLineWarning);
+            Storyboard.SetTargetProperty(storyLineWarning, new PropertyPath(UIElement.OpacityProperty));
+            Resources.Add("Storyboard_TextInfoLineWarning", storyLineWarning);
 
             ExpanderApplySettings = AddTo(PanelEditorExpanders, new Expander());
             ExpanderApplySettings.Expanded += ExpanderApplySettings_Expanded;
@@ -2265,19 +2348,19 @@ namespace Designer
             colorValues.Children.Add(UpDownColorAlpha);
             UpDownColorAlpha.ValueChanged += UpDownColorAlpha_ValueChanged;
 
-            ListPredefinedColorsBasic = AddTo(PanelEditorSelectColors, new ListBox());
+            ListPredefinedColorsBasic = AddTo(PanelEditorSelectColors, new ListBox { ItemsSource = new PredefinedColorsBasic(), DisplayMemberPath = "ColorName" });
             ListPredefinedColorsBasic.SelectionChanged += ListPredefinedColorsBasic_SelectionChanged;
-            ListPredefinedColorsLight = AddTo(PanelEditorSelectColors, new ListBox());
+            ListPredefinedColorsLight = AddTo(PanelEditorSelectColors, new ListBox { ItemsSource = new PredefinedColorsLight(), DisplayMemberPath = "ColorName" });
             ListPredefinedColorsLight.SelectionChanged += ListPredefinedColorsLight_SelectionChanged;
-            ListPredefinedColorsDark = AddTo(PanelEditorSelectColors, new ListBox());
+            ListPredefinedColorsDark = AddTo(PanelEditorSelectColors, new ListBox { ItemsSource = new PredefinedColorsDark(), DisplayMemberPath = "ColorName" });
             ListPredefinedColorsDark.SelectionChanged += ListPredefinedColorsDark_SelectionChanged;
-            ListPredefinedColorsOther = AddTo(PanelEditorSelectColors, new ListBox());
+            ListPredefinedColorsOther = AddTo(PanelEditorSelectColors, new ListBox { ItemsSource = new PredefinedColorsOther(), DisplayMemberPath = "ColorName" });
             ListPredefinedColorsOther.SelectionChanged += ListPredefinedColorsOther_SelectionChanged;
             ButtonAddSelfDefinedColor = AddTo(PanelEditorSelectColors, new Button());
             ButtonAddSelfDefinedColor.Click += ButtonAddSelfDefinedColor_Click;
             ButtonRemoveSelfDefinedColor = AddTo(PanelEditorSelectColors, new Button());
             ButtonRemoveSelfDefinedColor.Click += ButtonRemoveSelfDefinedColor_Click;
-            ListPredefinedColorsSelf = AddTo(PanelEditorSelectColors, new ListBox());
+            ListPredefinedColorsSelf = AddTo(PanelEditorSelectColors, new ListBox { DisplayMemberPath = "ColorName" });
             ListPredefinedColorsSelf.SelectionChanged += ListPredefinedColorsSelf_SelectionChanged;
             ButtonShowColorDialog = AddTo(PanelEditorSelectColors, new Button());
             ButtonShowColorDialog.Click += ButtonShowColorDialog_Click;
@@ -2328,7 +2411,8 @@ namespace Designer
             var saveImage = ContentPanel(ExpanderSaveAsImageFile);
             ButtonSaveAsImage = AddTo(saveImage, new Button());
             ButtonSaveAsImage.Click += ButtonSaveAsImage_Click;
-            ComboSavePageFormat = AddTo(saveImage, new ComboBox());
+            // SaveAsImage reads the format by index: 0 png, 1 jpg, 2 bmp, 3 pdf.
+            ComboSavePageFormat = AddTo(saveImage, new ComboBox { ItemsSource = new[] { "png", "jpg", "bmp", "pdf" }, SelectedIndex = 0 });
 
             ExpanderSaveAsImageFilesYear = AddTo(order, new Expander());
             var saveYear = ContentPanel(ExpanderSaveAsImageFilesYear);
@@ -2337,7 +2421,7 @@ namespace Designer
             ButtonSaveAsImagesYear.Click += ButtonSaveAsImagesYear_Click;
             TextYearSaveAsImage = AddTo(saveYear, new TextBlock());
             ComboYearSaveAsImage = AddTo(saveYear, new ComboBox());
-            ComboSavePageFormatYear = AddTo(saveYear, new ComboBox());
+            ComboSavePageFormatYear = AddTo(saveYear, new ComboBox { ItemsSource = new[] { "png", "jpg", "bmp", "pdf" }, SelectedIndex = 0 });
 
             ExpanderOrderSyriRel = AddTo(order, new Expander());
             var orderOnline = ContentPanel(ExpanderOrderSyriRel);
@@ -2351,13 +2435,13 @@ namespace Designer
             var period = ContentPanel(TabItemZeitraum);
             TextOrderMonthStart = AddTo(period, new TextBlock());
             // Despite the Radio prefix, the order period fields are IntegerUpDowns.
-            RadioOrderMonthStart = AddTo(period, new IntegerUpDown());
+            RadioOrderMonthStart = AddTo(period, new IntegerUpDown { Minimum = 1, Value = 1 });
             RadioOrderMonthStart.ValueChanged += RadioOrderMonthStart_ValueChanged;
             RadioOrderYearStart = AddTo(period, new IntegerUpDown());
             RadioOrderYearStart.ValueChanged += RadioOrderYearStart_ValueChanged;
             TextOrderWeekNumberStart = AddTo(period, new TextBlock());
             TextOrderMonthEnd = AddTo(period, new TextBlock());
-            RadioOrderMonthEnd = AddTo(period, new IntegerUpDown());
+            RadioOrderMonthEnd = AddTo(period, new IntegerUpDown { Minimum = 1 });
             RadioOrderMonthEnd.ValueChanged += RadioOrderMonthEnd_ValueChanged;
             RadioOrderYearEnd = AddTo(period, new IntegerUpDown());
             RadioOrderYearEnd.ValueChanged += RadioOrderYearEnd_ValueChanged;
@@ -2417,6 +2501,22 @@ namespace Designer
             BoxLandLief.SelectionChanged += BoxLand_SelectionChanged;
             BoxPLZLief = AddTo(PanelLieferanschrift, new TextBox());
             BoxOrtLief = AddTo(PanelLieferanschrift, new TextBox());
+            // The address boxes bind to the Customer that the constructor sets as DataContext. A
+            // value its rules reject marks the box, which CheckOrderData reads with
+            // Validation.GetHasError. BoxPLZ and BoxPLZLief are bound in UpdateTabAnschrift.
+            BoxVorname.SetBinding(TextBox.TextProperty, new Binding("FirstName") { ValidatesOnExceptions = true });
+            BoxNachname.SetBinding(TextBox.TextProperty, new Binding("LastName") { ValidatesOnExceptions = true });
+            BoxZusatz.SetBinding(TextBox.TextProperty, new Binding("Zusatz") { ValidatesOnExceptions = true });
+            BoxStrasse.SetBinding(TextBox.TextProperty, new Binding("Street") { ValidatesOnExceptions = true });
+            BoxHausnummer.SetBinding(TextBox.TextProperty, new Binding("StreetNr") { ValidatesOnExceptions = true });
+            BoxOrt.SetBinding(TextBox.TextProperty, new Binding("Ort") { ValidatesOnExceptions = true });
+            BoxMail.SetBinding(TextBox.TextProperty, new Binding("Mail") { ValidatesOnExceptions = true });
+            BoxVornameLief.SetBinding(TextBox.TextProperty, new Binding("FirstNameLief") { ValidatesOnExceptions = true });
+            BoxNachnameLief.SetBinding(TextBox.TextProperty, new Binding("LastNameLief") { ValidatesOnExceptions = true });
+            BoxZusatzLief.SetBinding(TextBox.TextProperty, new Binding("ZusatzLief") { ValidatesOnExceptions = true });
+            BoxStrasseLief.SetBinding(TextBox.TextProperty, new Binding("StreetLief") { ValidatesOnExceptions = true });
+            BoxHausnummerLief.SetBinding(TextBox.TextProperty, new Binding("StreetNrLief") { ValidatesOnExceptions = true });
+            BoxOrtLief.SetBinding(TextBox.TextProperty, new Binding("OrtLief") { ValidatesOnExceptions = true });
 
             TabOrderUpload = AddTab(TabOrderData, null);
             var upload = ContentPanel(TabOrderUpload);
@@ -2429,7 +2529,7 @@ namespace Designer
             InfoKarton = AddTo(PanelOrder, new StackPanel());
 
             GridOrderData = AddTo(PanelOrder, new Grid());
-            NumericAnzahlProducts = AddTo(GridOrderData, new DoubleUpDown());
+            NumericAnzahlProducts = AddTo(GridOrderData, new DoubleUpDown { Minimum = 1, Value = 1 });
             NumericAnzahlProducts.ValueChanged += NumericAnzahlProducts_ValueChanged;
             ComboCalendarPremiumEco = AddTo(GridOrderData, new ComboBox());
             ComboCalendarPremiumEco.SelectionChanged += ComboCalendarPremiumEco_SelectionChanged;
@@ -2439,39 +2539,54 @@ namespace Designer
             ComboCalendarPremiumEco.Items.Add(ComboItemCalendarPremium);
             ComboItemCalendarEco = new ComboBoxItem();
             ComboCalendarPremiumEco.Items.Add(ComboItemCalendarEco);
-            TextComboPaper = AddTo(GridOrderData, new TextBlock());
-            TextPaperAlbum = AddTo(GridOrderData, new TextBlock());
-            ComboPaper = AddTo(GridOrderData, new ComboBox());
+            // UpdateOrderSettings sizes the rows of GridOrderData by index: 1 edition, 2 paper,
+            // 3 binding, 4 binding colour, 5 and 6 box colours. A label and its combo therefore
+            // share one row, in a horizontal panel.
+            var paperRow = AddTo(GridOrderData, new StackPanel { Orientation = Orientation.Horizontal });
+            TextComboPaper = AddTo(paperRow, new TextBlock());
+            TextPaperAlbum = AddTo(paperRow, new TextBlock());
+            ComboPaper = AddTo(paperRow, new ComboBox());
             ComboPaper.SelectionChanged += ComboPaper_SelectionChanged;
             // Tooltips are TextBlocks kept in fields, so their text can be set after construction.
             ToolTipGlossy = new TextBlock();
-            ItemPaperGlossy = new ComboBoxItem { ToolTip = ToolTipGlossy };
+            // The order writes the paper item's Content as oberflaeche.
+            ItemPaperGlossy = new ComboBoxItem { ToolTip = ToolTipGlossy, Content = "Glossy" };
             ComboPaper.Items.Add(ItemPaperGlossy);
             ToolTipLustre = new TextBlock();
-            ItemPaperLustre = new ComboBoxItem { ToolTip = ToolTipLustre };
+            ItemPaperLustre = new ComboBoxItem { ToolTip = ToolTipLustre, Content = "Lustre" };
             ComboPaper.Items.Add(ItemPaperLustre);
-            ItemPaperSilk = new ComboBoxItem();
+            ItemPaperSilk = new ComboBoxItem { Content = "Silk" };
             ComboPaper.Items.Add(ItemPaperSilk);
-            ItemPaperPearl = new ComboBoxItem();
+            ItemPaperPearl = new ComboBoxItem { Content = "Pearl" };
             ComboPaper.Items.Add(ItemPaperPearl);
-            ItemPaperKarton230 = new ComboBoxItem();
+            ItemPaperKarton230 = new ComboBoxItem { Content = "Karton 230" };
             ComboPaper.Items.Add(ItemPaperKarton230);
-            ItemPaperKarton305 = new ComboBoxItem();
+            ItemPaperKarton305 = new ComboBoxItem { Content = "Karton 305" };
             ComboPaper.Items.Add(ItemPaperKarton305);
-            ItemPaperVelvet = new ComboBoxItem();
+            ItemPaperVelvet = new ComboBoxItem { Content = "Velvet" };
             ComboPaper.Items.Add(ItemPaperVelvet);
-            ItemPaperLinen = new ComboBoxItem();
+            ItemPaperLinen = new ComboBoxItem { Content = "Linen" };
             ComboPaper.Items.Add(ItemPaperLinen);
+            ComboPaper.SelectedIndex = 0;
             ComboBindungUse = AddTo(GridOrderData, new ComboBox());
             ComboBindungUse.SelectionChanged += ComboBindungUse_SelectionChanged;
-            ComboBindungUse_Left = new ComboBoxItem();
+            // Index 0 is "keine" (box calendars and cards), index 1 the binding of the other
+            // calendars, and the last item is offered only for collages. The code reads the
+            // Content and compares it with "keine".
+            ComboBindungUse.Items.Add(new ComboBoxItem { Content = "keine" });
+            ComboBindungUse.Items.Add(new ComboBoxItem { Content = "oben" });
+            ComboBindungUse_Left = new ComboBoxItem { Content = "links" };
             ComboBindungUse.Items.Add(ComboBindungUse_Left);
-            TextBindungFarbe = AddTo(GridOrderData, new TextBlock());
-            ComboBindungFarbe = AddTo(GridOrderData, new ComboBox());
-            TextFarbeBoxAussen = AddTo(GridOrderData, new TextBlock());
-            ComboFarbeBoxAussen = AddTo(GridOrderData, new ComboBox());
-            TextFarbeBoxInnen = AddTo(GridOrderData, new TextBlock());
-            ComboFarbeBoxInnen = AddTo(GridOrderData, new ComboBox());
+            ComboBindungUse.SelectedIndex = 1;
+            var bindingColorRow = AddTo(GridOrderData, new StackPanel { Orientation = Orientation.Horizontal });
+            TextBindungFarbe = AddTo(bindingColorRow, new TextBlock());
+            ComboBindungFarbe = AddTo(bindingColorRow, new ComboBox());
+            var boxOutRow = AddTo(GridOrderData, new StackPanel { Orientation = Orientation.Horizontal });
+            TextFarbeBoxAussen = AddTo(boxOutRow, new TextBlock());
+            ComboFarbeBoxAussen = AddTo(boxOutRow, new ComboBox());
+            var boxInRow = AddTo(GridOrderData, new StackPanel { Orientation = Orientation.Horizontal });
+            TextFarbeBoxInnen = AddTo(boxInRow, new TextBlock());
+            ComboFarbeBoxInnen = AddTo(boxInRow, new ComboBox());
             // Wall and desk calendar share GridOrderData and form one radio group.
             RadioWandkalender = AddTo(GridOrderData, new RadioButton());
             RadioWandkalender.Checked += RadioWandkalender_Checked;
@@ -2524,7 +2639,8 @@ namespace Designer
             CheckTestPagesBeforeUpload = AddTo(PanelOrder, new CheckBox());
             // Both test options share CheckVerifyUpload_Click.
             CheckTestPagesBeforeUpload.Click += CheckVerifyUpload_Click;
-            CheckVerifyUpload = AddTo(PanelOrder, new CheckBox());
+            // Checked from the start, as m_bVerifyUpload starts true.
+            CheckVerifyUpload = AddTo(PanelOrder, new CheckBox { IsChecked = true });
             CheckVerifyUpload.Click += CheckVerifyUpload_Click;
             ContainerUploadInfo = AddTo(PanelOrder, new StackPanel());
             ButtonCancelUpload = AddTo(ContainerUploadInfo, new Button());
@@ -2569,6 +2685,9 @@ namespace Designer
             ButtonSaveAsTemplate.Click += ButtonSaveAsTemplate_Click;
             PanelTemplates2DefaultThemaGreetingCard = AddTo(saveTemplate, new StackPanel());
             ComboTemplates2DefaultThemaGreetingCard = AddTo(PanelTemplates2DefaultThemaGreetingCard, new ComboBox());
+            foreach (string strThema in new[] { "Liebe", "Neutral", "Ostern", "Schule", "Trauer", "Weihnachten" })
+                AddItem(ComboTemplates2DefaultThemaGreetingCard).Content = strThema;
+            ComboTemplates2DefaultThemaGreetingCard.SelectedIndex = 0;
             ButtonTemplates2Default = AddTo(saveTemplate, new Button());
             ButtonTemplates2Default.Click += ButtonTemplates2Default_Click;
             CheckTemplatWithImages = AddTo(saveTemplate, new CheckBox());
@@ -2602,6 +2721,9 @@ namespace Designer
             ComoItemChangeSize_30x61 = AddItem(ComboOpenedProductSizes);
             ComoItemChangeSize_41x61 = AddItem(ComboOpenedProductSizes);
             ComoItemChangeSize_61x61 = AddItem(ComboOpenedProductSizes);
+            // Each item holds its size text, which ShowPageSize and GetPageSize compare.
+            string[] arrChangeSizes = { "10x10", "10x20", "13x13", "13x30", "13x45", "15x15", "15x23", "15x30", "15x45", "20x30", "30x30", "30x45", "30x61", "41x61", "61x61" };
+            for (int i = 0; i < arrChangeSizes.Length; i++) ((ComboBoxItem)ComboOpenedProductSizes.Items[i]).Content = arrChangeSizes[i];
             ComboProductSizesDIN_OpenedProduct = AddTo(changeSize, new ComboBox());
             ComboOpenedProductFormat = AddTo(changeSize, new ComboBox());
 
@@ -2672,6 +2794,8 @@ namespace Designer
             ButtonTabItem_Overview = new Button();
             ButtonTabItem_Overview.Click += ButtonTabItem_Overview_Click;
             TabOverview = AddTab(MainTabControl, ButtonTabItem_Overview);
+            // MainTabControl_SelectionChanged fills the overview when the selected tab has this tag.
+            TabOverview.Tag = "Overview";
             ScrollViewerTabOverview = new ScrollViewer();
             TabOverview.Content = ScrollViewerTabOverview;
             var overview = ContentPanel(ScrollViewerTabOverview);
@@ -2699,8 +2823,8 @@ namespace Designer
         }
 
         /// <summary>
-        /// "More" tab with a nested TabControl for info, legal texts, contact, imprint, expert
-        /// options and license.
+        /// "More" tab: its header button shows and hides the tabs after it in MainTabControl for
+        /// info, legal texts, contact and imprint; expert options and license follow them.
         /// </summary>
         private void BuildMoreTab()
         {
@@ -2709,8 +2833,10 @@ namespace Designer
             TextTooltipButtonTabItem_More = new TextBlock();
             ButtonTabItem_More.ToolTip = TextTooltipButtonTabItem_More;
             TabItem_More = AddTab(MainTabControl, ButtonTabItem_More);
-            var moreTabs = new TabControl();
-            TabItem_More.Content = moreTabs;
+            // The extra tabs sit in MainTabControl itself: ButtonTabItem_More_Click shows and hides
+            // them there, the order links select them, and MainTabControl_SelectionChanged reads
+            // the tag of the selected main tab.
+            var moreTabs = MainTabControl;
 
             TabInfo = AddTab(moreTabs, null);
             var info = ContentPanel(TabInfo);
@@ -2735,6 +2861,7 @@ namespace Designer
             AddLink(ContentPanel(TabKontakt), new Hyperlink()).RequestNavigate += Hyperlink_MailTo_RequestNavigate;
 
             TabImpressum = AddTab(moreTabs, null);
+            TabImpressum.Tag = "Impressum";
             TabImpressum.GotFocus += TabImpressum_GotFocus;
             GridImpressum = new Grid();
             TabImpressum.Content = GridImpressum;
@@ -2742,6 +2869,12 @@ namespace Designer
             // The blur is applied to the whole imprint grid. TabImpressum_GotFocus is attached to
             // this tab, so changes to the blur tied to focus are expected there.
             GridImpressum.Effect = BlurEffektImpressum;
+            // MainTabControl_SelectionChanged starts this storyboard when the imprint is selected;
+            // it takes the blur of the imprint down to 0.
+            var unblurImpressum = new DoubleAnimation(0, new System.Windows.Duration(System.TimeSpan.FromSeconds(1)));
+            Storyboard.SetTarget(unblurImpressum, GridImpressum);
+            Storyboard.SetTargetProperty(unblurImpressum, new PropertyPath("(0).(1)", UIElement.EffectProperty, BlurEffect.RadiusProperty));
+            Resources.Add("Story_BlurEffektImpressum", new Storyboard { Children = { unblurImpressum } });
             TextImpressum01 = AddTo(GridImpressum, new TextBlock());
             TextImpressum02 = AddTo(GridImpressum, new TextBlock());
             TextImpressum03 = AddTo(GridImpressum, new TextBlock());
@@ -2769,6 +2902,9 @@ namespace Designer
             TextImpressumSteuernr = AddTo(GridImpressum, new TextBlock());
             TextImpressumUSt = AddTo(GridImpressum, new TextBlock());
             AddLink(GridImpressum, new Hyperlink()).RequestNavigate += Hyperlink_WWWTo_RequestNavigate;
+
+            // m_bTabItemsShowAll starts false, so the extra tabs start hidden.
+            TabInfo.Visibility = TabWiderruf.Visibility = TabAGB.Visibility = TabDatenschutz.Visibility = TabKontakt.Visibility = TabImpressum.Visibility = Visibility.Collapsed;
 
             TabExperte = AddTab(moreTabs, null);
             var expert = ContentPanel(TabExperte);

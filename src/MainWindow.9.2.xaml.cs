@@ -47,7 +47,7 @@ namespace Designer
 						{
 							// These folder names hold shared application data, not projects, so
 							// they must never be listed or offered for deletion.
-							if (strDir.Equals("templates_1_1") || strDir.Equals("templates_2_3") || strDir.Equals("templates_3_2") || strDir.Equals("images") || strDir.Equals("templates") || strDir.Equals("thumbs") || strDir.Equals("large_thumbs") || strDir.Equals("undo") || strDir.Equals("clipboard"))
+							if (strDir.Equals("school_holidays") || strDir.Equals("templates_1_1") || strDir.Equals("templates_2_3") || strDir.Equals("templates_3_2") || strDir.Equals("images") || strDir.Equals("templates") || strDir.Equals("thumbs") || strDir.Equals("large_thumbs") || strDir.Equals("undo") || strDir.Equals("clipboard"))
 							{
 								continue;
 							}
@@ -161,7 +161,7 @@ namespace Designer
 							else if (store.FileExists(strSettingsTemp))
 							{
 								store.CopyFile(strSettingsTemp, strSettings);
-								ComboExistingProjects.Items.Add(strDir);
+								ComboExistingProjects.Items.Add(new ComboBoxItem { Content = strDir, Tag = strDir });
 							}
 							else if (Xceed.Wpf.Toolkit.MessageBox.Show(Application.Current.MainWindow, "Fehlerhafte Daten in Projekt [" + strDir + "].\nProjekt löschen?", "", MessageBoxButton.YesNo, MessageBoxImage.Hand) == MessageBoxResult.Yes)
 							{

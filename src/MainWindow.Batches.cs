@@ -192,11 +192,11 @@ namespace Designer
                         // division. Example: 5000 bytes are shown as "4 kB".
                         InfoAvailableIS.Text = (lUsedSize / 1024L).ToString() + " kB";
                         // The physical folder of isolated storage is not exposed publicly, so it
-                        // is read by reflection from the private m_FullPath field of the stream
+                        // is read by reflection from the private _fullPath field of the stream
                         // just created. If that field were absent, GetField would return null and
                         // the exception would end up in AddError.
                         FileInfo fi = new FileInfo(fs.GetType()
-                            .GetField("m_FullPath", BindingFlags.Instance | BindingFlags.NonPublic)
+                            .GetField("_fullPath", BindingFlags.Instance | BindingFlags.NonPublic)
                             .GetValue(fs).ToString());
                         IS_Speicherort.Text = fi.DirectoryName;
                     }

@@ -103,9 +103,10 @@ public partial class MainWindow
                                     Date_SelectionChanged();
 
 									string strTexte = "";
-									// All 31 day slots are checked on every page. Day kind 2 marks
-									// a special day, and only those days are written.
-									for (int index = 0; index < 31; index++)
+									// The days the page shows are checked (for product type 3 the
+									// half month, e.g. days 16 to 31). Day kind 2 marks a special
+									// day, and only those days are written.
+									for (int index = m_DateControl.m_nFirstDay - 1; index < m_DateControl.m_nFirstDay - 1 + m_DateControl.m_nDaysInMonth; index++)
 									{
 										byte nDayKind = m_DateControl.GetDayKindCustomer(index);
 
@@ -287,10 +288,10 @@ public partial class MainWindow
 									this.Cursor = Cursors.Wait;
 									DoEvents();
 
-									// Days here are 1-based and bounded by the page's real month
-									// length. The day control's slots are 0-based, hence index -
-									// 1.
-									for (int index = 1; index <= m_DateControl.m_nDaysInMonth; index++)
+									// Days here are 1-based and cover the days the page shows, as
+									// in the export. The day control's slots are 0-based, hence
+									// index - 1.
+									for (int index = m_DateControl.m_nFirstDay; index < m_DateControl.m_nFirstDay + m_DateControl.m_nDaysInMonth; index++)
 									{
 										// This loop also checks slot 0. Slot 0's day stays 0 and
 										// never matches index >= 1, so it has no effect.

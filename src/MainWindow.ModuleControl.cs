@@ -528,9 +528,9 @@ namespace Designer
                             break;
                     }
                 }
-                // The day range comes from m_DateControl's m_nFirstDay and m_nDaysInMonth, not
-                // from nMonth.
-                for (int day = m_DateControl.m_nFirstDay; day <= m_DateControl.m_nDaysInMonth; day++)
+                // The day range comes from m_DateControl's m_nFirstDay and m_nDaysInMonth (for
+                // product type 3 the days of the half month, e.g. 16 for days 16 to 31), not nMonth.
+                for (int day = m_DateControl.m_nFirstDay; day < m_DateControl.m_nFirstDay + m_DateControl.m_nDaysInMonth; day++)
                 {
                     if (m_DateControl.IsDayPublicHolidayDeutschland(m_nYear, nMonth, day))
                     {
@@ -683,7 +683,7 @@ namespace Designer
                     foreach (MyMonthThumbControl myMonthThumb in ArrayMonthThumbs)
                     {
                         if (myMonthThumb.m_bSchoolHolidays) myMonthThumb.ReloadCalendarCollection();
-                        myMonthThumb.SetDates(myMonthThumb.m_nYear, myMonthThumb.m_nMonth);
+                        myMonthThumb.SetDates(myMonthThumb.m_nYear, myMonthThumb.m_nMonth, false);
                     }
                 }
                 else
@@ -704,7 +704,7 @@ namespace Designer
                             myMonthThumb.m_strSchoolHolidaysCountry = m_DateControl.m_strSchoolHolidaysCountry;
                             myMonthThumb.m_strSchoolHolidaysCountryCode = m_DateControl.m_strSchoolHolidaysCountryCode;
                             myMonthThumb.ReloadCalendarCollection();
-                            myMonthThumb.SetDates(myMonthThumb.m_nYear, myMonthThumb.m_nMonth);
+                            myMonthThumb.SetDates(myMonthThumb.m_nYear, myMonthThumb.m_nMonth, false);
                         }
                         // Existing school-holiday texts are removed whether or not the option
                         // stays on, so switching it off clears them from both controls.

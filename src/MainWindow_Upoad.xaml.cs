@@ -315,7 +315,7 @@ namespace Designer
 
 					try
 					{
-						if (m_strServer.Equals("ftp://orders.example") == false)
+						if (m_strServer.Equals("ftp://www.shop-online.example") == false)
 						{
 							if (CheckNoSSL.IsChecked.Value == false)
 							{
@@ -421,11 +421,11 @@ namespace Designer
 							using (WebClient client = new WebClient())
 							{
 								string strReadPath = "";
-								if (m_strServer.Equals("ftp://files1.example") == true)
+								if (m_strServer.Equals("ftp://upload1.hosting.example") == true)
 								{
 									strReadPath = "https://www.shop1.example/designer_windows/" + m_strFolder4Upload + "/temp_" + m_strFile4Upload;
 								}
-								else if (m_strServer.Equals("ftp://files2.example") == true)
+								else if (m_strServer.Equals("ftp://upload2.hosting.example") == true)
 								{
 									strReadPath = "https://www.shop2.example/designer_windows/" + m_strFolder4Upload + "/temp_" + m_strFile4Upload;
 								}
@@ -433,9 +433,9 @@ namespace Designer
 								{
 									strReadPath = "https://www.shop3.example/designer_windows/" + m_strFolder4Upload + "/temp_" + m_strFile4Upload;
 								}
-								else if (m_strServer.Equals("ftp://orders.example") == true)
+								else if (m_strServer.Equals("ftp://www.shop-online.example") == true)
 								{
-									strReadPath = "https://orders.example/orders/designer_windows01/" + m_strFolder4Upload + "/temp_" + m_strFile4Upload;
+									strReadPath = "https://www.shop-online.example/orders/designer_windows01/" + m_strFolder4Upload + "/temp_" + m_strFile4Upload;
 								}
 
 								using (Stream stream = client.OpenRead(strReadPath))
@@ -470,7 +470,7 @@ namespace Designer
 						AddUploadInfoListBox("Umbenenne Datei...", 0);
 
 						FtpWebRequest rename = (FtpWebRequest)WebRequest.Create(m_strServer + "/" + m_strFolder4Upload + "/temp_" + m_strFile4Upload);
-						if (m_strServer.Equals("ftp://orders.example") == false)
+						if (m_strServer.Equals("ftp://www.shop-online.example") == false)
 						{
 							if (CheckNoSSL.IsChecked.Value == false)
 							{

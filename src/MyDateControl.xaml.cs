@@ -1837,6 +1837,7 @@ namespace Designer
                     theDayData.m_nNumber = theDateTimeNew.Day;
                     theDayData.m_strDay = theText.Text;
                     theDayData.m_strMonth = this.GetMonthName(theDateTimeNew.Month);
+                    theDayData.m_Date = theDateTimeNew;
 
 
 
@@ -2546,6 +2547,7 @@ namespace Designer
             public byte m_nDayKind;   // 0 Arbeitstag (Weiß)  1 Sonntage  2 Sonderfreie Tage  3 Schulferien
             public byte m_nDayKindCustomer;   // 0 Arbeitstag (Weiß)  1 Sonntage  2 Sonderfreie Tage
             public Color m_Color;
+            public DateTime m_Date;     // Datum, das SetDates dem Tag gegeben hat
 
             public DayData(int nNumber, string strDay, string strMonth, byte nDayKind)
             {
@@ -3407,21 +3409,22 @@ namespace Designer
 
 
         /// <summary>
-        /// nDay is 0-based and is taken as day nDay + 1 of m_nYear and m_nMonth. The
-        /// IsDaySchoolHoliday call is made for its side effect of setting m_strSchoolHolidayText,
-        /// which the note is then compared with.
+        /// nDay is 0-based and mapped like in the other index-based accessors. The date is the
+        /// one SetDates gave the day. The IsDaySchoolHoliday call is made for its side effect of
+        /// setting m_strSchoolHolidayText, which the note is then compared with.
         /// </summary>
         public bool IsTextBelowDay_OrigSchoolHolidayText(int nDay)
         {
             bool bResult = false;
             try
             {
+                if (this.m_nProductType.Equals((byte)3) && nDay >= 15) nDay -= 15;
                 DayData theDayData = (DayData)this.ArrayDays.GetValue(nDay);
                 if (theDayData.m_nDayKind.Equals((byte)3))
                 {
                     TextBox theRTB = (TextBox)this.ArrayTexts.GetValue(nDay, 0);
 
-                    this.IsDaySchoolHoliday(this.m_nYear, this.m_nMonth, nDay + 1);
+                    this.IsDaySchoolHoliday(theDayData.m_Date.Year, theDayData.m_Date.Month, theDayData.m_Date.Day);
 
                     if (theRTB.Text.Equals(this.m_strSchoolHolidayText))
                     {

@@ -468,26 +468,11 @@ namespace Designer
 
                 // The school-holiday file is loaded again only when asked. Calls with
                 // bReloadCalendarCollection false reuse the collection already loaded. If no
-                // resource is found, the previous collection stays in use.
+                // file can be read or fetched, ReloadCalendarCollection keeps the previous one.
                 if (m_bSchoolHolidays & bReloadCalendarCollection)
                 {
 
-                    string holidaysfolder = "ferien";
-                    // The file name is built from the region name. Example: "Baden-Württemberg"
-                    // becomes "ferien_baden_wuerttemberg.ics". Only ü is transliterated and
-                    // hyphens become underscores, so the bundled files must follow exactly this
-                    // naming.
-                    string schoolHolidaysStaat = m_strSchoolHolidaysCountry.ToLower();
-                    schoolHolidaysStaat = schoolHolidaysStaat.Replace("ü", "ue");
-                    schoolHolidaysStaat = schoolHolidaysStaat.Replace("-", "_");
-                    string holidaysfileName = "ferien_" + schoolHolidaysStaat + ".ics";
-
-                    StreamResourceInfo info = Application.GetResourceStream(new Uri("/Designer;component/" + holidaysfolder + "/" + holidaysfileName, UriKind.Relative));
-
-                    if (info != null)
-                    {
-                        m_CalendarCollection = Ical.Net.CalendarCollection.Load(info.Stream);
-                    }
+                    ReloadCalendarCollection();
 
                 }
 

@@ -63,6 +63,11 @@ namespace Designer
             {
                 Xceed.Wpf.Toolkit.MessageBox.Show(System.Windows.Application.Current.MainWindow, "CopyFile2IS: Nicht genügend Anwendungsspeicher!\n" + ex.Message, "Datenimport", MessageBoxButton.OK);
             }
+            catch (IOException)
+            {
+                // GetResourceStream reports a resource that is not in the assembly with this
+                // exception, not with null: as above, nothing is written.
+            }
             catch (Exception ex)
             {
                 Xceed.Wpf.Toolkit.MessageBox.Show(System.Windows.Application.Current.MainWindow, "CopyFile2IS:\n" + ex.Message, "Datenimport", MessageBoxButton.OK);
