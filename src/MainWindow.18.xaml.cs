@@ -186,11 +186,12 @@ namespace Designer
     /// Shows the selected online picture in the first hidden slot, focuses it and sets every style
     /// back to its default in both the panel and the image.
     /// </summary>
-    private void AddImageOnline()
+    private void AddImageOnline(ListBox listThumbs = null)
     {
       try
       {
-        if (ListImagesOnlineThumbs.SelectedItems.Count != 1)
+        listThumbs = listThumbs ?? ListImagesOnlineThumbs;
+        if (listThumbs.SelectedItems.Count != 1)
           return;
 
         m_bUpdateControlsRunning = true;
@@ -222,7 +223,7 @@ namespace Designer
           ImageZoomMoveH.Visibility = ImageZoomMoveV.Visibility = Visibility.Collapsed;
 
           // load online-image to isolatedstorage as png
-          string sourceURI = ((Image)ListImagesOnlineThumbs.SelectedItem).Tag.ToString();
+          string sourceURI = ((Image)listThumbs.SelectedItem).Tag.ToString();
           string destURI = m_strProjectName + "/images/image_" + m_nYear.ToString() + "_" + m_nMonth.ToString() + "_" + newImage.m_nArrayNr.ToString() + ".png";
           newImage.SetSourceImageOnline(sourceURI, m_strProjectName, destURI);
 
@@ -705,151 +706,11 @@ namespace Designer
       m_bUpdateControlsRunning = false;
     }
     /// <summary>
-    /// Same as AddImageOnline, with the source taken from the selected clip-art thumbnail.
+    /// AddImageOnline, with the picture taken from the selected clip-art thumbnail.
     /// </summary>
     private void AddClipartOnline()
     {
-      try
-      {
-        if (ListClipartsOnline_Thumbs.SelectedItems.Count != 1)
-          return;
-
-        m_bUpdateControlsRunning = true;
-
-        this.Cursor = Cursors.Wait;
-
-        int nNrImage = 0;
-        foreach (MyImageControl images in ArrayImages)
-        {
-          if (images.Visibility.Equals(Visibility.Collapsed))
-            break;
-          nNrImage++;
-        }
-
-        DeactivateAllObjects();
-
-        if (ArrayImages.GetValue(nNrImage) != null)
-        {
-          MyImageControl newImage = (MyImageControl)ArrayImages.GetValue(nNrImage);
-          newImage.Visibility = Visibility.Visible;
-          newImage.m_bHasFocus = true;
-          newImage.m_bKeepImageRatio = true;
-          newImage.m_nImageZoom = newImage.m_nImageZoomMoveH = newImage.m_nImageZoomMoveV = 0;
-          SliderImageZoom.Value = SliderImageZoomMoveH.Value = SliderImageZoomMoveV.Value = 0;
-          ImageZoomMoveH.Visibility = ImageZoomMoveV.Visibility = Visibility.Collapsed;
-
-          // load online-image to isolatedstorage as png
-          string sourceURI = ((Image)ListClipartsOnline_Thumbs.SelectedItem).Tag.ToString();
-          string destURI = m_strProjectName + "/images/image_" + m_nYear.ToString() + "_" + m_nMonth.ToString() + "_" + newImage.m_nArrayNr.ToString() + ".png";
-          newImage.SetSourceImageOnline(sourceURI, m_strProjectName, destURI);
-
-
-          m_bUpdateControlsRunning = true;
-
-          double dWidthRel = 50;
-
-          dWidthRel = CanvasPage.Height * 0.8 * newImage.m_dImageSizeRatio / CanvasPage.Width * 100;
-
-          if (dWidthRel > 50)
-            dWidthRel = 50;
-
-          // default-Parameter setzen
-          UpDownImageWidth.Value = newImage.m_WidthRel = dWidthRel;
-          newImage.SetWidth(Convert.ToDouble(UpDownImageWidth.Value));
-          CheckImageCenterX.IsChecked = CheckImageCenterY.IsChecked = false;
-          newImage.m_bCenterX = newImage.m_bCenterY = false;
-          UpDownImagePosX.Value = newImage.m_PosXRel = 0;
-          newImage.m_PosX = CanvasPage.Width * Convert.ToDouble(UpDownImagePosX.Value) / 100.0;
-          Canvas.SetLeft(newImage, newImage.m_PosX);
-          UpDownImagePosY.Value = newImage.m_PosYRel = 20;
-          newImage.m_PosY = CanvasPage.Height * Convert.ToDouble(UpDownImagePosY.Value) / 100.0;
-          Canvas.SetTop(newImage, newImage.m_PosY);
-
-          UpDownImageRotationZ.Value = 0;
-          newImage.SetProjectionZ(Convert.ToDouble(UpDownImageRotationZ.Value), true);
-
-          CheckImageKeepRatio.IsChecked = true;
-          newImage.SetKeepImageRatio(true, false);
-
-          CheckImageSkew.IsChecked = false;
-          newImage.ShowSkew(false, true);
-
-          UpDownImageSkewX.Value = 0;
-          newImage.SetSkewX(Convert.ToDouble(UpDownImageSkewX.Value), true);
-          UpDownImageSkewY.Value = 0;
-          newImage.SetSkewY(Convert.ToDouble(UpDownImageSkewY.Value), true);
-
-
-          CheckImageCornerRadius.IsChecked = false;
-          newImage.m_bRoundedCorners = false;
-          SliderImageCornerRadius.Value = 20;
-          newImage.SetRoundedCorners(Convert.ToDouble(SliderImageCornerRadius.Value), true);
-
-
-          CheckImageBorder.IsChecked = false;
-          newImage.ShowStroke(false, true);
-          UpDownImageBorderThickness.Value = 10;
-          newImage.SetStrokeThickness(Convert.ToDouble(UpDownImageBorderThickness.Value), true);
-          UpDownImageBorderDistance.Value = 0;
-          newImage.SetStrokeDistance(Convert.ToDouble(UpDownImageBorderDistance.Value), true);
-          ColorPickerImageBorder.Background = new SolidColorBrush(Colors.Gray);
-          newImage.SetStrokeColor(Colors.Gray);
-
-
-          CheckImageEffektShadow.IsChecked = false;
-          newImage.ShowShadow(false, true);
-          UpDownImageEffektShadowDepth.Value = 20;
-          newImage.SetShadowDepth(Convert.ToDouble(UpDownImageEffektShadowDepth.Value));
-          UpDownImageEffektBlurRadius.Value = 0;
-          newImage.SetShadowBlurRadius(Convert.ToDouble(UpDownImageEffektBlurRadius.Value));
-          UpDownImageEffektDirection.Value = 45;
-          newImage.SetShadowDirection(Convert.ToDouble(UpDownImageEffektDirection.Value));
-          ColorPickerImageEffekt.Background = new SolidColorBrush(Colors.Gray);
-          newImage.SetShadowColor(Colors.Gray);
-
-
-          CheckImageEffektFrame.IsChecked = false;
-          ListImageFramesThumbs.SelectedIndex = 0;
-          UpDownImageFrameDistance.Value = 0;
-          newImage.ShowFrame(false, 0, "Frames/001.png", true);
-
-
-          CheckImageMirror.IsChecked = false;
-          newImage.ShowMirror(false, true);
-          UpDownImageMirrorAngle.Value = 0;
-          newImage.SetMirrorAngle(Convert.ToDouble(UpDownImageMirrorAngle.Value));
-          UpDownImageMirrorHeight.Value = 100;
-          newImage.SetMirrorHeight(Convert.ToDouble(UpDownImageMirrorHeight.Value));
-          UpDownImageMirrorDistance.Value = 10;
-          newImage.SetMirrorDistance(Convert.ToDouble(UpDownImageMirrorDistance.Value));
-          UpDownImageMirrorStrength.Value = 50;
-          newImage.SetMirrorStrength(Convert.ToDouble(UpDownImageMirrorStrength.Value));
-          UpDownImageMirrorGradientStop01.Value = 50;
-          newImage.SetMirrorGradientStop01(Convert.ToDouble(UpDownImageMirrorGradientStop01.Value));
-          UpDownImageMirrorGradientStop02.Value = 100;
-          newImage.SetMirrorGradientStop02(Convert.ToDouble(UpDownImageMirrorGradientStop02.Value));
-
-          newImage.m_bIsCroppingFree = (bool)RadioCropImage_Free.IsChecked;
-          newImage.m_bIsCroppingEllipse = (bool)RadioCropImage_Ellipse.IsChecked;
-          newImage.m_bIsCroppingRect = (bool)RadioCropImage_Rect.IsChecked;
-
-          BringObject2Front(newImage.m_nZIndex);
-
-          m_bUpdateControlsRunning = false;
-        }
-
-        UpdateActivation(true);
-
-        GetAvailableIS();
-
-        this.Cursor = null;
-      }
-      catch (Exception ex)
-      {
-        AddError("AddClipartOnline", ex.Message);
-      }
-
-      m_bUpdateControlsRunning = false;
+      AddImageOnline(ListClipartsOnline_Thumbs);
     }    
   }
 }
