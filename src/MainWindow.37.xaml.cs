@@ -941,7 +941,7 @@ namespace Designer
             DockPanel.SetDock(PanelBroadcast, Dock.Top);
             PanelBroadcast.Visibility = Visibility.Collapsed;
             TextBroadcast = AddTo(PanelBroadcast, new TextBlock());
-            AddTo(PanelBroadcast, new Button()).Click += BroadcastHide_Click;
+            AddTo(PanelBroadcast, new Button { Content = "Ausblenden" }).Click += BroadcastHide_Click;
             MainTabControl = AddTo(MainDockPanel, new TabControl());
             MainTabControl.SelectionChanged += MainTabControl_SelectionChanged;
 
@@ -960,7 +960,7 @@ namespace Designer
         /// </summary>
         private void BuildLayoutTab()
         {
-            ButtonTabLayout = new Button();
+            ButtonTabLayout = new Button { Content = "Layout" };
             ButtonTabLayout.Click += ButtonTabLayout_Click;
             TabLayout = AddTab(MainTabControl, ButtonTabLayout);
             var layout = ContentPanel(TabLayout);
@@ -972,9 +972,9 @@ namespace Designer
             ProgressImportProject = AddTo(BoxInfoImportProject, new ProgressBar());
 
             ExportProjektAutoFolder = AddTo(layout, new StackPanel());
-            AddTo(ExportProjektAutoFolder, new Button()).Click += ButtonExportProjektAutoFolder_AfterStart_Click;
+            AddTo(ExportProjektAutoFolder, new Button { Content = "Verzeichnis für Sicherungskopien wählen" }).Click += ButtonExportProjektAutoFolder_AfterStart_Click;
 
-            BoxNewProjects = AddTo(layout, new GroupBox());
+            BoxNewProjects = AddTo(layout, new GroupBox { Header = "Neues Projekt" });
             // A WrapPanel lets the six product buttons flow onto more rows when the window is
             // narrow.
             var newProjects = new WrapPanel();
@@ -982,41 +982,61 @@ namespace Designer
             // AddProjectButton hands back the image panel and the text panel through out
             // parameters, so the field for each panel is set in the same statement that creates
             // its button.
+            // No product picture ships, so the image panel shows the product name; the text panel
+            // shows while hovered and starts collapsed, as MouseLeave leaves it.
             ButtonNewCalendar = AddProjectButton(newProjects, out Panel_ButtonNewCalendar_Img, out Panel_ButtonNewCalendar_Text);
             ButtonNewCalendar.Click += ButtonNewCalendar_Click;
             ButtonNewCalendar.MouseEnter += ButtonNewCalendar_MouseEnter;
             ButtonNewCalendar.MouseLeave += ButtonNewCalendar_MouseLeave;
+            AddTo(Panel_ButtonNewCalendar_Img, new TextBlock { Text = "Fotokalender" });
+            AddTo(Panel_ButtonNewCalendar_Text, new TextBlock { Text = "Neuer Fotokalender" });
+            Panel_ButtonNewCalendar_Text.Visibility = Visibility.Collapsed;
             ButtonNewBoxCalendar = AddProjectButton(newProjects, out Panel_ButtonNewBoxCalendar_Img, out Panel_ButtonNewBoxCalendar_Text);
             ButtonNewBoxCalendar.Click += ButtonNewBoxCalendar_Click;
             ButtonNewBoxCalendar.MouseEnter += ButtonNewBoxCalendar_MouseEnter;
             ButtonNewBoxCalendar.MouseLeave += ButtonNewBoxCalendar_MouseLeave;
+            AddTo(Panel_ButtonNewBoxCalendar_Img, new TextBlock { Text = "Rahmenbox-Kalender" });
+            AddTo(Panel_ButtonNewBoxCalendar_Text, new TextBlock { Text = "Neuer Rahmenbox-Kalender" });
+            Panel_ButtonNewBoxCalendar_Text.Visibility = Visibility.Collapsed;
             ButtonNewCountdownCalendar = AddProjectButton(newProjects, out Panel_ButtonNewCountdownCalendar_Img, out Panel_ButtonNewCountdownCalendar_Text);
             ButtonNewCountdownCalendar.Click += ButtonNewCountdownCalendar_Click;
             ButtonNewCountdownCalendar.MouseEnter += ButtonNewCountdownCalendar_MouseEnter;
             ButtonNewCountdownCalendar.MouseLeave += ButtonNewCountdownCalendar_MouseLeave;
+            AddTo(Panel_ButtonNewCountdownCalendar_Img, new TextBlock { Text = "Countdown-Kalender" });
+            AddTo(Panel_ButtonNewCountdownCalendar_Text, new TextBlock { Text = "Neuer Countdown-Kalender" });
+            Panel_ButtonNewCountdownCalendar_Text.Visibility = Visibility.Collapsed;
             ButtonNewCollage = AddProjectButton(newProjects, out Panel_ButtonNewCollage_Img, out Panel_ButtonNewCollage_Text);
             ButtonNewCollage.Click += ButtonNewCollage_Click;
             ButtonNewCollage.MouseEnter += ButtonNewCollage_MouseEnter;
             ButtonNewCollage.MouseLeave += ButtonNewCollage_MouseLeave;
+            AddTo(Panel_ButtonNewCollage_Img, new TextBlock { Text = "Fotocollage" });
+            AddTo(Panel_ButtonNewCollage_Text, new TextBlock { Text = "Neue Fotocollage" });
+            Panel_ButtonNewCollage_Text.Visibility = Visibility.Collapsed;
             ButtonNewGreetingCard = AddProjectButton(newProjects, out Panel_ButtonNewGreetingCard_Img, out Panel_ButtonNewGreetingCard_Text);
             ButtonNewGreetingCard.Click += ButtonNewGreetingCard_Click;
             ButtonNewGreetingCard.MouseEnter += ButtonNewGreetingCard_MouseEnter;
             ButtonNewGreetingCard.MouseLeave += ButtonNewGreetingCard_MouseLeave;
+            AddTo(Panel_ButtonNewGreetingCard_Img, new TextBlock { Text = "Grußkarte" });
+            AddTo(Panel_ButtonNewGreetingCard_Text, new TextBlock { Text = "Neue Grußkarte" });
+            Panel_ButtonNewGreetingCard_Text.Visibility = Visibility.Collapsed;
             ButtonNewPVCCard = AddProjectButton(newProjects, out Panel_ButtonNewPVCCard_Img, out Panel_ButtonNewPVCCard_Text);
             ButtonNewPVCCard.Click += ButtonNewPVCCard_Click;
             ButtonNewPVCCard.MouseEnter += ButtonNewPVCCard_MouseEnter;
             ButtonNewPVCCard.MouseLeave += ButtonNewPVCCard_MouseLeave;
+            AddTo(Panel_ButtonNewPVCCard_Img, new TextBlock { Text = "PVC-Serienkarte" });
+            AddTo(Panel_ButtonNewPVCCard_Text, new TextBlock { Text = "Neue PVC-Serienkarte" });
+            Panel_ButtonNewPVCCard_Text.Visibility = Visibility.Collapsed;
 
-            BoxOpenProject = AddTo(layout, new GroupBox());
+            BoxOpenProject = AddTo(layout, new GroupBox { Header = "Vorhandenes Projekt" });
             var openProject = ContentPanel(BoxOpenProject);
             TextExistingProjects = AddTo(openProject, new TextBlock());
             ExpanderExistingProjects = AddTo(openProject, new StackPanel());
             ComboExistingProjects = AddTo(ExpanderExistingProjects, new ComboBox());
-            ButtonLoadSettings = AddTo(ExpanderExistingProjects, new Button());
+            ButtonLoadSettings = AddTo(ExpanderExistingProjects, new Button { Content = "Projekt öffnen" });
             ButtonLoadSettings.Click += ButtonLoadSettings_Click;
-            ButtonDeleteSettings = AddTo(ExpanderExistingProjects, new Button());
+            ButtonDeleteSettings = AddTo(ExpanderExistingProjects, new Button { Content = "Projekt löschen" });
             ButtonDeleteSettings.Click += ButtonDeleteSettings_Click;
-            ButtonImportProjekt = AddTo(openProject, new Button());
+            ButtonImportProjekt = AddTo(openProject, new Button { Content = "Projekt importieren" });
             ButtonImportProjekt.Click += ButtonImportProjekt_Click;
         }
 
@@ -1026,7 +1046,7 @@ namespace Designer
         /// </summary>
         private void BuildTemplatesTab()
         {
-            ButtonTabTemplates = new Button();
+            ButtonTabTemplates = new Button { Content = "Vorlagen" };
             ButtonTabTemplates.Click += ButtonTabTemplates_Click;
             TabTemplates = AddTab(MainTabControl, ButtonTabTemplates);
             var templates = ContentPanel(TabTemplates);
@@ -1036,11 +1056,11 @@ namespace Designer
             // These three radio buttons share PanelTemplatesPhotoCalendars and have no GroupName,
             // so WPF treats them as one group and only one of inch, DIN or customer format can be
             // checked.
-            RadioFormateInch = AddTo(PanelTemplatesPhotoCalendars, new RadioButton());
+            RadioFormateInch = AddTo(PanelTemplatesPhotoCalendars, new RadioButton { Content = "Fotolabor-Formate" });
             RadioFormateInch.Checked += RadioFormateInch_Checked;
-            RadioFormateDIN = AddTo(PanelTemplatesPhotoCalendars, new RadioButton());
+            RadioFormateDIN = AddTo(PanelTemplatesPhotoCalendars, new RadioButton { Content = "DIN-Formate" });
             RadioFormateDIN.Checked += RadioFormateDIN_Checked;
-            RadioFormateCustomer = AddTo(PanelTemplatesPhotoCalendars, new RadioButton());
+            RadioFormateCustomer = AddTo(PanelTemplatesPhotoCalendars, new RadioButton { Content = "Beliebiges Format" });
             RadioFormateCustomer.Checked += RadioFormateCustomer_Checked;
             // Grid_Templates_Labor_Din is a Grid, so AddTo gives each of the two size combos its
             // own auto-height row.
@@ -1062,14 +1082,17 @@ namespace Designer
             ComboProductFormat = AddTo(PanelTemplatesFormats, new ComboBox());
             ComboProductFormat.SelectionChanged += ComboProductFormat_SelectionChanged;
             // Format combos are read by index: 0 portrait, 1 landscape.
-            AddItem(ComboProductFormat); AddItem(ComboProductFormat);
+            foreach (string strFormat in new[] { "Hochformat", "Querformat" })
+                AddItem(ComboProductFormat).Content = strFormat;
             ComboProductFormat.SelectedIndex = 0;
             ComboProductType = AddTo(PanelTemplatesPhotoCalendars, new ComboBox());
             ComboProductType.SelectionChanged += ComboProductType_SelectionChanged;
-            // The index is the product type (0 to 4) that the calendar code tests.
-            for (int i = 0; i < 5; i++) AddItem(ComboProductType);
+            // The index is the product type (0 to 4) that the calendar code tests; the names are
+            // those of the order ID suffixes in SendOrder.
+            foreach (string strTyp in new[] { "Monatskalender", "Ewiger Kalender", "Jahreskalender", "2-Wochenkalender", "Wochenkalender" })
+                AddItem(ComboProductType).Content = strTyp;
             ComboProductType.SelectedIndex = 0;
-            ButtonApplyTemplate = AddTo(PanelTemplatesPhotoCalendars, new Button());
+            ButtonApplyTemplate = AddTo(PanelTemplatesPhotoCalendars, new Button { Content = "Vorlage übernehmen" });
             ButtonApplyTemplate.Click += ButtonApplyTemplate_Click;
             TextSelectedTemplate = AddTo(PanelTemplatesPhotoCalendars, new TextBlock());
             Container_Templates_Customer = AddTo(PanelTemplatesPhotoCalendars, new StackPanel());
@@ -1079,7 +1102,7 @@ namespace Designer
             UpDown_CustomerFormat_Height = AddTo(Container_Templates_Customer, new IntegerUpDown());
             UpDown_CustomerFormat_Height.ValueChanged += UpDown_CustomerFormat_Height_ValueChanged;
             CustomerFormatPixel_Height = AddTo(Container_Templates_Customer, new TextBlock());
-            ButtonApplyTemplate_CustomerFormat = AddTo(Container_Templates_Customer, new Button());
+            ButtonApplyTemplate_CustomerFormat = AddTo(Container_Templates_Customer, new Button { Content = "Vorlage übernehmen" });
             ButtonApplyTemplate_CustomerFormat.Click += ButtonApplyTemplate_CustomerFormat_Click;
             ViewerTemplates = AddTo(PanelTemplatesPhotoCalendars, new WrapPanel());
 
@@ -1094,9 +1117,10 @@ namespace Designer
             PanelTemplatesFormats_BoxCalendar = AddTo(PanelTemplatesBoxCalendars, new StackPanel());
             ComboProductFormat_BoxCalendar = AddTo(PanelTemplatesFormats_BoxCalendar, new ComboBox());
             ComboProductFormat_BoxCalendar.SelectionChanged += ComboProductFormat_BoxCalendar_SelectionChanged;
-            AddItem(ComboProductFormat_BoxCalendar); AddItem(ComboProductFormat_BoxCalendar);
+            foreach (string strFormat in new[] { "Hochformat", "Querformat" })
+                AddItem(ComboProductFormat_BoxCalendar).Content = strFormat;
             ComboProductFormat_BoxCalendar.SelectedIndex = 0;
-            ButtonApplyTemplate_BoxCalendar = AddTo(PanelTemplatesBoxCalendars, new Button());
+            ButtonApplyTemplate_BoxCalendar = AddTo(PanelTemplatesBoxCalendars, new Button { Content = "Vorlage übernehmen" });
             // Shares its handler with ButtonApplyTemplate, so that handler serves both the photo
             // calendar panel and the box calendar panel.
             ButtonApplyTemplate_BoxCalendar.Click += ButtonApplyTemplate_Click;
@@ -1112,9 +1136,10 @@ namespace Designer
             PanelTemplatesFormatsCountdownCalendar = AddTo(PanelTemplatesCountdownCalendar, new StackPanel());
             ComboProductFormatCountdownCalendar = AddTo(PanelTemplatesFormatsCountdownCalendar, new ComboBox());
             ComboProductFormatCountdownCalendar.SelectionChanged += ComboProductFormatCountdownCalendar_SelectionChanged;
-            AddItem(ComboProductFormatCountdownCalendar); AddItem(ComboProductFormatCountdownCalendar);
+            foreach (string strFormat in new[] { "Hochformat", "Querformat" })
+                AddItem(ComboProductFormatCountdownCalendar).Content = strFormat;
             ComboProductFormatCountdownCalendar.SelectedIndex = 0;
-            ButtonApplyTemplateCountdownCalendar = AddTo(PanelTemplatesCountdownCalendar, new Button());
+            ButtonApplyTemplateCountdownCalendar = AddTo(PanelTemplatesCountdownCalendar, new Button { Content = "Vorlage übernehmen" });
             ButtonApplyTemplateCountdownCalendar.Click += ButtonApplyTemplateCountdownCalendar_Click;
             TextSelectedTemplateCountdownCalendar = AddTo(PanelTemplatesCountdownCalendar, new TextBlock());
             ViewerTemplatesCountdownCalendar = AddTo(PanelTemplatesCountdownCalendar, new WrapPanel());
@@ -1122,7 +1147,7 @@ namespace Designer
             PanelTemplatesCollage = AddTo(templates, new StackPanel());
             // The two collage size radios share PanelTemplatesCollage and therefore form one
             // group. Checking one unchecks the other.
-            RadioCollage_SyriRelSize = AddTo(PanelTemplatesCollage, new RadioButton());
+            RadioCollage_SyriRelSize = AddTo(PanelTemplatesCollage, new RadioButton { Content = "Fotolabor-Formate" });
             RadioCollage_SyriRelSize.Checked += RadioCollage_SyriRelSize_Checked;
             PanelCollage_SyriRelSize = AddTo(PanelTemplatesCollage, new StackPanel());
             ComboProductSizesCollage = AddTo(PanelCollage_SyriRelSize, new ComboBox());
@@ -1135,11 +1160,12 @@ namespace Designer
             PanelTemplatesFormatsCollage = AddTo(PanelCollage_SyriRelSize, new StackPanel());
             ComboProductFormatCollage = AddTo(PanelTemplatesFormatsCollage, new ComboBox());
             ComboProductFormatCollage.SelectionChanged += ComboProductFormatCollage_SelectionChanged;
-            AddItem(ComboProductFormatCollage); AddItem(ComboProductFormatCollage);
+            foreach (string strFormat in new[] { "Hochformat", "Querformat" })
+                AddItem(ComboProductFormatCollage).Content = strFormat;
             ComboProductFormatCollage.SelectedIndex = 0;
-            ButtonApplyTemplateCollage = AddTo(PanelTemplatesCollage, new Button());
+            ButtonApplyTemplateCollage = AddTo(PanelTemplatesCollage, new Button { Content = "Vorlage übernehmen" });
             ButtonApplyTemplateCollage.Click += ButtonApplyTemplateCollage_Click;
-            RadioCollage_CustomerSize = AddTo(PanelTemplatesCollage, new RadioButton());
+            RadioCollage_CustomerSize = AddTo(PanelTemplatesCollage, new RadioButton { Content = "Beliebiges Format" });
             RadioCollage_CustomerSize.Checked += RadioCollage_CustomerSize_Checked;
             PanelCollage_CustomerSizeWidth = AddTo(PanelTemplatesCollage, new StackPanel());
             UpDownCollage_CustomerSizeWidth = AddTo(PanelCollage_CustomerSizeWidth, new DoubleUpDown());
@@ -1166,16 +1192,17 @@ namespace Designer
             ComboProductFormatGreetingCard.SelectionChanged += ComboProductFormatGreetingCard_SelectionChanged;
             // This item is created by hand and kept in a field, so code can reach this one format
             // entry directly. Any items added later come after it in the combo.
-            ItemGreetingCardFormatHoch = new ComboBoxItem();
+            ItemGreetingCardFormatHoch = new ComboBoxItem { Content = "Hochformat" };
             ComboProductFormatGreetingCard.Items.Add(ItemGreetingCardFormatHoch);
-            AddItem(ComboProductFormatGreetingCard);
+            AddItem(ComboProductFormatGreetingCard).Content = "Querformat";
             ComboProductFormatGreetingCard.SelectedIndex = 0;
             ComboProductGreetingCard_Style = AddTo(GridTemplatesGreetingCards, new ComboBox());
             ComboProductGreetingCard_Style.SelectionChanged += ComboProductGreetingCard_Style_SelectionChanged;
             // The index is the card type 0 to 3 (UpdateOrderSettings).
-            for (int i = 0; i < 4; i++) AddItem(ComboProductGreetingCard_Style);
+            foreach (string strStil in new[] { "Grußkarte einseitig", "Klappkarte einseitig", "Grußkarte zweiseitig", "Klappkarte zweiseitig" })
+                AddItem(ComboProductGreetingCard_Style).Content = strStil;
             ComboProductGreetingCard_Style.SelectedIndex = 0;
-            ButtonApplyTemplateGreetingCard = AddTo(PanelTemplatesGreetingCard, new Button());
+            ButtonApplyTemplateGreetingCard = AddTo(PanelTemplatesGreetingCard, new Button { Content = "Vorlage übernehmen" });
             ButtonApplyTemplateGreetingCard.Click += ButtonApplyTemplateGreetingCard_Click;
             TextSelectedTemplateGreetingCard = AddTo(PanelTemplatesGreetingCard, new TextBlock());
             ViewerTemplatesGreetingCard = AddTo(PanelTemplatesGreetingCard, new WrapPanel());
@@ -1183,16 +1210,16 @@ namespace Designer
             PanelTemplatesPVC = AddTo(templates, new StackPanel());
             // The two PVC radios have no Checked handler. The chosen template is read only when
             // ButtonApplyTemplatePVC is clicked.
-            RadioPVCTemplate_Calendar = AddTo(PanelTemplatesPVC, new RadioButton());
-            RadioPVCTemplate_IDCard = AddTo(PanelTemplatesPVC, new RadioButton());
-            ButtonApplyTemplatePVC = AddTo(PanelTemplatesPVC, new Button());
+            RadioPVCTemplate_Calendar = AddTo(PanelTemplatesPVC, new RadioButton { Content = "Kalenderkarte" });
+            RadioPVCTemplate_IDCard = AddTo(PanelTemplatesPVC, new RadioButton { Content = "Ausweiskarte" });
+            ButtonApplyTemplatePVC = AddTo(PanelTemplatesPVC, new Button { Content = "Vorlage übernehmen" });
             ButtonApplyTemplatePVC.Click += ButtonApplyTemplatePVC_Click;
 
-            ExpanderDownloadTemplates = AddTo(templates, new Expander());
+            ExpanderDownloadTemplates = AddTo(templates, new Expander { Header = "Weitere Vorlagen" });
             var download = ContentPanel(ExpanderDownloadTemplates);
-            InfoDownloadTemplates01 = AddTo(download, new TextBlock());
+            InfoDownloadTemplates01 = AddTo(download, new TextBlock { Text = "Weitere Vorlagen für dieses Produkt vom Server laden" });
             InfoDownloadTemplates02 = AddTo(download, new TextBlock());
-            ButtonDownloadTemplates = AddTo(download, new Button());
+            ButtonDownloadTemplates = AddTo(download, new Button { Content = "Vorlagen herunterladen" });
             ButtonDownloadTemplates.Click += ButtonDownloadTemplates_Click;
         }
 
@@ -1202,7 +1229,7 @@ namespace Designer
         /// </summary>
         private void BuildEditorTab()
         {
-            ButtonTabEditor = new Button();
+            ButtonTabEditor = new Button { Content = "Editor" };
             ButtonTabEditor.Click += ButtonTabEditor_Click;
             TabEditor = AddTab(MainTabControl, ButtonTabEditor);
             DockEditor = new DockPanel();
@@ -1222,28 +1249,28 @@ namespace Designer
             ComboPage.SelectionChanged += ComboPage_SelectionChanged;
             ComboYear = AddTo(EditorLeft, new ComboBox());
             ComboYear.SelectionChanged += ComboYear_SelectionChanged;
-            PageBack = AddTo(EditorLeft, new Button());
+            PageBack = AddTo(EditorLeft, new Button { Content = "Seite zurück" });
             PageBack.Click += PageBack_Click;
-            PageForward = AddTo(EditorLeft, new Button());
+            PageForward = AddTo(EditorLeft, new Button { Content = "Seite vor" });
             PageForward.Click += PageForward_Click;
-            ZoomDecrease = AddTo(EditorLeft, new Button());
+            ZoomDecrease = AddTo(EditorLeft, new Button { Content = "Verkleinern" });
             ZoomDecrease.Click += ZoomDecrease_Click;
-            ZoomIncrease = AddTo(EditorLeft, new Button());
+            ZoomIncrease = AddTo(EditorLeft, new Button { Content = "Vergrößern" });
             ZoomIncrease.Click += ZoomIncrease_Click;
-            ButtonUndo = AddTo(EditorLeft, new Button());
+            ButtonUndo = AddTo(EditorLeft, new Button { Content = "Rückgängig" });
             ButtonUndo.Click += ButtonUndo_Click;
-            ButtonRedo = AddTo(EditorLeft, new Button());
+            ButtonRedo = AddTo(EditorLeft, new Button { Content = "Wiederholen" });
             ButtonRedo.Click += ButtonRedo_Click;
             PanelBasic4NewPages = AddTo(EditorLeft, new StackPanel());
-            NewPageCalendar_LayoutTemplate = AddTo(PanelBasic4NewPages, new RadioButton());
+            NewPageCalendar_LayoutTemplate = AddTo(PanelBasic4NewPages, new RadioButton { Content = "Neue Seiten mit Layout der Vorlage" });
             PanelAddPage = AddTo(EditorLeft, new StackPanel());
-            ButtonAddPage = AddTo(PanelAddPage, new Button());
+            ButtonAddPage = AddTo(PanelAddPage, new Button { Content = "Seite hinzufügen" });
             ButtonAddPage.Click += ButtonAddPage_Click;
-            ButtonRemovePage = AddTo(PanelAddPage, new Button());
+            ButtonRemovePage = AddTo(PanelAddPage, new Button { Content = "Seite löschen" });
             ButtonRemovePage.Click += ButtonRemovePage_Click;
-            NewPage_LayoutTemplate = AddTo(PanelAddPage, new RadioButton());
-            NewPage_LayoutPage = AddTo(PanelAddPage, new RadioButton());
-            ButtonCopySettings = AddTo(EditorLeft, new Button());
+            NewPage_LayoutTemplate = AddTo(PanelAddPage, new RadioButton { Content = "Neue Seite mit Layout der Vorlage" });
+            NewPage_LayoutPage = AddTo(PanelAddPage, new RadioButton { Content = "Neue Seite mit Bildern dieser Seite" });
+            ButtonCopySettings = AddTo(EditorLeft, new Button { Content = "Projektkopie erstellen" });
             ButtonCopySettings.Click += ButtonCopySettings_Click;
 
             // EditorRight is a ScrollViewer, so the long stack of setting expanders can scroll on
@@ -1253,16 +1280,16 @@ namespace Designer
             var right = ContentPanel(EditorRight);
 
             Panel_ObjectCopyPaste = AddTo(right, new StackPanel());
-            ButtonObject2Front = AddTo(Panel_ObjectCopyPaste, new Button());
+            ButtonObject2Front = AddTo(Panel_ObjectCopyPaste, new Button { Content = "Nach vorne" });
             ButtonObject2Front.Click += ButtonObject2Front_Click;
             InfoObjectZIndex = AddTo(Panel_ObjectCopyPaste, new TextBlock());
-            ButtonObject2Back = AddTo(Panel_ObjectCopyPaste, new Button());
+            ButtonObject2Back = AddTo(Panel_ObjectCopyPaste, new Button { Content = "Nach hinten" });
             ButtonObject2Back.Click += ButtonObject2Back_Click;
-            ButtonObjectDelete = AddTo(Panel_ObjectCopyPaste, new Button());
+            ButtonObjectDelete = AddTo(Panel_ObjectCopyPaste, new Button { Content = "Löschen" });
             ButtonObjectDelete.Click += ButtonObjectDelete_Click;
-            ButtonObjectCopy = AddTo(Panel_ObjectCopyPaste, new Button());
+            ButtonObjectCopy = AddTo(Panel_ObjectCopyPaste, new Button { Content = "Kopieren" });
             ButtonObjectCopy.Click += ButtonObjectCopy_Click;
-            ButtonObjectPaste = AddTo(Panel_ObjectCopyPaste, new Button());
+            ButtonObjectPaste = AddTo(Panel_ObjectCopyPaste, new Button { Content = "Einfügen" });
             ButtonObjectPaste.Click += ButtonObjectPaste_Click;
 
             // The Build* calls below fill PanelEditorExpanders in this order, and that order is
@@ -1274,7 +1301,7 @@ namespace Designer
             BuildDaysExpander();
             BuildMonthThumbsExpander();
             BuildObjectExpanders();
-            TextInfoApplySetting = AddTo(right, new TextBlock { Opacity = 0 });
+            TextInfoApplySetting = AddTo(right, new TextBlock { Text = "Einstellungen übernommen", Opacity = 0 });
             var storyApplySetting = new Storyboard();
             storyApplySetting.Children.Add(new DoubleAnimation(0, 1, System.TimeSpan.FromSeconds(2)) { AutoReverse = true });
             Storyboard.SetTarget(storyApplySetting, TextInfoApplySetting);
@@ -1288,7 +1315,7 @@ namespace Designer
 
             // ViewBox01 is added last and docked nowhere, so LastChildFill gives it all the space
             // left between the two side panels.
-            ViewBox01 = AddTo(DockEditor, new ScrollViewer());
+            ViewBox01 = AddTo(DockEditor, new ScrollViewer { HorizontalScrollBarVisibility = ScrollBarVisibility.Auto });
             ViewBox01.KeyDown += ViewBox01_KeyDown;
             ViewBox01.MouseDoubleClick += ViewBox01_MouseDoubleClick;
             // A Viewbox scales the canvas to the available space. The page keeps its own
@@ -1310,13 +1337,13 @@ namespace Designer
         /// </summary>
         private void BuildImageExpanders()
         {
-            ExpanderFotos = AddTo(PanelEditorExpanders, new Expander());
+            ExpanderFotos = AddTo(PanelEditorExpanders, new Expander { Header = "Fotos" });
             ExpanderFotos.Expanded += ExpanderFotos_Expanded;
             ExpanderFotos.Collapsed += ExpanderFotos_Collapsed;
             var fotos = ContentPanel(ExpanderFotos);
-            ButtonOpenImage = AddTo(fotos, new Button());
+            ButtonOpenImage = AddTo(fotos, new Button { Content = "Foto austauschen" });
             ButtonOpenImage.Click += ButtonOpenImage_Click;
-            ButtonAddImage = AddTo(fotos, new Button());
+            ButtonAddImage = AddTo(fotos, new Button { Content = "Foto hinzufügen" });
             ButtonAddImage.Click += ButtonAddImage_Click;
             PanelImageNumber = AddTo(fotos, new StackPanel());
             UpDown_ImageNumber = AddTo(PanelImageNumber, new IntegerUpDown());
@@ -1324,7 +1351,7 @@ namespace Designer
             TextImageNumber_Empty = AddTo(fotos, new StackPanel());
             PanelImageSettings = AddTo(fotos, new StackPanel());
 
-            ExpanderImageSize = AddTo(PanelImageSettings, new Expander());
+            ExpanderImageSize = AddTo(PanelImageSettings, new Expander { Header = "Größe und Position" });
             var size = ContentPanel(ExpanderImageSize);
             UpDownImageWidth = AddTo(size, new DoubleUpDown());
             UpDownImageWidth.ValueChanged += UpDownImageWidth_ValueChanged;
@@ -1332,64 +1359,63 @@ namespace Designer
             InfoImageQuality = AddTo(size, new TextBlock());
             UpDownImagePosX = AddTo(size, new DoubleUpDown());
             UpDownImagePosX.ValueChanged += UpDownImagePosX_ValueChanged;
-            CheckImageCenterX = AddTo(size, new CheckBox());
+            CheckImageCenterX = AddTo(size, new CheckBox { Content = "Horizontal zentrieren" });
             CheckImageCenterX.Click += CheckImageCenterX_Click;
             UpDownImagePosY = AddTo(size, new DoubleUpDown());
             UpDownImagePosY.ValueChanged += UpDownImagePosY_ValueChanged;
-            CheckImageCenterY = AddTo(size, new CheckBox());
+            CheckImageCenterY = AddTo(size, new CheckBox { Content = "Vertikal zentrieren" });
             CheckImageCenterY.Click += CheckImageCenterY_Click;
             UpDownImageRotationZ = AddTo(size, new DoubleUpDown());
             UpDownImageRotationZ.ValueChanged += UpDownImageRotationZ_ValueChanged;
-            ButtonRotateImage90Right = AddTo(size, new Button());
+            ButtonRotateImage90Right = AddTo(size, new Button { Content = "90° nach rechts drehen" });
             ButtonRotateImage90Right.Click += ButtonRotateImage90Right_Click;
-            ButtonRotateImage90Left = AddTo(size, new Button());
+            ButtonRotateImage90Left = AddTo(size, new Button { Content = "90° nach links drehen" });
             ButtonRotateImage90Left.Click += ButtonRotateImage90Left_Click;
-            ButtonInfoImageWholePage = AddTo(size, new Button());
+            ButtonInfoImageWholePage = AddTo(size, new Button { Content = "Bild über die ganze Seite?" });
             ButtonInfoImageWholePage.Click += ButtonInfoImageWholePage_Click;
-            // The button shows a TextBlock kept in a field, so code can change its text later
-            // without replacing the button content.
-            TextInfoBlitzer = new TextBlock();
-            ButtonInfoImageWholePage.Content = TextInfoBlitzer;
-            CheckImageKeepRatio = AddTo(size, new CheckBox());
+            // The warning stands on its own beside the button, because CheckImageBlitzer shows
+            // either the warning or the button and collapses the other. No warning at the start.
+            TextInfoBlitzer = AddTo(size, new TextBlock { Text = "Achtung: Bildrand weniger als 5 mm vom Seitenrand (Blitzer)", Visibility = Visibility.Collapsed });
+            CheckImageKeepRatio = AddTo(size, new CheckBox { Content = "Seitenverhältnis beibehalten" });
             CheckImageKeepRatio.Click += CheckImageKeepRatio_Click;
-            SliderImageOtherRatioMoveH = AddTo(size, new Slider());
+            SliderImageOtherRatioMoveH = AddTo(size, new Slider { Minimum = -50, Maximum = 50 });
             SliderImageOtherRatioMoveH.ValueChanged += SliderImageOtherRatioMove_ValueChanged;
             SliderImageOtherRatioMoveH.AddHandler(Thumb.DragStartedEvent, new RoutedEventHandler(Slider_DragStarted));
             SliderImageOtherRatioMoveH.AddHandler(Thumb.DragCompletedEvent, new RoutedEventHandler(Slider_DragCompleted));
-            SliderImageOtherRatioMoveV = AddTo(size, new Slider());
+            SliderImageOtherRatioMoveV = AddTo(size, new Slider { Minimum = -50, Maximum = 50 });
             SliderImageOtherRatioMoveV.ValueChanged += SliderImageOtherRatioMove_ValueChanged;
             SliderImageOtherRatioMoveV.AddHandler(Thumb.DragStartedEvent, new RoutedEventHandler(Slider_DragStarted));
             SliderImageOtherRatioMoveV.AddHandler(Thumb.DragCompletedEvent, new RoutedEventHandler(Slider_DragCompleted));
             // The two offset sliders share the zoom handler, which applies zoom and both offsets
             // together.
-            SliderImageZoom = AddTo(size, new Slider());
+            SliderImageZoom = AddTo(size, new Slider { Minimum = 0, Maximum = 74 });
             SliderImageZoom.ValueChanged += SliderImageZoom_ValueChanged;
             SliderImageZoom.AddHandler(Thumb.DragStartedEvent, new RoutedEventHandler(Slider_DragStarted));
             SliderImageZoom.AddHandler(Thumb.DragCompletedEvent, new RoutedEventHandler(Slider_DragCompleted));
             ImageZoomMoveH = AddTo(size, new StackPanel());
-            SliderImageZoomMoveH = AddTo(ImageZoomMoveH, new Slider());
+            SliderImageZoomMoveH = AddTo(ImageZoomMoveH, new Slider { Minimum = -74, Maximum = 74 });
             SliderImageZoomMoveH.ValueChanged += SliderImageZoom_ValueChanged;
             SliderImageZoomMoveH.AddHandler(Thumb.DragStartedEvent, new RoutedEventHandler(Slider_DragStarted));
             SliderImageZoomMoveH.AddHandler(Thumb.DragCompletedEvent, new RoutedEventHandler(Slider_DragCompleted));
             ImageZoomMoveV = AddTo(size, new StackPanel());
-            SliderImageZoomMoveV = AddTo(ImageZoomMoveV, new Slider());
+            SliderImageZoomMoveV = AddTo(ImageZoomMoveV, new Slider { Minimum = -74, Maximum = 74 });
             SliderImageZoomMoveV.ValueChanged += SliderImageZoom_ValueChanged;
             SliderImageZoomMoveV.AddHandler(Thumb.DragStartedEvent, new RoutedEventHandler(Slider_DragStarted));
             SliderImageZoomMoveV.AddHandler(Thumb.DragCompletedEvent, new RoutedEventHandler(Slider_DragCompleted));
 
             UpDownImageBorderRadius = AddTo(PanelImageSettings, new DoubleUpDown());
             UpDownImageBorderRadius.ValueChanged += UpDownImageBorderRadius_ValueChanged;
-            CheckImageCornerRadius = AddTo(PanelImageSettings, new CheckBox());
+            CheckImageCornerRadius = AddTo(PanelImageSettings, new CheckBox { Content = "Abgerundete Ecken" });
             CheckImageCornerRadius.Click += CheckImageCornerRadius_Click;
-            SliderImageCornerRadius = AddTo(PanelImageSettings, new Slider());
+            SliderImageCornerRadius = AddTo(PanelImageSettings, new Slider { Minimum = 0, Maximum = 100, Value = 20 });
             SliderImageCornerRadius.ValueChanged += SliderImageCornerRadius_ValueChanged;
             SliderImageCornerRadius.AddHandler(Thumb.DragStartedEvent, new RoutedEventHandler(Slider_DragStarted));
             SliderImageCornerRadius.AddHandler(Thumb.DragCompletedEvent, new RoutedEventHandler(Slider_DragCompleted));
             // CheckImageBorderNONE, CheckImageBorder, CheckImageEffektShadow and
             // CheckImageEffektFrame share PanelImageSettings and form one radio group, so border,
             // shadow and frame exclude each other.
-            CheckImageBorderNONE = AddTo(PanelImageSettings, new RadioButton());
-            CheckImageBorder = AddTo(PanelImageSettings, new RadioButton());
+            CheckImageBorderNONE = AddTo(PanelImageSettings, new RadioButton { Content = "Ohne Effekt" });
+            CheckImageBorder = AddTo(PanelImageSettings, new RadioButton { Content = "Umrandung" });
             // The same handler is attached to both Checked and Unchecked, so it runs whenever this
             // radio changes state.
             CheckImageBorder.Checked += CheckImageBorder_Click;
@@ -1399,9 +1425,9 @@ namespace Designer
             UpDownImageBorderThickness.ValueChanged += UpDownImageBorderThickness_ValueChanged;
             UpDownImageBorderDistance = AddTo(GridImageStroke, new DoubleUpDown());
             UpDownImageBorderDistance.ValueChanged += UpDownImageBorderDistance_ValueChanged;
-            ColorPickerImageBorder = AddTo(GridImageStroke, new Button());
+            ColorPickerImageBorder = AddTo(GridImageStroke, new Button { Content = "Farbe" });
             ColorPickerImageBorder.Click += ColorPickerImageBorder_Click;
-            CheckImageEffektShadow = AddTo(PanelImageSettings, new RadioButton());
+            CheckImageEffektShadow = AddTo(PanelImageSettings, new RadioButton { Content = "Schatten" });
             CheckImageEffektShadow.Checked += CheckImageEffektShadow_Click;
             CheckImageEffektShadow.Unchecked += CheckImageEffektShadow_Click;
             GridImageEffektShadow = AddTo(PanelImageSettings, new Grid());
@@ -1411,20 +1437,23 @@ namespace Designer
             UpDownImageEffektBlurRadius.ValueChanged += UpDownImageEffektBlurRadius_ValueChanged;
             UpDownImageEffektDirection = AddTo(GridImageEffektShadow, new DoubleUpDown());
             UpDownImageEffektDirection.ValueChanged += UpDownImageEffektDirection_ValueChanged;
-            ColorPickerImageEffekt = AddTo(GridImageEffektShadow, new Button());
+            ColorPickerImageEffekt = AddTo(GridImageEffektShadow, new Button { Content = "Farbe" });
             ColorPickerImageEffekt.Click += ColorPickerImageEffekt_Click;
-            CheckImageEffektFrame = AddTo(PanelImageSettings, new RadioButton());
+            CheckImageEffektFrame = AddTo(PanelImageSettings, new RadioButton { Content = "Rahmen" });
             CheckImageEffektFrame.Checked += CheckImageEffektFrame_Click;
             CheckImageEffektFrame.Unchecked += CheckImageEffektFrame_Click;
             GridImageEffektFrame = AddTo(PanelImageSettings, new Grid());
             ListImageFramesThumbs = AddTo(GridImageEffektFrame, new ListBox());
             ListImageFramesThumbs.SelectionChanged += ListImageFramesThumbs_SelectionChanged;
+            // Each item is an Image whose Tag is the frame path that SetImageEffektFrame and
+            // SelectImageFrame read; the frame that ships is Frames/001.png.
+            ListImageFramesThumbs.Items.Add(new Image { Width = 72, Height = 72, Tag = "Frames/001.png", Source = new System.Windows.Media.Imaging.BitmapImage(new System.Uri(System.Windows.Navigation.BaseUriHelper.GetBaseUri(this), "Frames/001.png")) });
             UpDownImageFrameDistance = AddTo(GridImageEffektFrame, new DoubleUpDown());
             UpDownImageFrameDistance.ValueChanged += UpDownImageFrameDistance_ValueChanged;
 
             // The mirror option is a CheckBox and is not part of the radio group, so a mirror can
             // be combined with a border, shadow or frame.
-            CheckImageMirror = AddTo(PanelImageSettings, new CheckBox());
+            CheckImageMirror = AddTo(PanelImageSettings, new CheckBox { Content = "Spiegelung" });
             CheckImageMirror.Click += CheckImageMirror_Click;
             GridImageMirror = AddTo(PanelImageSettings, new Grid());
             UpDownImageMirrorAngle = AddTo(GridImageMirror, new DoubleUpDown());
@@ -1440,7 +1469,7 @@ namespace Designer
             UpDownImageMirrorGradientStop02 = AddTo(GridImageMirror, new DoubleUpDown());
             UpDownImageMirrorGradientStop02.ValueChanged += UpDownImageMirrorGradientStop02_ValueChanged;
 
-            CheckImageOpacityWholeImage = AddTo(PanelImageSettings, new CheckBox());
+            CheckImageOpacityWholeImage = AddTo(PanelImageSettings, new CheckBox { Content = "Bild transparent" });
             CheckImageOpacityWholeImage.Click += CheckImageOpacityWholeImage_Click;
             UpDownImageTransparency = AddTo(PanelImageSettings, new IntegerUpDown());
             UpDownImageTransparency.ValueChanged += UpDownImageTransparency_ValueChanged;
@@ -1449,18 +1478,22 @@ namespace Designer
             var opacityModes = AddTo(PanelImageSettings, new StackPanel());
             // These handlers listen to Click, not Checked, so they run only on user clicks.
             // Setting IsChecked from code does not call them.
-            CheckImageOpacityNone = AddTo(opacityModes, new RadioButton());
+            CheckImageOpacityNone = AddTo(opacityModes, new RadioButton { Content = "Ohne Maske" });
             CheckImageOpacityNone.Click += CheckImageOpacityNone_Click;
-            CheckImageOpacityMask = AddTo(opacityModes, new RadioButton());
+            CheckImageOpacityMask = AddTo(opacityModes, new RadioButton { Content = "Verlauf" });
             CheckImageOpacityMask.Click += CheckImageOpacityMask_Click;
-            CheckImageOpacityTransparentBorder = AddTo(opacityModes, new RadioButton());
+            CheckImageOpacityTransparentBorder = AddTo(opacityModes, new RadioButton { Content = "Weicher Rand" });
             CheckImageOpacityTransparentBorder.Click += CheckImageOpacityTransparentBorder_Click;
-            CheckImageOpacityBrushFromImage = AddTo(opacityModes, new RadioButton());
+            CheckImageOpacityBrushFromImage = AddTo(opacityModes, new RadioButton { Content = "Maske aus Bild" });
             CheckImageOpacityBrushFromImage.Click += CheckImageOpacityBrushFromImage_Click;
             PanelImageOpacityBrushFromImage = AddTo(PanelImageSettings, new StackPanel());
             ComboImageOpacityBrushFromImage = AddTo(PanelImageOpacityBrushFromImage, new ComboBox());
             ComboImageOpacityBrushFromImage.SelectionChanged += ComboImageOpacityBrushFromImage_SelectionChanged;
-            ButtonImageOpacityBrushFromImage = AddTo(PanelImageOpacityBrushFromImage, new Button());
+            // The Tag is the mask name that ShowOpacityBrushFromImage loads as Masks\<name>.jpg.
+            ComboImageOpacityBrushFromImage.Items.Add(new ComboBoxItem { Content = "Maske 1", Tag = "mask01" });
+            ComboImageOpacityBrushFromImage.Items.Add(new ComboBoxItem { Content = "Maske 2", Tag = "mask02" });
+            ComboImageOpacityBrushFromImage.SelectedIndex = 0;
+            ButtonImageOpacityBrushFromImage = AddTo(PanelImageOpacityBrushFromImage, new Button { Content = "Eigene Maske laden" });
             ButtonImageOpacityBrushFromImage.Click += ButtonImageOpacityBrushFromImage_Click;
             GridImageTransparentBorder = AddTo(PanelImageSettings, new Grid());
             UpDownImageTransparentBorder_Deepth = AddTo(GridImageTransparentBorder, new DoubleUpDown());
@@ -1482,21 +1515,21 @@ namespace Designer
             UpDownImageOpacityGradientOriginX.ValueChanged += UpDownImageOpacityGradientOriginX_ValueChanged;
             UpDownImageOpacityGradientOriginY = AddTo(GridImageOpacityMask, new DoubleUpDown());
             UpDownImageOpacityGradientOriginY.ValueChanged += UpDownImageOpacityGradientOriginY_ValueChanged;
-            CheckImageSkew = AddTo(PanelImageSettings, new CheckBox());
+            CheckImageSkew = AddTo(PanelImageSettings, new CheckBox { Content = "Verzerren" });
             CheckImageSkew.Click += CheckImageSkew_Click;
             UpDownImageSkewX = AddTo(PanelImageSettings, new DoubleUpDown());
             UpDownImageSkewX.ValueChanged += UpDownImageSkewX_ValueChanged;
             UpDownImageSkewY = AddTo(PanelImageSettings, new DoubleUpDown());
             UpDownImageSkewY.ValueChanged += UpDownImageSkewY_ValueChanged;
 
-            ExpanderImageCrop = AddTo(PanelImageSettings, new Expander());
+            ExpanderImageCrop = AddTo(PanelImageSettings, new Expander { Header = "Zuschneiden" });
             var crop = ContentPanel(ExpanderImageCrop);
             // The three crop shape radios form one group inside the crop panel.
-            RadioCropImage_Free = AddTo(crop, new RadioButton());
+            RadioCropImage_Free = AddTo(crop, new RadioButton { Content = "Frei" });
             RadioCropImage_Free.Checked += RadioCropImage_Free_Checked;
-            RadioCropImage_Ellipse = AddTo(crop, new RadioButton());
+            RadioCropImage_Ellipse = AddTo(crop, new RadioButton { Content = "Ellipse" });
             RadioCropImage_Ellipse.Checked += RadioCropImage_Ellipse_Checked;
-            RadioCropImage_Rect = AddTo(crop, new RadioButton());
+            RadioCropImage_Rect = AddTo(crop, new RadioButton { Content = "Rechteck" });
             RadioCropImage_Rect.Checked += RadioCropImage_Rect_Checked;
             TextInfoCrop = AddTo(crop, new TextBlock());
             ButtonImageStartCropping = AddTo(crop, new Button());
@@ -1508,40 +1541,45 @@ namespace Designer
             ButtonImageNoCropping_Symbol = new TextBlock();
             ButtonImageNoCropping.Content = ButtonImageNoCropping_Symbol;
 
-            ExpanderImagesOnline = AddTo(PanelEditorExpanders, new Expander());
+            ExpanderImagesOnline = AddTo(PanelEditorExpanders, new Expander { Header = "Online-Bilder" });
             ExpanderImagesOnline.Expanded += ExpanderImagesOnline_Expanded;
             var online = ContentPanel(ExpanderImagesOnline);
             // AddLink wraps the Hyperlink in a TextBlock, because a Hyperlink is an inline element
-            // and cannot be a child of a Panel.
-            AddLink(online, new Hyperlink()).RequestNavigate += Hyperlink_WWWTo_RequestNavigate;
+            // and cannot be a child of a Panel. The images come from pixabay.com, which
+            // ButtonImagesOnlineSearch_Click queries.
+            AddLink(online, new Hyperlink(new Run("Bilder von pixabay.com")) { NavigateUri = new System.Uri("https://pixabay.com") }).RequestNavigate += Hyperlink_WWWTo_RequestNavigate;
             TextBoxImagesOnline_DownloadInfo = AddTo(online, new TextBlock());
             ComboImagesOnline_Selection = AddTo(online, new ComboBox());
+            // The Tag is the search word that ButtonImagesOnlineSearch_Click sends with lang=en.
+            foreach (var thema in new[] { ("Natur", "nature"), ("Landschaft", "landscape"), ("Blumen", "flowers"), ("Tiere", "animals"), ("Ostern", "easter"), ("Weihnachten", "christmas") })
+                ComboImagesOnline_Selection.Items.Add(new ComboBoxItem { Content = thema.Item1, Tag = thema.Item2 });
+            ComboImagesOnline_Selection.SelectedIndex = 0;
             TextBoxImagesOnline_Selection = AddTo(online, new TextBox());
-            ButtonImagesOnlineSearch = AddTo(online, new Button());
+            ButtonImagesOnlineSearch = AddTo(online, new Button { Content = "Suchen" });
             ButtonImagesOnlineSearch.Click += ButtonImagesOnlineSearch_Click;
-            UpDownImagesOnlineAmount = AddTo(online, new IntegerUpDown());
+            UpDownImagesOnlineAmount = AddTo(online, new IntegerUpDown { Minimum = 3, Maximum = 200, Value = 20 });
             // The two theme radios share the online panel with no other radios, so they form a
             // group of two.
-            RadioImagesOnline_ThemaStandard = AddTo(online, new RadioButton());
+            RadioImagesOnline_ThemaStandard = AddTo(online, new RadioButton { Content = "Thema wählen" });
             RadioImagesOnline_ThemaStandard.Click += RadioImagesOnline_ThemaStandard_Click;
-            RadioImagesOnline_ThemaCustomer = AddTo(online, new RadioButton());
+            RadioImagesOnline_ThemaCustomer = AddTo(online, new RadioButton { Content = "Eigener Suchbegriff" });
             RadioImagesOnline_ThemaCustomer.Click += RadioImagesOnline_ThemaCustomer_Click;
             ListImagesOnlineThumbs = AddTo(online, new ListBox());
             ListImagesOnlineThumbs.MouseDoubleClick += ListImagesOnlineThumbs_MouseDoubleClick;
-            ButtonReplaceOnlineImage = AddTo(online, new Button());
+            ButtonReplaceOnlineImage = AddTo(online, new Button { Content = "Foto austauschen" });
             ButtonReplaceOnlineImage.Click += ButtonReplaceOnlineImage_Click;
-            ButtonAddOnlineImage = AddTo(online, new Button());
+            ButtonAddOnlineImage = AddTo(online, new Button { Content = "Foto hinzufügen" });
             ButtonAddOnlineImage.Click += ButtonAddOnlineImage_Click;
 
-            var clipartsOnlineExpander = AddTo(PanelEditorExpanders, new Expander());
+            var clipartsOnlineExpander = AddTo(PanelEditorExpanders, new Expander { Header = "Online-Cliparts" });
             clipartsOnlineExpander.Expanded += ExpanderClipartsOnline_Expanded;
             var clipartsOnline = ContentPanel(clipartsOnlineExpander);
             ComboClipartsOnline_Themes = AddTo(clipartsOnline, new ComboBox());
             ComboClipartsOnline_Themes.SelectionChanged += ComboClipartsOnline_Themes_SelectionChanged;
             ListClipartsOnline_Thumbs = AddTo(clipartsOnline, new ListBox());
             ListClipartsOnline_Thumbs.MouseDoubleClick += ListClipartsOnlineThumbs_MouseDoubleClick;
-            AddTo(clipartsOnline, new Button()).Click += ButtonReplaceClipartsOnline_Click;
-            AddTo(clipartsOnline, new Button()).Click += ButtonAddClipartsOnline_Click;
+            AddTo(clipartsOnline, new Button { Content = "Clipart austauschen" }).Click += ButtonReplaceClipartsOnline_Click;
+            AddTo(clipartsOnline, new Button { Content = "Clipart hinzufügen" }).Click += ButtonAddClipartsOnline_Click;
         }
 
         /// <summary>
