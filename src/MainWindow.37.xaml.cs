@@ -1550,33 +1550,38 @@ namespace Designer
         /// </summary>
         private void BuildBackgroundExpander()
         {
-            ExpanderBackground = AddTo(PanelEditorExpanders, new Expander());
+            ExpanderBackground = AddTo(PanelEditorExpanders, new Expander { Header = "Hintergrund" });
             ExpanderBackground.Expanded += ExpanderBackground_Expanded;
             ExpanderBackground.Collapsed += ExpanderBackground_Collapsed;
             var background = ContentPanel(ExpanderBackground);
             // GridBackgroundRadios is a Grid, so AddTo stacks the five background kinds in rows,
             // and they form one radio group.
             GridBackgroundRadios = AddTo(background, new Grid());
-            RadioBackgroundSolid = AddTo(GridBackgroundRadios, new RadioButton());
+            RadioBackgroundSolid = AddTo(GridBackgroundRadios, new RadioButton { Content = "Einfarbig" });
             RadioBackgroundSolid.Click += RadioBackgroundSolid_Click;
-            RadioBackgroundLinearGradient = AddTo(GridBackgroundRadios, new RadioButton());
+            RadioBackgroundLinearGradient = AddTo(GridBackgroundRadios, new RadioButton { Content = "Linearer Verlauf" });
             RadioBackgroundLinearGradient.Click += RadioBackgroundLinearGradient_Click;
-            RadioBackgroundRadialGradient = AddTo(GridBackgroundRadios, new RadioButton());
+            RadioBackgroundRadialGradient = AddTo(GridBackgroundRadios, new RadioButton { Content = "Radialer Verlauf" });
             RadioBackgroundRadialGradient.Click += RadioBackgroundRadialGradient_Click;
-            RadioBackgroundImage = AddTo(GridBackgroundRadios, new RadioButton());
+            RadioBackgroundImage = AddTo(GridBackgroundRadios, new RadioButton { Content = "Bild" });
             RadioBackgroundImage.Click += RadioBackgroundImage_Click;
-            RadioBackgroundPattern = AddTo(GridBackgroundRadios, new RadioButton());
+            RadioBackgroundPattern = AddTo(GridBackgroundRadios, new RadioButton { Content = "Muster" });
             RadioBackgroundPattern.Click += RadioBackgroundPattern_Click;
-            ColorPickerBackground1 = AddTo(background, new Button());
+            ColorPickerBackground1 = AddTo(background, new Button { Content = "| 1 | Hintergrund" });
             ColorPickerBackground1.Click += ColorPickerBackground1_Click;
-            ColorPickerBackground2 = AddTo(background, new Button());
+            ColorPickerBackground2 = AddTo(background, new Button { Content = "| 2 | Hintergrund" });
             ColorPickerBackground2.Click += ColorPickerBackground2_Click;
-            ButtonBackgroundImage = AddTo(background, new Button());
+            ButtonBackgroundImage = AddTo(background, new Button { Content = "Bild wählen" });
             ButtonBackgroundImage.Click += ButtonBackgroundImage_Click;
             var patterns = AddTo(GridBackgroundRadios, new StackPanel { Orientation = Orientation.Horizontal });
             ComboBackgroundPatterns = AddTo(patterns, new ComboBox());
+            // The Tag is the file name in Pattern/ that SetBackgroundColor loads; pattern01 is the
+            // start value of m_strBGpatternImage.
+            ComboBackgroundPatterns.Items.Add(new ComboBoxItem { Content = "Muster 1", Tag = "pattern01" });
+            ComboBackgroundPatterns.Items.Add(new ComboBoxItem { Content = "Muster 2", Tag = "pattern02" });
+            ComboBackgroundPatterns.SelectedIndex = 0;
             ComboBackgroundPatterns.SelectionChanged += ComboBackgroundPatterns_SelectionChanged;
-            BackgroundPatternsAnzahl = AddTo(patterns, new IntegerUpDown());
+            BackgroundPatternsAnzahl = AddTo(patterns, new IntegerUpDown { Minimum = 1, Value = 10 });
             BackgroundPatternsAnzahl.ValueChanged += BackgroundPatternsAnzahl_ValueChanged;
             GridBackgroundSettings = AddTo(background, new Grid());
             LinearGradientStartX = AddTo(GridBackgroundSettings, new DoubleUpDown());
@@ -1601,21 +1606,22 @@ namespace Designer
             BGImageTransparenz = AddTo(GridBackgroundSettings, new DoubleUpDown());
             BGImageTransparenz.ValueChanged += BGImageTransparenz_ValueChanged;
             PanelSettings_BackgroundImage = AddTo(background, new Grid());
-            TextBGImageSectionPosition = AddTo(PanelSettings_BackgroundImage, new TextBlock());
-            SliderBGImageSectionV = AddTo(PanelSettings_BackgroundImage, new Slider());
+            TextBGImageSectionPosition = AddTo(PanelSettings_BackgroundImage, new TextBlock { Text = "Bildausschnitt" });
+            // SetBGImagePos moves the image by ten steps to each side of the centre (value 0).
+            SliderBGImageSectionV = AddTo(PanelSettings_BackgroundImage, new Slider { Minimum = -10, Maximum = 10 });
             SliderBGImageSectionV.ValueChanged += SliderBGImageSectionV_ValueChanged;
-            SliderBGImageSectionH = AddTo(PanelSettings_BackgroundImage, new Slider());
+            SliderBGImageSectionH = AddTo(PanelSettings_BackgroundImage, new Slider { Minimum = -10, Maximum = 10 });
             SliderBGImageSectionH.ValueChanged += SliderBGImageSectionH_ValueChanged;
-            ButtonRotateBackgroundImage90Right = AddTo(PanelSettings_BackgroundImage, new Button());
+            ButtonRotateBackgroundImage90Right = AddTo(PanelSettings_BackgroundImage, new Button { Content = "90° rechts drehen" });
             ButtonRotateBackgroundImage90Right.Click += ButtonRotateBackgroundImage90Right_Click;
-            ButtonRotateBackgroundImage90Left = AddTo(PanelSettings_BackgroundImage, new Button());
+            ButtonRotateBackgroundImage90Left = AddTo(PanelSettings_BackgroundImage, new Button { Content = "90° links drehen" });
             ButtonRotateBackgroundImage90Left.Click += ButtonRotateBackgroundImage90Left_Click;
-            CheckBackgroundBorder = AddTo(background, new CheckBox());
+            CheckBackgroundBorder = AddTo(background, new CheckBox { Content = "Rahmen" });
             CheckBackgroundBorder.Click += CheckBackgroundBorder_Click;
             Panel_BG_BorderSettings = AddTo(background, new StackPanel());
             UpDownBG_BorderWidth = AddTo(Panel_BG_BorderSettings, new DoubleUpDown());
             UpDownBG_BorderWidth.ValueChanged += UpDownBG_BorderWidth_ValueChanged;
-            ColorPickerBG_Border = AddTo(Panel_BG_BorderSettings, new Button());
+            ColorPickerBG_Border = AddTo(Panel_BG_BorderSettings, new Button { Content = "Rahmenfarbe" });
             ColorPickerBG_Border.Click += ColorPickerBG_Border_Click;
         }
 
@@ -1624,48 +1630,48 @@ namespace Designer
         /// </summary>
         private void BuildTextExpander()
         {
-            ExpanderText = AddTo(PanelEditorExpanders, new Expander());
+            ExpanderText = AddTo(PanelEditorExpanders, new Expander { Header = "Text" });
             ExpanderText.Expanded += ExpanderText_Expanded;
             ExpanderText.Collapsed += ExpanderText_Collapsed;
             var text = ContentPanel(ExpanderText);
-            ButtonAddText = AddTo(text, new Button());
+            ButtonAddText = AddTo(text, new Button { Content = "Textfeld hinzufügen" });
             ButtonAddText.Click += ButtonAddText_Click;
-            ButtonFreeDaysAddTextField = AddTo(text, new Button());
+            ButtonFreeDaysAddTextField = AddTo(text, new Button { Content = "Feiertage als Textfeld" });
             ButtonFreeDaysAddTextField.Click += ButtonFreeDaysAddTextField_Click;
             PanelTextNumber = AddTo(text, new StackPanel());
             UpDown_TextNumber = AddTo(PanelTextNumber, new IntegerUpDown());
             UpDown_TextNumber.ValueChanged += UpDown_TextNumber_ValueChanged;
             TextTextNumber_Empty = AddTo(text, new StackPanel());
             PanelTextSettings = AddTo(text, new StackPanel());
-            ButtonTextBold = AddTo(PanelTextSettings, new ToggleButton());
+            ButtonTextBold = AddTo(PanelTextSettings, new ToggleButton { Content = "Fett" });
             ButtonTextBold.Click += ButtonTextBold_Click;
-            ButtonTextItalic = AddTo(PanelTextSettings, new ToggleButton());
+            ButtonTextItalic = AddTo(PanelTextSettings, new ToggleButton { Content = "Kursiv" });
             ButtonTextItalic.Click += ButtonTextItalic_Click;
-            ButtonTextUnderline = AddTo(PanelTextSettings, new ToggleButton());
+            ButtonTextUnderline = AddTo(PanelTextSettings, new ToggleButton { Content = "Unterstrichen" });
             ButtonTextUnderline.Click += ButtonTextUnderline_Click;
-            ButtonTextAlignmentLeft = AddTo(PanelTextSettings, new ToggleButton());
+            ButtonTextAlignmentLeft = AddTo(PanelTextSettings, new ToggleButton { Content = "Links" });
             ButtonTextAlignmentLeft.Click += ButtonTextAlignmentLeft_Click;
-            ButtonTextAlignmentCenter = AddTo(PanelTextSettings, new ToggleButton());
+            ButtonTextAlignmentCenter = AddTo(PanelTextSettings, new ToggleButton { Content = "Zentriert" });
             ButtonTextAlignmentCenter.Click += ButtonTextAlignmentCenter_Click;
-            ButtonTextAlignmentRight = AddTo(PanelTextSettings, new ToggleButton());
+            ButtonTextAlignmentRight = AddTo(PanelTextSettings, new ToggleButton { Content = "Rechts" });
             ButtonTextAlignmentRight.Click += ButtonTextAlignmentRight_Click;
-            ButtonTextAlignmentBlock = AddTo(PanelTextSettings, new ToggleButton());
+            ButtonTextAlignmentBlock = AddTo(PanelTextSettings, new ToggleButton { Content = "Blocksatz" });
             ButtonTextAlignmentBlock.Click += ButtonTextAlignmentBlock_Click;
-            ButtonSelectFont_TextBox = AddTo(PanelTextSettings, new Button());
+            ButtonSelectFont_TextBox = AddTo(PanelTextSettings, new Button { Content = "Schriftart" });
             ButtonSelectFont_TextBox.Click += ButtonSelectFont_TextBox_Click;
             NumericTextSize = AddTo(PanelTextSettings, new DoubleUpDown());
             NumericTextSize.ValueChanged += NumericTextSize_ValueChanged;
             // The two text color radios are the only radios in PanelTextSettings, so they form a
             // group of two.
-            RadioTextBackgroundSolid = AddTo(PanelTextSettings, new RadioButton());
+            RadioTextBackgroundSolid = AddTo(PanelTextSettings, new RadioButton { Content = "Einfarbig" });
             // Both color-kind radios and all four gradient coordinates share OnSetTextColor, so
             // any change rebuilds the text color from every one of these controls.
             RadioTextBackgroundSolid.Click += OnSetTextColor;
-            RadioTextBackgroundLinearGradient = AddTo(PanelTextSettings, new RadioButton());
+            RadioTextBackgroundLinearGradient = AddTo(PanelTextSettings, new RadioButton { Content = "Farbverlauf" });
             RadioTextBackgroundLinearGradient.Click += OnSetTextColor;
-            ColorPickerText1 = AddTo(PanelTextSettings, new Button());
+            ColorPickerText1 = AddTo(PanelTextSettings, new Button { Content = "Farbe 1" });
             ColorPickerText1.Click += ColorPickerText1_Click;
-            ColorPickerText2 = AddTo(PanelTextSettings, new Button());
+            ColorPickerText2 = AddTo(PanelTextSettings, new Button { Content = "Farbe 2" });
             ColorPickerText2.Click += ColorPickerText2_Click;
             GridFontColorSettings_LinearGradient = AddTo(PanelTextSettings, new Grid());
             FontLinearGradientStartX = AddTo(GridFontColorSettings_LinearGradient, new DoubleUpDown());
@@ -1678,34 +1684,34 @@ namespace Designer
             FontLinearGradientEndY.ValueChanged += OnSetTextColor;
             UpDownTextPosX = AddTo(PanelTextSettings, new DoubleUpDown());
             UpDownTextPosX.ValueChanged += UpDownTextPosX_ValueChanged;
-            CheckTextCenterX = AddTo(PanelTextSettings, new CheckBox());
+            CheckTextCenterX = AddTo(PanelTextSettings, new CheckBox { Content = "Horizontal zentrieren" });
             CheckTextCenterX.Click += CheckTextCenterX_Click;
             UpDownTextPosY = AddTo(PanelTextSettings, new DoubleUpDown());
             UpDownTextPosY.ValueChanged += UpDownTextPosY_ValueChanged;
             UpDownTextRotationZ = AddTo(PanelTextSettings, new DoubleUpDown());
             UpDownTextRotationZ.ValueChanged += UpDownTextRotationZ_ValueChanged;
             PanelCheckTextFixedWidth = AddTo(PanelTextSettings, new StackPanel());
-            CheckTextFixedWidth = AddTo(PanelCheckTextFixedWidth, new CheckBox());
+            CheckTextFixedWidth = AddTo(PanelCheckTextFixedWidth, new CheckBox { Content = "Feste Breite" });
             CheckTextFixedWidth.Click += CheckTextFixedWidth_Click;
             UpDownTextWidth = AddTo(PanelTextSettings, new DoubleUpDown());
             UpDownTextWidth.ValueChanged += UpDownTextWidth_ValueChanged;
-            CheckTextBackground = AddTo(PanelTextSettings, new CheckBox());
+            CheckTextBackground = AddTo(PanelTextSettings, new CheckBox { Content = "Hintergrund" });
             CheckTextBackground.Click += CheckTextBackground_Click;
             GridTextBackground = AddTo(PanelTextSettings, new Grid());
-            Text_TextBackground = AddTo(GridTextBackground, new TextBlock());
-            ColorPickerTextBackground = AddTo(GridTextBackground, new Button());
+            Text_TextBackground = AddTo(GridTextBackground, new TextBlock { Text = "Hintergrundfarbe" });
+            ColorPickerTextBackground = AddTo(GridTextBackground, new Button { Content = "Farbe" });
             ColorPickerTextBackground.Click += ColorPickerTextBackground_Click;
-            CheckTextBorder = AddTo(PanelTextSettings, new CheckBox());
+            CheckTextBorder = AddTo(PanelTextSettings, new CheckBox { Content = "Rahmen" });
             CheckTextBorder.Click += CheckTextBorder_Click;
             GridTextBorder = AddTo(PanelTextSettings, new Grid());
             UpDownTextBorderThickness = AddTo(GridTextBorder, new DoubleUpDown());
             UpDownTextBorderThickness.ValueChanged += UpDownTextBorderThickness_ValueChanged;
-            ColorPickerTextBorder = AddTo(GridTextBorder, new Button());
+            ColorPickerTextBorder = AddTo(GridTextBorder, new Button { Content = "Rahmenfarbe" });
             ColorPickerTextBorder.Click += ColorPickerTextBorder_Click;
             PanelTextBorder = AddTo(PanelTextSettings, new StackPanel());
             UpDownTextBorderRadius = AddTo(PanelTextBorder, new DoubleUpDown());
             UpDownTextBorderRadius.ValueChanged += UpDownTextBorderRadius_ValueChanged;
-            CheckTextEffektShadow = AddTo(PanelTextSettings, new CheckBox());
+            CheckTextEffektShadow = AddTo(PanelTextSettings, new CheckBox { Content = "Schatten" });
             CheckTextEffektShadow.Click += CheckTextEffektShadow_Click;
             GridTextEffektShadow = AddTo(PanelTextSettings, new Grid());
             UpDownTextEffektShadowDepth = AddTo(GridTextEffektShadow, new DoubleUpDown());
@@ -1714,9 +1720,9 @@ namespace Designer
             UpDownTextEffektBlurRadius.ValueChanged += UpDownTextEffektBlurRadius_ValueChanged;
             UpDownTextEffektDirection = AddTo(GridTextEffektShadow, new DoubleUpDown());
             UpDownTextEffektDirection.ValueChanged += UpDownTextEffektDirection_ValueChanged;
-            ColorPickerTextEffekt = AddTo(GridTextEffektShadow, new Button());
+            ColorPickerTextEffekt = AddTo(GridTextEffektShadow, new Button { Content = "Schattenfarbe" });
             ColorPickerTextEffekt.Click += ColorPickerTextEffekt_Click;
-            CheckTextMirror = AddTo(PanelTextSettings, new CheckBox());
+            CheckTextMirror = AddTo(PanelTextSettings, new CheckBox { Content = "Spiegelung" });
             CheckTextMirror.Click += CheckTextMirror_Click;
             GridTextMirror = AddTo(PanelTextSettings, new Grid());
             UpDownTextMirrorAngle = AddTo(GridTextMirror, new DoubleUpDown());
@@ -1747,32 +1753,32 @@ namespace Designer
             var days = ContentPanel(ExpanderDays);
             CheckShowDays = AddTo(days, new CheckBox());
             CheckShowDays.Click += CheckShowDays_Click;
-            CheckmatrixSplitt = AddTo(days, new CheckBox());
+            CheckmatrixSplitt = AddTo(days, new CheckBox { Content = "Datenfeld teilen" });
             CheckmatrixSplitt.Click += CheckmatrixSplitt_Click;
 
-            PanelActiveDay = AddTo(days, new GroupBox());
+            PanelActiveDay = AddTo(days, new GroupBox { Header = "Ausgewählter Tag" });
             var activeDay = ContentPanel(PanelActiveDay);
             TextActiveDay = AddTo(activeDay, new TextBlock());
             // The four day types share the activeDay panel, so one day has exactly one of these
             // types once one is checked.
-            RadioDays_WorkingDay = AddTo(activeDay, new RadioButton());
+            RadioDays_WorkingDay = AddTo(activeDay, new RadioButton { Content = "Arbeitstag" });
             RadioDays_WorkingDay.Checked += RadioDays_WorkingDay_Checked;
-            RadioDays_FreeDay = AddTo(activeDay, new RadioButton());
+            RadioDays_FreeDay = AddTo(activeDay, new RadioButton { Content = "Freier Tag" });
             RadioDays_FreeDay.Checked += RadioDays_FreeDay_Checked;
-            RadioDays_SpecialDay = AddTo(activeDay, new RadioButton());
+            RadioDays_SpecialDay = AddTo(activeDay, new RadioButton { Content = "Besonderer Tag" });
             RadioDays_SpecialDay.Checked += RadioDays_SpecialDay_Checked;
-            RadioDays_SchoolHoliday = AddTo(activeDay, new RadioButton());
+            RadioDays_SchoolHoliday = AddTo(activeDay, new RadioButton { Content = "Schulferien" });
             RadioDays_SchoolHoliday.Checked += RadioDays_SchoolHoliday_Checked;
-            CheckSeparateColor4ThisDay = AddTo(activeDay, new CheckBox());
+            CheckSeparateColor4ThisDay = AddTo(activeDay, new CheckBox { Content = "Eigene Farbe für diesen Tag" });
             CheckSeparateColor4ThisDay.Click += CheckSeparateColor4ThisDay_Click;
-            ColorPicker_THIS_Day = AddTo(activeDay, new Button());
+            ColorPicker_THIS_Day = AddTo(activeDay, new Button { Content = "Farbe" });
             ColorPicker_THIS_Day.Click += ColorPicker_THIS_Day_Click;
 
             ExpanderDaysPosition = AddTo(days, new Expander());
             var position = ContentPanel(ExpanderDaysPosition);
             UpDownDaysPosX = AddTo(position, new DoubleUpDown());
             UpDownDaysPosX.ValueChanged += UpDownDaysPosX_ValueChanged;
-            CheckDaysCenterX = AddTo(position, new CheckBox());
+            CheckDaysCenterX = AddTo(position, new CheckBox { Content = "Horizontal zentrieren" });
             CheckDaysCenterX.Click += CheckDaysCenterX_Click;
             UpDownDaysPosY = AddTo(position, new DoubleUpDown());
             UpDownDaysPosY.ValueChanged += UpDownDaysPosY_ValueChanged;
@@ -1780,61 +1786,61 @@ namespace Designer
             UpDownDaysRotationZ.ValueChanged += UpDownDaysRotationZ_ValueChanged;
 
             // A second position block, for the second part of the grid when the grid is split.
-            ExpanderDays02Position = AddTo(days, new Expander());
+            ExpanderDays02Position = AddTo(days, new Expander { Header = "Position des zweiten Datenfeldes" });
             var position02 = ContentPanel(ExpanderDays02Position);
             UpDownDays02PosX = AddTo(position02, new DoubleUpDown());
             UpDownDays02PosX.ValueChanged += UpDownDays02PosX_ValueChanged;
-            CheckDays02CenterX = AddTo(position02, new CheckBox());
+            CheckDays02CenterX = AddTo(position02, new CheckBox { Content = "Horizontal zentrieren" });
             CheckDays02CenterX.Click += CheckDays02CenterX_Click;
             UpDownDays02PosY = AddTo(position02, new DoubleUpDown());
             UpDownDays02PosY.ValueChanged += UpDownDays02PosY_ValueChanged;
             UpDownDays02RotationZ = AddTo(position02, new DoubleUpDown());
             UpDownDays02RotationZ.ValueChanged += UpDownDays02RotationZ_ValueChanged;
 
-            ExpanderDaysSize = AddTo(days, new Expander());
+            ExpanderDaysSize = AddTo(days, new Expander { Header = "Größe" });
             var daysSize = ContentPanel(ExpanderDaysSize);
             UpDownDaysColumns = AddTo(daysSize, new DoubleUpDown());
             UpDownDaysColumns.ValueChanged += UpDownDaysColumns_ValueChanged;
             UpDownDaysRows = AddTo(daysSize, new DoubleUpDown());
             UpDownDaysRows.ValueChanged += UpDownDaysRows_ValueChanged;
 
-            ExpanderDayNames = AddTo(days, new Expander());
+            ExpanderDayNames = AddTo(days, new Expander { Header = "Tagesnamen" });
             var dayNames = ContentPanel(ExpanderDayNames);
-            CheckShowDayNames = AddTo(dayNames, new CheckBox());
+            CheckShowDayNames = AddTo(dayNames, new CheckBox { Content = "Tagesnamen anzeigen" });
             CheckShowDayNames.Click += CheckShowDayNames_Click;
             PanelSettingsDayNames = AddTo(dayNames, new StackPanel());
-            ButtonSelectFont_DayNames = AddTo(PanelSettingsDayNames, new Button());
+            ButtonSelectFont_DayNames = AddTo(PanelSettingsDayNames, new Button { Content = "Schriftart" });
             ButtonSelectFont_DayNames.Click += ButtonSelectFont_DayNames_Click;
             NumericSizeDayNames = AddTo(PanelSettingsDayNames, new DoubleUpDown());
             NumericSizeDayNames.ValueChanged += NumericSizeDayNames_ValueChanged;
-            ColorPickerDayNames = AddTo(PanelSettingsDayNames, new Button());
+            ColorPickerDayNames = AddTo(PanelSettingsDayNames, new Button { Content = "Farbe" });
             ColorPickerDayNames.Click += ColorPickerDayNames_Click;
-            ButtonBoldDayNames = AddTo(PanelSettingsDayNames, new ToggleButton());
+            ButtonBoldDayNames = AddTo(PanelSettingsDayNames, new ToggleButton { Content = "Fett" });
             ButtonBoldDayNames.Click += ButtonBoldDayNames_Click;
-            CheckDayNamesSeparateColors = AddTo(PanelSettingsDayNames, new CheckBox());
+            CheckDayNamesSeparateColors = AddTo(PanelSettingsDayNames, new CheckBox { Content = "Eigene Farbe je Tag" });
             CheckDayNamesSeparateColors.Click += CheckDayNamesSeparateColors_Click;
             GridDayNamesSeparateColors = AddTo(PanelSettingsDayNames, new Grid());
-            ColorPickerDayNames_MO = AddTo(GridDayNamesSeparateColors, new Button());
+            ColorPickerDayNames_MO = AddTo(GridDayNamesSeparateColors, new Button { Content = "Mo" });
             ColorPickerDayNames_MO.Click += ColorPickerDayNames_MO_Click;
-            ColorPickerDayNames_DI = AddTo(GridDayNamesSeparateColors, new Button());
+            ColorPickerDayNames_DI = AddTo(GridDayNamesSeparateColors, new Button { Content = "Di" });
             ColorPickerDayNames_DI.Click += ColorPickerDayNames_DI_Click;
-            ColorPickerDayNames_MI = AddTo(GridDayNamesSeparateColors, new Button());
+            ColorPickerDayNames_MI = AddTo(GridDayNamesSeparateColors, new Button { Content = "Mi" });
             ColorPickerDayNames_MI.Click += ColorPickerDayNames_MI_Click;
-            ColorPickerDayNames_DO = AddTo(GridDayNamesSeparateColors, new Button());
+            ColorPickerDayNames_DO = AddTo(GridDayNamesSeparateColors, new Button { Content = "Do" });
             ColorPickerDayNames_DO.Click += ColorPickerDayNames_DO_Click;
-            ColorPickerDayNames_FR = AddTo(GridDayNamesSeparateColors, new Button());
+            ColorPickerDayNames_FR = AddTo(GridDayNamesSeparateColors, new Button { Content = "Fr" });
             ColorPickerDayNames_FR.Click += ColorPickerDayNames_FR_Click;
-            ColorPickerDayNames_SA = AddTo(GridDayNamesSeparateColors, new Button());
+            ColorPickerDayNames_SA = AddTo(GridDayNamesSeparateColors, new Button { Content = "Sa" });
             ColorPickerDayNames_SA.Click += ColorPickerDayNames_SA_Click;
-            ColorPickerDayNames_SO = AddTo(GridDayNamesSeparateColors, new Button());
+            ColorPickerDayNames_SO = AddTo(GridDayNamesSeparateColors, new Button { Content = "So" });
             ColorPickerDayNames_SO.Click += ColorPickerDayNames_SO_Click;
-            CheckDayNamesRowHeight = AddTo(PanelSettingsDayNames, new CheckBox());
+            CheckDayNamesRowHeight = AddTo(PanelSettingsDayNames, new CheckBox { Content = "Eigene Zeilenhöhe" });
             CheckDayNamesRowHeight.Click += CheckDayNamesRowHeight_Click;
             UpDownDayNamesRowHeight = AddTo(PanelSettingsDayNames, new DoubleUpDown());
             UpDownDayNamesRowHeight.ValueChanged += UpDownDayNamesRowHeight_ValueChanged;
-            CheckDayNamesColor_LikeNumbers = AddTo(PanelSettingsDayNames, new CheckBox());
+            CheckDayNamesColor_LikeNumbers = AddTo(PanelSettingsDayNames, new CheckBox { Content = "Farbe wie Tageszahlen" });
             CheckDayNamesColor_LikeNumbers.Click += CheckDayNamesColor_LikeNumbers_Click;
-            GroupBoxDayNamesText = AddTo(PanelSettingsDayNames, new GroupBox());
+            GroupBoxDayNamesText = AddTo(PanelSettingsDayNames, new GroupBox { Header = "Eigene Tagesnamen" });
             var dayNamesText = ContentPanel(GroupBoxDayNamesText);
             // Seven text boxes for Monday to Sunday, in that order. Their text is used only when
             // ButtonApplyDayNames is clicked and has no change handler.
@@ -1845,29 +1851,29 @@ namespace Designer
             TextBox_FR = AddTo(dayNamesText, new TextBox());
             TextBox_SA = AddTo(dayNamesText, new TextBox());
             TextBox_SO = AddTo(dayNamesText, new TextBox());
-            ButtonApplyDayNames = AddTo(dayNamesText, new Button());
+            ButtonApplyDayNames = AddTo(dayNamesText, new Button { Content = "Übernehmen" });
             ButtonApplyDayNames.Click += ButtonApplyDayNames_Click;
 
-            ExpanderWeekDays = AddTo(days, new Expander());
+            ExpanderWeekDays = AddTo(days, new Expander { Header = "Arbeitstage" });
             var weekDays = ContentPanel(ExpanderWeekDays);
-            ButtonSelectFont_WorkingDays = AddTo(weekDays, new Button());
+            ButtonSelectFont_WorkingDays = AddTo(weekDays, new Button { Content = "Schriftart" });
             ButtonSelectFont_WorkingDays.Click += ButtonSelectFont_WorkingDays_Click;
             NumericSizeWorkingDays = AddTo(weekDays, new DoubleUpDown());
             NumericSizeWorkingDays.ValueChanged += NumericSizeWorkingDays_ValueChanged;
-            ColorPickerWorkingDays = AddTo(weekDays, new Button());
+            ColorPickerWorkingDays = AddTo(weekDays, new Button { Content = "Farbe" });
             ColorPickerWorkingDays.Click += ColorPickerWorkingDays_Click;
-            ButtonBoldWorkingDays = AddTo(weekDays, new ToggleButton());
+            ButtonBoldWorkingDays = AddTo(weekDays, new ToggleButton { Content = "Fett" });
             ButtonBoldWorkingDays.Click += ButtonBoldWorkingDays_Click;
 
-            ExpanderFreeDays = AddTo(days, new Expander());
+            ExpanderFreeDays = AddTo(days, new Expander { Header = "Freie Tage" });
             var freeDays = ContentPanel(ExpanderFreeDays);
-            ColorPickerFreeDays = AddTo(freeDays, new Button());
+            ColorPickerFreeDays = AddTo(freeDays, new Button { Content = "Farbe" });
             ColorPickerFreeDays.Click += ColorPickerFreeDays_Click;
-            CheckSaturdaysAsFreedays = AddTo(freeDays, new CheckBox());
+            CheckSaturdaysAsFreedays = AddTo(freeDays, new CheckBox { Content = "Samstage frei" });
             CheckSaturdaysAsFreedays.Click += CheckSaturdaysAsFreedays_Click;
-            CheckSundaysAsFreedays = AddTo(freeDays, new CheckBox());
+            CheckSundaysAsFreedays = AddTo(freeDays, new CheckBox { Content = "Sonntage frei" });
             CheckSundaysAsFreedays.Click += CheckSundaysAsFreedays_Click;
-            CheckPublicHolidays = AddTo(freeDays, new CheckBox());
+            CheckPublicHolidays = AddTo(freeDays, new CheckBox { Content = "Feiertage" });
             CheckPublicHolidays.Click += CheckPublicHolidays_Click;
             ComboFeiertageStaat = AddTo(freeDays, new ComboBox());
             ComboFeiertageStaat.SelectionChanged += ComboFeiertageStaat_SelectionChanged;
@@ -1878,134 +1884,134 @@ namespace Designer
             ComboFeiertageLaenderAu = AddTo(freeDays, new ComboBox());
             ComboFeiertageLaenderAu.SelectionChanged += ComboFeiertageLaenderAu_SelectionChanged;
 
-            ExpanderSchoolHolidays = AddTo(days, new Expander());
+            ExpanderSchoolHolidays = AddTo(days, new Expander { Header = "Schulferien" });
             var schoolHolidays = ContentPanel(ExpanderSchoolHolidays);
-            ColorPickerSchoolHolidays = AddTo(schoolHolidays, new Button());
+            ColorPickerSchoolHolidays = AddTo(schoolHolidays, new Button { Content = "Farbe" });
             ColorPickerSchoolHolidays.Click += ColorPickerSchoolHolidays_Click;
-            CheckSchoolHolidays = AddTo(schoolHolidays, new CheckBox());
+            CheckSchoolHolidays = AddTo(schoolHolidays, new CheckBox { Content = "Schulferien anzeigen" });
             CheckSchoolHolidays.Click += CheckSchoolHolidays_Click;
             ComboSchoolHolidaysLaender = AddTo(schoolHolidays, new ComboBox());
             ComboSchoolHolidaysLaender.SelectionChanged += ComboSchoolHolidaysLaender_SelectionChanged;
             ControlsSchoolHolidays = AddTo(schoolHolidays, new StackPanel());
-            CheckSchoolHolidays_Force = AddTo(ControlsSchoolHolidays, new CheckBox());
+            CheckSchoolHolidays_Force = AddTo(ControlsSchoolHolidays, new CheckBox { Content = "Zusatztexte überschreiben" });
             CheckSchoolHolidays_Force.Click += CheckSchoolHolidays_Force_Click;
             InfoSchoolHolidays = AddTo(schoolHolidays, new TextBlock());
 
-            ExpanderSpecialDays = AddTo(days, new Expander());
+            ExpanderSpecialDays = AddTo(days, new Expander { Header = "Besondere Tage" });
             var specialDays = ContentPanel(ExpanderSpecialDays);
-            ColorPickerSpecialDays = AddTo(specialDays, new Button());
+            ColorPickerSpecialDays = AddTo(specialDays, new Button { Content = "Farbe" });
             ColorPickerSpecialDays.Click += ColorPickerSpecialDays_Click;
-            ButtonSpecialDaysExport = AddTo(specialDays, new Button());
+            ButtonSpecialDaysExport = AddTo(specialDays, new Button { Content = "Exportieren" });
             ButtonSpecialDaysExport.Click += ButtonSpecialDaysExport_Click;
-            ButtonSpecialDaysImport = AddTo(specialDays, new Button());
+            ButtonSpecialDaysImport = AddTo(specialDays, new Button { Content = "Importieren" });
             ButtonSpecialDaysImport.Click += ButtonSpecialDaysImport_Click;
 
-            ExpanderWeekNumbers = AddTo(days, new Expander());
+            ExpanderWeekNumbers = AddTo(days, new Expander { Header = "Kalenderwochen" });
             var weekNumbers = ContentPanel(ExpanderWeekNumbers);
-            CheckShowWeekNumbers = AddTo(weekNumbers, new CheckBox());
+            CheckShowWeekNumbers = AddTo(weekNumbers, new CheckBox { Content = "Kalenderwochen anzeigen" });
             CheckShowWeekNumbers.Click += CheckShowWeekNumbers_Click;
             PanelSettingsWeekNumbers = AddTo(weekNumbers, new StackPanel());
-            ButtonSelectFont_WeekNumbers = AddTo(PanelSettingsWeekNumbers, new Button());
+            ButtonSelectFont_WeekNumbers = AddTo(PanelSettingsWeekNumbers, new Button { Content = "Schriftart" });
             ButtonSelectFont_WeekNumbers.Click += ButtonSelectFont_WeekNumbers_Click;
             NumericSizeWeekNumbers = AddTo(PanelSettingsWeekNumbers, new DoubleUpDown());
             NumericSizeWeekNumbers.ValueChanged += NumericSizeWeekNumbers_ValueChanged;
-            ColorPickerWeekNumbers = AddTo(PanelSettingsWeekNumbers, new Button());
+            ColorPickerWeekNumbers = AddTo(PanelSettingsWeekNumbers, new Button { Content = "Farbe" });
             ColorPickerWeekNumbers.Click += ColorPickerWeekNumbers_Click;
-            ButtonBoldWeekNumbers = AddTo(PanelSettingsWeekNumbers, new ToggleButton());
+            ButtonBoldWeekNumbers = AddTo(PanelSettingsWeekNumbers, new ToggleButton { Content = "Fett" });
             ButtonBoldWeekNumbers.Click += ButtonBoldWeekNumbers_Click;
             PanelWeekNumbersPosition = AddTo(PanelSettingsWeekNumbers, new StackPanel());
             // Left and right share PanelWeekNumbersPosition, so they exclude each other.
-            RadioWeekNumbersPosition_Left = AddTo(PanelWeekNumbersPosition, new RadioButton());
+            RadioWeekNumbersPosition_Left = AddTo(PanelWeekNumbersPosition, new RadioButton { Content = "Links" });
             RadioWeekNumbersPosition_Left.Checked += RadioWeekNumbersPosition_Left_Checked;
-            RadioWeekNumbersPosition_Right = AddTo(PanelWeekNumbersPosition, new RadioButton());
+            RadioWeekNumbersPosition_Right = AddTo(PanelWeekNumbersPosition, new RadioButton { Content = "Rechts" });
             RadioWeekNumbersPosition_Right.Checked += RadioWeekNumbersPosition_Right_Checked;
 
-            ExpanderZusatztexte = AddTo(days, new Expander());
+            ExpanderZusatztexte = AddTo(days, new Expander { Header = "Zusatztexte" });
             var additionalTexts = ContentPanel(ExpanderZusatztexte);
-            CheckTextBelowDays = AddTo(additionalTexts, new CheckBox());
+            CheckTextBelowDays = AddTo(additionalTexts, new CheckBox { Content = "Zusatztexte anzeigen" });
             CheckTextBelowDays.Click += CheckTextBelowDays_Click;
             PanelTextBelowDays_Settings = AddTo(additionalTexts, new StackPanel());
             // Despite its name this field holds a DoubleUpDown, and its handler is
             // DoubleUpDownTextBelowDays_ValueChanged.
             RadioTextBelowDays = AddTo(PanelTextBelowDays_Settings, new DoubleUpDown());
             RadioTextBelowDays.ValueChanged += DoubleUpDownTextBelowDays_ValueChanged;
-            TextBelowDays_Scale = AddTo(PanelTextBelowDays_Settings, new TextBlock());
+            TextBelowDays_Scale = AddTo(PanelTextBelowDays_Settings, new TextBlock { Text = "Skalierung" });
             UpDownTextBelowDays_Scale = AddTo(PanelTextBelowDays_Settings, new DoubleUpDown());
             UpDownTextBelowDays_Scale.ValueChanged += UpDownTextBelowDays_Scale_ValueChanged;
-            RadioTextBelowDaysColor_AsDays = AddTo(PanelTextBelowDays_Settings, new RadioButton());
+            RadioTextBelowDaysColor_AsDays = AddTo(PanelTextBelowDays_Settings, new RadioButton { Content = "Farbe wie Tage" });
             RadioTextBelowDaysColor_AsDays.Click += RadioTextBelowDaysColor_AsDays_Click;
-            RadioTextBelowDaysColor_Separate = AddTo(PanelTextBelowDays_Settings, new RadioButton());
+            RadioTextBelowDaysColor_Separate = AddTo(PanelTextBelowDays_Settings, new RadioButton { Content = "Eigene Farbe" });
             RadioTextBelowDaysColor_Separate.Click += RadioTextBelowDaysColor_Separate_Click;
-            ColorPickerTextBelowDaysColor_Separate = AddTo(PanelTextBelowDays_Settings, new Button());
+            ColorPickerTextBelowDaysColor_Separate = AddTo(PanelTextBelowDays_Settings, new Button { Content = "Farbe" });
             ColorPickerTextBelowDaysColor_Separate.Click += ColorPickerTextBelowDaysColor_Separate_Click;
             GridZusatztexteColumns = AddTo(additionalTexts, new Grid());
             UpDownDays_NumberOfZusatzspalten = AddTo(GridZusatztexteColumns, new IntegerUpDown());
             UpDownDays_NumberOfZusatzspalten.ValueChanged += UpDownDays_NumberOfZusatzspalten_ValueChanged;
             UpDownDaysColumn1Width = AddTo(GridZusatztexteColumns, new DoubleUpDown());
             UpDownDaysColumn1Width.ValueChanged += UpDownDaysColumn1Width_ValueChanged;
-            ButtonTextBelowDaysExport = AddTo(additionalTexts, new Button());
+            ButtonTextBelowDaysExport = AddTo(additionalTexts, new Button { Content = "Exportieren" });
             ButtonTextBelowDaysExport.Click += ButtonTextBelowDaysExport_Click;
-            ButtonTextBelowDaysImport = AddTo(additionalTexts, new Button());
+            ButtonTextBelowDaysImport = AddTo(additionalTexts, new Button { Content = "Importieren" });
             ButtonTextBelowDaysImport.Click += ButtonTextBelowDaysImport_Click;
 
-            ExpanderDaysLayout = AddTo(days, new Expander());
+            ExpanderDaysLayout = AddTo(days, new Expander { Header = "Layout" });
             var daysLayout = ContentPanel(ExpanderDaysLayout);
-            ButtonDataLayout00 = AddTo(daysLayout, new Button());
+            ButtonDataLayout00 = AddTo(daysLayout, new Button { Content = "Standardkalender" });
             ButtonDataLayout00.Click += ButtonDataLayout00_Click;
-            ButtonDataLayout01 = AddTo(daysLayout, new Button());
+            ButtonDataLayout01 = AddTo(daysLayout, new Button { Content = "Wochenplan" });
             ButtonDataLayout01.Click += ButtonDataLayout01_Click;
-            ButtonDataLayout02 = AddTo(daysLayout, new Button());
+            ButtonDataLayout02 = AddTo(daysLayout, new Button { Content = "Tagesplan" });
             ButtonDataLayout02.Click += ButtonDataLayout02_Click;
-            ButtonDataLayout03 = AddTo(daysLayout, new Button());
+            ButtonDataLayout03 = AddTo(daysLayout, new Button { Content = "Zwei Wochen" });
             ButtonDataLayout03.Click += ButtonDataLayout03_Click;
 
-            ExpanderDaysBackground = AddTo(days, new Expander());
+            ExpanderDaysBackground = AddTo(days, new Expander { Header = "Hintergrund und Linien" });
             var daysBackground = ContentPanel(ExpanderDaysBackground);
-            CheckMatrixBackground = AddTo(daysBackground, new CheckBox());
+            CheckMatrixBackground = AddTo(daysBackground, new CheckBox { Content = "Hintergrund" });
             CheckMatrixBackground.Click += CheckMatrixBackground_Click;
             GridMatrixBackground = AddTo(daysBackground, new Grid());
-            ColorPickerMatrixBackground = AddTo(GridMatrixBackground, new Button());
+            ColorPickerMatrixBackground = AddTo(GridMatrixBackground, new Button { Content = "Farbe" });
             ColorPickerMatrixBackground.Click += ColorPickerMatrixBackground_Click;
-            CheckMatrixBorder = AddTo(daysBackground, new CheckBox());
+            CheckMatrixBorder = AddTo(daysBackground, new CheckBox { Content = "Rahmen" });
             CheckMatrixBorder.Click += CheckMatrixBorder_Click;
             GridMatrixBorder = AddTo(daysBackground, new Grid());
             UpDownMatrixBorderThickness = AddTo(GridMatrixBorder, new DoubleUpDown());
             UpDownMatrixBorderThickness.ValueChanged += UpDownMatrixBorderThickness_ValueChanged;
-            ColorPickerMatrixBorder = AddTo(GridMatrixBorder, new Button());
+            ColorPickerMatrixBorder = AddTo(GridMatrixBorder, new Button { Content = "Rahmenfarbe" });
             ColorPickerMatrixBorder.Click += ColorPickerMatrixBorder_Click;
-            CheckMatrixLinesH = AddTo(daysBackground, new CheckBox());
+            CheckMatrixLinesH = AddTo(daysBackground, new CheckBox { Content = "Horizontale Linien" });
             CheckMatrixLinesH.Click += CheckMatrixLinesH_Click;
             GridMatrixLinesH = AddTo(daysBackground, new Grid());
             UpDownMatrixLinesHThickness = AddTo(GridMatrixLinesH, new DoubleUpDown());
             UpDownMatrixLinesHThickness.ValueChanged += UpDownMatrixLinesHThickness_ValueChanged;
             // The horizontal line radios sit in GridMatrixLinesH and the vertical ones in
             // GridMatrixLinesV, so each direction has its own solid or gradient choice.
-            RadioMatrixLinesHBackgroundSolid = AddTo(GridMatrixLinesH, new RadioButton());
+            RadioMatrixLinesHBackgroundSolid = AddTo(GridMatrixLinesH, new RadioButton { Content = "Einfarbig" });
             RadioMatrixLinesHBackgroundSolid.Click += RadioMatrixLinesHBackgroundSolid_Click;
-            RadioMatrixLinesHBackgroundLinearGradient = AddTo(GridMatrixLinesH, new RadioButton());
+            RadioMatrixLinesHBackgroundLinearGradient = AddTo(GridMatrixLinesH, new RadioButton { Content = "Farbverlauf" });
             RadioMatrixLinesHBackgroundLinearGradient.Click += RadioMatrixLinesHBackgroundLinearGradient_Click;
-            ColorPickerMatrixLinesH = AddTo(GridMatrixLinesH, new Button());
+            ColorPickerMatrixLinesH = AddTo(GridMatrixLinesH, new Button { Content = "Farbe 1" });
             ColorPickerMatrixLinesH.Click += ColorPickerMatrixLinesH_Click;
-            ColorPickerMatrixLinesH2 = AddTo(GridMatrixLinesH, new Button());
+            ColorPickerMatrixLinesH2 = AddTo(GridMatrixLinesH, new Button { Content = "Farbe 2" });
             ColorPickerMatrixLinesH2.Click += ColorPickerMatrixLinesH2_Click;
-            CheckMatrixLinesV = AddTo(daysBackground, new CheckBox());
+            CheckMatrixLinesV = AddTo(daysBackground, new CheckBox { Content = "Vertikale Linien" });
             CheckMatrixLinesV.Click += CheckMatrixLinesV_Click;
             GridMatrixLinesV = AddTo(daysBackground, new Grid());
             UpDownMatrixLinesVThickness = AddTo(GridMatrixLinesV, new DoubleUpDown());
             UpDownMatrixLinesVThickness.ValueChanged += UpDownMatrixLinesVThickness_ValueChanged;
-            RadioMatrixLinesVBackgroundSolid = AddTo(GridMatrixLinesV, new RadioButton());
+            RadioMatrixLinesVBackgroundSolid = AddTo(GridMatrixLinesV, new RadioButton { Content = "Einfarbig" });
             RadioMatrixLinesVBackgroundSolid.Click += RadioMatrixLinesVBackgroundSolid_Click;
-            RadioMatrixLinesVBackgroundLinearGradient = AddTo(GridMatrixLinesV, new RadioButton());
+            RadioMatrixLinesVBackgroundLinearGradient = AddTo(GridMatrixLinesV, new RadioButton { Content = "Farbverlauf" });
             RadioMatrixLinesVBackgroundLinearGradient.Click += RadioMatrixLinesVBackgroundLinearGradient_Click;
-            ColorPickerMatrixLinesV = AddTo(GridMatrixLinesV, new Button());
+            ColorPickerMatrixLinesV = AddTo(GridMatrixLinesV, new Button { Content = "Farbe 1" });
             ColorPickerMatrixLinesV.Click += ColorPickerMatrixLinesV_Click;
-            ColorPickerMatrixLinesV2 = AddTo(GridMatrixLinesV, new Button());
+            ColorPickerMatrixLinesV2 = AddTo(GridMatrixLinesV, new Button { Content = "Farbe 2" });
             ColorPickerMatrixLinesV2.Click += ColorPickerMatrixLinesV2_Click;
             PanelMatrixRundung = AddTo(daysBackground, new StackPanel());
             UpDownMatrixBorderRadius = AddTo(PanelMatrixRundung, new DoubleUpDown());
             UpDownMatrixBorderRadius.ValueChanged += UpDownMatrixBorderRadius_ValueChanged;
 
-            ExpanderDaysSkew = AddTo(days, new Expander());
+            ExpanderDaysSkew = AddTo(days, new Expander { Header = "Neigung" });
             var skew = ContentPanel(ExpanderDaysSkew);
             UpDownDaysSkewX = AddTo(skew, new DoubleUpDown());
             UpDownDaysSkewX.ValueChanged += UpDownDaysSkewX_ValueChanged;
@@ -2019,12 +2025,12 @@ namespace Designer
         /// </summary>
         private void BuildMonthThumbsExpander()
         {
-            ExpanderMonthThumbs = AddTo(PanelEditorExpanders, new Expander());
+            ExpanderMonthThumbs = AddTo(PanelEditorExpanders, new Expander { Header = "Daten-Vorschaufelder" });
             ExpanderMonthThumbs.Expanded += ExpanderMonthThumbs_Expanded;
             ExpanderMonthThumbs.Collapsed += ExpanderMonthThumbs_Collapsed;
             var thumbs = ContentPanel(ExpanderMonthThumbs);
             InfoApplySettingsMonthThumbs = AddTo(thumbs, new TextBlock());
-            ButtonAddMonthThumb = AddTo(thumbs, new Button());
+            ButtonAddMonthThumb = AddTo(thumbs, new Button { Content = "Daten-Vorschaufeld hinzufügen" });
             ButtonAddMonthThumb.Click += ButtonAddMonthThumb_Click;
             ComboMonthThumbSelectMonth = AddTo(thumbs, new ComboBox());
             // January to December: SelectedIndex + 1 is the month of the thumb. Filled before the
@@ -2044,47 +2050,47 @@ namespace Designer
             UpDownMonthThumbDaysPosX.ValueChanged += UpDownMonthThumbDaysPosX_ValueChanged;
             UpDownMonthThumbDaysPosY = AddTo(PanelMonthThumbsData, new DoubleUpDown());
             UpDownMonthThumbDaysPosY.ValueChanged += UpDownMonthThumbDaysPosY_ValueChanged;
-            Check_ShowMonthThumbsYear = AddTo(PanelMonthThumbsData, new CheckBox());
+            Check_ShowMonthThumbsYear = AddTo(PanelMonthThumbsData, new CheckBox { Content = "Jahr anzeigen" });
             Check_ShowMonthThumbsYear.Click += Check_ShowMonthThumbsYear_Click;
             PanelMonthThumbs_MonthNameAlignment = AddTo(PanelMonthThumbsData, new StackPanel());
-            ButtonMonthThumbs_TitelAlignmentLeft = AddTo(PanelMonthThumbs_MonthNameAlignment, new Button());
+            ButtonMonthThumbs_TitelAlignmentLeft = AddTo(PanelMonthThumbs_MonthNameAlignment, new Button { Content = "Titel links" });
             ButtonMonthThumbs_TitelAlignmentLeft.Click += ButtonMonthThumbs_TitelAlignmentLeft_Click;
-            ButtonMonthThumbs_TitelAlignmentCenter = AddTo(PanelMonthThumbs_MonthNameAlignment, new Button());
+            ButtonMonthThumbs_TitelAlignmentCenter = AddTo(PanelMonthThumbs_MonthNameAlignment, new Button { Content = "Titel zentriert" });
             ButtonMonthThumbs_TitelAlignmentCenter.Click += ButtonMonthThumbs_TitelAlignmentCenter_Click;
-            ButtonSelectFont_MonthThumbsTitle = AddTo(PanelMonthThumbsData, new Button());
+            ButtonSelectFont_MonthThumbsTitle = AddTo(PanelMonthThumbsData, new Button { Content = "Schriftart Titel" });
             ButtonSelectFont_MonthThumbsTitle.Click += ButtonSelectFont_MonthThumbsTitle_Click;
             NumericSizeMonthThumbsTitle = AddTo(PanelMonthThumbsData, new DoubleUpDown());
             NumericSizeMonthThumbsTitle.ValueChanged += NumericSizeMonthThumbsTitle_ValueChanged;
-            ColorPickerMonthThumbsTitle = AddTo(PanelMonthThumbsData, new Button());
+            ColorPickerMonthThumbsTitle = AddTo(PanelMonthThumbsData, new Button { Content = "Farbe Titel" });
             ColorPickerMonthThumbsTitle.Click += ColorPickerMonthThumbsTitle_Click;
-            ButtonBoldMonthThumbsTitle = AddTo(PanelMonthThumbsData, new ToggleButton());
+            ButtonBoldMonthThumbsTitle = AddTo(PanelMonthThumbsData, new ToggleButton { Content = "Titel fett" });
             ButtonBoldMonthThumbsTitle.Click += ButtonBoldMonthThumbsTitle_Click;
-            Check_ShowMonthThumbsDayNames = AddTo(PanelMonthThumbsData, new CheckBox());
+            Check_ShowMonthThumbsDayNames = AddTo(PanelMonthThumbsData, new CheckBox { Content = "Tagesnamen anzeigen" });
             Check_ShowMonthThumbsDayNames.Click += Check_ShowMonthThumbsDayNames_Click;
-            ButtonSelectFont_MonthThumbsDayNames = AddTo(PanelMonthThumbsData, new Button());
+            ButtonSelectFont_MonthThumbsDayNames = AddTo(PanelMonthThumbsData, new Button { Content = "Schriftart Tagesnamen" });
             ButtonSelectFont_MonthThumbsDayNames.Click += ButtonSelectFont_MonthThumbsDayNames_Click;
             NumericSizeMonthThumbsDayNames = AddTo(PanelMonthThumbsData, new DoubleUpDown());
             NumericSizeMonthThumbsDayNames.ValueChanged += NumericSizeMonthThumbsDayNames_ValueChanged;
-            ColorPickerMonthThumbsDayNames = AddTo(PanelMonthThumbsData, new Button());
+            ColorPickerMonthThumbsDayNames = AddTo(PanelMonthThumbsData, new Button { Content = "Farbe Tagesnamen" });
             ColorPickerMonthThumbsDayNames.Click += ColorPickerMonthThumbsDayNames_Click;
-            ButtonBoldMonthThumbsDayNames = AddTo(PanelMonthThumbsData, new ToggleButton());
+            ButtonBoldMonthThumbsDayNames = AddTo(PanelMonthThumbsData, new ToggleButton { Content = "Tagesnamen fett" });
             ButtonBoldMonthThumbsDayNames.Click += ButtonBoldMonthThumbsDayNames_Click;
-            ButtonSelectFont_MonthThumbsWorkingDays = AddTo(PanelMonthThumbsData, new Button());
+            ButtonSelectFont_MonthThumbsWorkingDays = AddTo(PanelMonthThumbsData, new Button { Content = "Schriftart Arbeitstage" });
             ButtonSelectFont_MonthThumbsWorkingDays.Click += ButtonSelectFont_MonthThumbsWorkingDays_Click;
             NumericSizeMonthThumbsWorkingDays = AddTo(PanelMonthThumbsData, new DoubleUpDown());
             NumericSizeMonthThumbsWorkingDays.ValueChanged += NumericSizeMonthThumbsWorkingDays_ValueChanged;
-            ColorPickerMonthThumbsWorkingDays = AddTo(PanelMonthThumbsData, new Button());
+            ColorPickerMonthThumbsWorkingDays = AddTo(PanelMonthThumbsData, new Button { Content = "Farbe Arbeitstage" });
             ColorPickerMonthThumbsWorkingDays.Click += ColorPickerMonthThumbsWorkingDays_Click;
-            ButtonBoldMonthThumbsWorkingDays = AddTo(PanelMonthThumbsData, new ToggleButton());
+            ButtonBoldMonthThumbsWorkingDays = AddTo(PanelMonthThumbsData, new ToggleButton { Content = "Arbeitstage fett" });
             ButtonBoldMonthThumbsWorkingDays.Click += ButtonBoldMonthThumbsWorkingDays_Click;
-            ColorPickerMonthThumbsFreeDays = AddTo(PanelMonthThumbsData, new Button());
+            ColorPickerMonthThumbsFreeDays = AddTo(PanelMonthThumbsData, new Button { Content = "Farbe freie Tage" });
             ColorPickerMonthThumbsFreeDays.Click += ColorPickerMonthThumbsFreeDays_Click;
             PanelMonthThumbsFreedays = AddTo(PanelMonthThumbsData, new StackPanel());
-            CheckMonthThumbsSaturdaysAsFreedays = AddTo(PanelMonthThumbsFreedays, new CheckBox());
+            CheckMonthThumbsSaturdaysAsFreedays = AddTo(PanelMonthThumbsFreedays, new CheckBox { Content = "Samstage frei" });
             CheckMonthThumbsSaturdaysAsFreedays.Click += CheckMonthThumbsSaturdaysAsFreedays_Click;
-            CheckMonthThumbsSundaysAsFreedays = AddTo(PanelMonthThumbsFreedays, new CheckBox());
+            CheckMonthThumbsSundaysAsFreedays = AddTo(PanelMonthThumbsFreedays, new CheckBox { Content = "Sonntage frei" });
             CheckMonthThumbsSundaysAsFreedays.Click += CheckMonthThumbsSundaysAsFreedays_Click;
-            CheckMonthThumbsPublicHolidays = AddTo(PanelMonthThumbsFreedays, new CheckBox());
+            CheckMonthThumbsPublicHolidays = AddTo(PanelMonthThumbsFreedays, new CheckBox { Content = "Feiertage" });
             CheckMonthThumbsPublicHolidays.Click += CheckMonthThumbsPublicHolidays_Click;
             ComboMonthThumbsFeiertageStaat = AddTo(PanelMonthThumbsFreedays, new ComboBox());
             ComboMonthThumbsFeiertageStaat.SelectionChanged += ComboMonthThumbsFeiertageStaat_SelectionChanged;
@@ -2094,18 +2100,18 @@ namespace Designer
             ComboMonthThumbsFeiertageLaenderSchweiz.SelectionChanged += ComboMonthThumbsFeiertageLaenderSchweiz_SelectionChanged;
             ComboMonthThumbsFeiertageLaenderAu = AddTo(PanelMonthThumbsFreedays, new ComboBox());
             ComboMonthThumbsFeiertageLaenderAu.SelectionChanged += ComboMonthThumbsFeiertageLaenderAu_SelectionChanged;
-            CheckMonthThumbsPublicHolidaysBackground = AddTo(PanelMonthThumbsFreedays, new CheckBox());
+            CheckMonthThumbsPublicHolidaysBackground = AddTo(PanelMonthThumbsFreedays, new CheckBox { Content = "Feiertage hinterlegen" });
             CheckMonthThumbsPublicHolidaysBackground.Click += CheckMonthThumbsPublicHolidaysBackground_Click;
-            ColorPickerMonthThumbsFreeDaysBackground = AddTo(PanelMonthThumbsFreedays, new Button());
+            ColorPickerMonthThumbsFreeDaysBackground = AddTo(PanelMonthThumbsFreedays, new Button { Content = "Hintergrund freie Tage" });
             ColorPickerMonthThumbsFreeDaysBackground.Click += ColorPickerMonthThumbsFreeDaysBackground_Click;
-            ColorPickerMonthThumbsSchoolHolidays = AddTo(PanelMonthThumbsData, new Button());
+            ColorPickerMonthThumbsSchoolHolidays = AddTo(PanelMonthThumbsData, new Button { Content = "Farbe Schulferien" });
             ColorPickerMonthThumbsSchoolHolidays.Click += ColorPickerMonthThumbsSchoolHolidays_Click;
-            CheckMonthThumbsSchoolHolidaysBackground = AddTo(PanelMonthThumbsData, new CheckBox());
+            CheckMonthThumbsSchoolHolidaysBackground = AddTo(PanelMonthThumbsData, new CheckBox { Content = "Schulferien hinterlegen" });
             CheckMonthThumbsSchoolHolidaysBackground.Click += CheckMonthThumbsSchoolHolidaysBackground_Click;
-            ColorPickerMonthThumbsSchoolHolidaysBackground = AddTo(PanelMonthThumbsData, new Button());
+            ColorPickerMonthThumbsSchoolHolidaysBackground = AddTo(PanelMonthThumbsData, new Button { Content = "Hintergrund Schulferien" });
             ColorPickerMonthThumbsSchoolHolidaysBackground.Click += ColorPickerMonthThumbsSchoolHolidaysBackground_Click;
             PanelMonthThumbsSchoolHolidays = AddTo(PanelMonthThumbsData, new StackPanel());
-            CheckMonthThumbsSchoolHolidays = AddTo(PanelMonthThumbsSchoolHolidays, new CheckBox());
+            CheckMonthThumbsSchoolHolidays = AddTo(PanelMonthThumbsSchoolHolidays, new CheckBox { Content = "Schulferien anzeigen" });
             CheckMonthThumbsSchoolHolidays.Click += CheckMonthThumbsSchoolHolidays_Click;
             ComboMonthThumbsSchoolHolidaysLaender = AddTo(PanelMonthThumbsSchoolHolidays, new ComboBox());
             ComboMonthThumbsSchoolHolidaysLaender.SelectionChanged += ComboMonthThumbsSchoolHolidaysLaender_SelectionChanged;
@@ -2113,25 +2119,25 @@ namespace Designer
 
             // The week number expander sits inside PanelMonthThumbsData, so hiding that panel also
             // hides it.
-            ExpanderMonthThumbWeekNumbers = AddTo(PanelMonthThumbsData, new Expander());
+            ExpanderMonthThumbWeekNumbers = AddTo(PanelMonthThumbsData, new Expander { Header = "Kalenderwochen" });
             var thumbWeekNumbers = ContentPanel(ExpanderMonthThumbWeekNumbers);
-            CheckMonthThumbsShowWeekNumbers = AddTo(thumbWeekNumbers, new CheckBox());
+            CheckMonthThumbsShowWeekNumbers = AddTo(thumbWeekNumbers, new CheckBox { Content = "Kalenderwochen anzeigen" });
             CheckMonthThumbsShowWeekNumbers.Click += CheckMonthThumbsShowWeekNumbers_Click;
             PanelSettingsWeekNumbers_MonthThumbs = AddTo(thumbWeekNumbers, new StackPanel());
-            ButtonSelectFont_MonthThumbsWeekNumbers = AddTo(PanelSettingsWeekNumbers_MonthThumbs, new Button());
+            ButtonSelectFont_MonthThumbsWeekNumbers = AddTo(PanelSettingsWeekNumbers_MonthThumbs, new Button { Content = "Schriftart" });
             ButtonSelectFont_MonthThumbsWeekNumbers.Click += ButtonSelectFont_MonthThumbsWeekNumbers_Click;
             NumericSizeMonthThumbsWeekNumbers = AddTo(PanelSettingsWeekNumbers_MonthThumbs, new DoubleUpDown());
             NumericSizeMonthThumbsWeekNumbers.ValueChanged += NumericSizeMonthThumbsWeekNumbers_ValueChanged;
-            ColorPickerMonthThumbsWeekNumbers = AddTo(PanelSettingsWeekNumbers_MonthThumbs, new Button());
+            ColorPickerMonthThumbsWeekNumbers = AddTo(PanelSettingsWeekNumbers_MonthThumbs, new Button { Content = "Farbe" });
             ColorPickerMonthThumbsWeekNumbers.Click += ColorPickerMonthThumbsWeekNumbers_Click;
-            ButtonBoldMonthThumbsWeekNumbers = AddTo(PanelSettingsWeekNumbers_MonthThumbs, new ToggleButton());
+            ButtonBoldMonthThumbsWeekNumbers = AddTo(PanelSettingsWeekNumbers_MonthThumbs, new ToggleButton { Content = "Fett" });
             ButtonBoldMonthThumbsWeekNumbers.Click += ButtonBoldMonthThumbsWeekNumbers_Click;
 
-            ButtonMonthThumbLayout00 = AddTo(PanelMonthThumbsData, new Button());
+            ButtonMonthThumbLayout00 = AddTo(PanelMonthThumbsData, new Button { Content = "Standardkalender" });
             ButtonMonthThumbLayout00.Click += ButtonMonthThumbLayout00_Click;
-            ButtonMonthThumbLayout01 = AddTo(PanelMonthThumbsData, new Button());
+            ButtonMonthThumbLayout01 = AddTo(PanelMonthThumbsData, new Button { Content = "Tage in einer Zeile" });
             ButtonMonthThumbLayout01.Click += ButtonMonthThumbLayout01_Click;
-            ButtonMonthThumbLayout02 = AddTo(PanelMonthThumbsData, new Button());
+            ButtonMonthThumbLayout02 = AddTo(PanelMonthThumbsData, new Button { Content = "Tage in einer Spalte" });
             ButtonMonthThumbLayout02.Click += ButtonMonthThumbLayout02_Click;
         }
 
@@ -2141,13 +2147,14 @@ namespace Designer
         /// </summary>
         private void BuildObjectExpanders()
         {
-            ExpanderStamps = AddTo(PanelEditorExpanders, new Expander());
+            ExpanderStamps = AddTo(PanelEditorExpanders, new Expander { Header = "Stempel" });
             ExpanderStamps.Expanded += ExpanderStamps_Expanded;
             ExpanderStamps.Collapsed += ExpanderStamps_Collapsed;
             var stamps = ContentPanel(ExpanderStamps);
-            ButtonAddStamp = AddTo(stamps, new Button());
+            ButtonAddStamp = AddTo(stamps, new Button { Content = "Stempel hinzufügen" });
             ButtonAddStamp.Click += ButtonAddStamp_Click;
-            UpDownStampWidth = AddTo(stamps, new DoubleUpDown());
+            // Width in percent of the page width; 5 is the start width of a MyImageControl.
+            UpDownStampWidth = AddTo(stamps, new DoubleUpDown { Minimum = 1, Maximum = 100, Value = 5 });
             UpDownStampWidth.ValueChanged += UpDownStampWidth_ValueChanged;
             UpDownStampPosX = AddTo(stamps, new DoubleUpDown());
             UpDownStampPosX.ValueChanged += UpDownStampPosX_ValueChanged;
@@ -2155,18 +2162,20 @@ namespace Designer
             UpDownStampPosY.ValueChanged += UpDownStampPosY_ValueChanged;
             UpDownStampRotationZ = AddTo(stamps, new DoubleUpDown());
             UpDownStampRotationZ.ValueChanged += UpDownStampRotationZ_ValueChanged;
-            ColorPickerStamp = AddTo(stamps, new Button());
+            ColorPickerStamp = AddTo(stamps, new Button { Content = "Farbe" });
             ColorPickerStamp.Click += ColorPickerStamp_Click;
             ComboStampText = AddTo(stamps, new ComboBox());
             ComboStampText.SelectionChanged += ComboStampText_SelectionChanged;
 
-            ExpanderCliparts = AddTo(PanelEditorExpanders, new Expander());
+            ExpanderCliparts = AddTo(PanelEditorExpanders, new Expander { Header = "Cliparts" });
             ExpanderCliparts.Expanded += ExpanderCliparts_Expanded;
             ExpanderCliparts.Collapsed += ExpanderCliparts_Collapsed;
             var cliparts = ContentPanel(ExpanderCliparts);
-            ButtonAddClipArt = AddTo(cliparts, new Button());
+            ButtonAddClipArt = AddTo(cliparts, new Button { Content = "Clipart hinzufügen" });
             ButtonAddClipArt.Click += ButtonAddClipArt_Click;
-            UpDownClipArtWidth = AddTo(cliparts, new DoubleUpDown());
+            // Width in percent of the page width; 5 is about the clip art's own 100 px on a
+            // 2000 px page.
+            UpDownClipArtWidth = AddTo(cliparts, new DoubleUpDown { Minimum = 1, Maximum = 100, Value = 5 });
             UpDownClipArtWidth.ValueChanged += UpDownClipArtWidth_ValueChanged;
             UpDownClipArtPosX = AddTo(cliparts, new DoubleUpDown());
             UpDownClipArtPosX.ValueChanged += UpDownClipArtPosX_ValueChanged;
@@ -2185,22 +2194,24 @@ namespace Designer
             // All six themed clip art combos share ComboClips_SelectionChanged, which must tell
             // them apart by the sender.
             ComboClips_Love.SelectionChanged += ComboClips_SelectionChanged;
-            ComboClips_Easter = AddTo(cliparts, new ComboBox());
+            // Only ComboClips_Selection_SelectionChanged shows or hides the theme lists, and it
+            // does nothing before init is ready, so they start as it sets them for Liebe.
+            ComboClips_Easter = AddTo(cliparts, new ComboBox { Visibility = Visibility.Collapsed });
             ComboClips_Easter.SelectionChanged += ComboClips_SelectionChanged;
-            ComboClips_School = AddTo(cliparts, new ComboBox());
+            ComboClips_School = AddTo(cliparts, new ComboBox { Visibility = Visibility.Collapsed });
             ComboClips_School.SelectionChanged += ComboClips_SelectionChanged;
-            ComboClips_Plant = AddTo(cliparts, new ComboBox());
+            ComboClips_Plant = AddTo(cliparts, new ComboBox { Visibility = Visibility.Collapsed });
             ComboClips_Plant.SelectionChanged += ComboClips_SelectionChanged;
-            ComboClips_Animals = AddTo(cliparts, new ComboBox());
+            ComboClips_Animals = AddTo(cliparts, new ComboBox { Visibility = Visibility.Collapsed });
             ComboClips_Animals.SelectionChanged += ComboClips_SelectionChanged;
-            ComboClips_Christmas = AddTo(cliparts, new ComboBox());
+            ComboClips_Christmas = AddTo(cliparts, new ComboBox { Visibility = Visibility.Collapsed });
             ComboClips_Christmas.SelectionChanged += ComboClips_SelectionChanged;
 
-            ExpanderRectangles = AddTo(PanelEditorExpanders, new Expander());
+            ExpanderRectangles = AddTo(PanelEditorExpanders, new Expander { Header = "Rechtecke" });
             ExpanderRectangles.Expanded += ExpanderRectangles_Expanded;
             ExpanderRectangles.Collapsed += ExpanderRectangles_Collapsed;
             var rectangles = ContentPanel(ExpanderRectangles);
-            ButtonAddRectangle = AddTo(rectangles, new Button());
+            ButtonAddRectangle = AddTo(rectangles, new Button { Content = "Rechteck hinzufügen" });
             ButtonAddRectangle.Click += ButtonAddRectangle_Click;
             PanelRectanglesControls = AddTo(rectangles, new StackPanel());
             UpDownRectangleWidth = AddTo(PanelRectanglesControls, new DoubleUpDown());
@@ -2209,33 +2220,36 @@ namespace Designer
             UpDownRectangleHeight.ValueChanged += UpDownRectangleHeight_ValueChanged;
             UpDownRectanglePosX = AddTo(PanelRectanglesControls, new DoubleUpDown());
             UpDownRectanglePosX.ValueChanged += UpDownRectanglePosX_ValueChanged;
-            CheckRectangleCenterX = AddTo(PanelRectanglesControls, new CheckBox());
+            CheckRectangleCenterX = AddTo(PanelRectanglesControls, new CheckBox { Content = "Horizontal zentrieren" });
             CheckRectangleCenterX.Click += CheckRectangleCenterX_Click;
             UpDownRectanglePosY = AddTo(PanelRectanglesControls, new DoubleUpDown());
             UpDownRectanglePosY.ValueChanged += UpDownRectanglePosY_ValueChanged;
             UpDownRectangleRotationZ = AddTo(PanelRectanglesControls, new DoubleUpDown());
             UpDownRectangleRotationZ.ValueChanged += UpDownRectangleRotationZ_ValueChanged;
-            ColorPickerRectangleBackground1 = AddTo(PanelRectanglesControls, new Button());
+            ColorPickerRectangleBackground1 = AddTo(PanelRectanglesControls, new Button { Content = "Farbe" });
             ColorPickerRectangleBackground1.Click += ColorPickerRectangleBackground1_Click;
             UpDownRectangleBorderRadius = AddTo(PanelRectanglesControls, new DoubleUpDown());
             UpDownRectangleBorderRadius.ValueChanged += UpDownRectangleBorderRadius_ValueChanged;
-            CheckRectangleBorder = AddTo(PanelRectanglesControls, new CheckBox());
+            CheckRectangleBorder = AddTo(PanelRectanglesControls, new CheckBox { Content = "Rahmen" });
             CheckRectangleBorder.Click += CheckRectangleBorder_Click;
             GridRectangleStroke = AddTo(PanelRectanglesControls, new Grid());
             UpDownRectangleBorderThickness = AddTo(GridRectangleStroke, new DoubleUpDown());
             UpDownRectangleBorderThickness.ValueChanged += UpDownRectangleBorderThickness_ValueChanged;
-            ColorPickerRectangleBorder = AddTo(GridRectangleStroke, new Button());
+            ColorPickerRectangleBorder = AddTo(GridRectangleStroke, new Button { Content = "Rahmenfarbe" });
             ColorPickerRectangleBorder.Click += ColorPickerRectangleBorder_Click;
-            CheckRectangleOpacityBrushFromImage = AddTo(PanelRectanglesControls, new CheckBox());
+            CheckRectangleOpacityBrushFromImage = AddTo(PanelRectanglesControls, new CheckBox { Content = "Maske" });
             CheckRectangleOpacityBrushFromImage.Click += CheckRectangleOpacityBrushFromImage_Click;
             ComboRectangleOpacityBrushFromImage = AddTo(PanelRectanglesControls, new ComboBox());
+            // The Tag is the mask name that ShowOpacityBrushFromImage loads from Masks/.
+            ComboRectangleOpacityBrushFromImage.Items.Add(new ComboBoxItem { Content = "Maske 1", Tag = "mask01" });
+            ComboRectangleOpacityBrushFromImage.Items.Add(new ComboBoxItem { Content = "Maske 2", Tag = "mask02" });
             ComboRectangleOpacityBrushFromImage.SelectionChanged += ComboRectangleOpacityBrushFromImage_SelectionChanged;
 
-            ExpanderLines = AddTo(PanelEditorExpanders, new Expander());
+            ExpanderLines = AddTo(PanelEditorExpanders, new Expander { Header = "Linien" });
             ExpanderLines.Expanded += ExpanderLines_Expanded;
             ExpanderLines.Collapsed += ExpanderLines_Collapsed;
             var lines = ContentPanel(ExpanderLines);
-            ButtonAddLine = AddTo(lines, new Button());
+            ButtonAddLine = AddTo(lines, new Button { Content = "Linie hinzufügen" });
             ButtonAddLine.Click += ButtonAddLine_Click;
             PanelLinesControls = AddTo(lines, new StackPanel());
             UpDownLineLength = AddTo(PanelLinesControls, new DoubleUpDown());
@@ -2250,64 +2264,64 @@ namespace Designer
             UpDownLinesRotationZ.ValueChanged += UpDownLinesRotationZ_ValueChanged;
             // Both line color radios share OnSetLineColor and form one group inside
             // PanelLinesControls.
-            RadioBackgroundLine_Solid = AddTo(PanelLinesControls, new RadioButton());
+            RadioBackgroundLine_Solid = AddTo(PanelLinesControls, new RadioButton { Content = "Einfarbig" });
             RadioBackgroundLine_Solid.Click += OnSetLineColor;
-            ColorPickerLinesBackground1 = AddTo(PanelLinesControls, new Button());
+            ColorPickerLinesBackground1 = AddTo(PanelLinesControls, new Button { Content = "Farbe 1" });
             ColorPickerLinesBackground1.Click += ColorPickerLinesBackground1_Click;
-            RadioBackgroundLine_LinearGradient = AddTo(PanelLinesControls, new RadioButton());
+            RadioBackgroundLine_LinearGradient = AddTo(PanelLinesControls, new RadioButton { Content = "Farbverlauf" });
             RadioBackgroundLine_LinearGradient.Click += OnSetLineColor;
-            ColorPickerLinesBackground2 = AddTo(PanelLinesControls, new Button());
+            ColorPickerLinesBackground2 = AddTo(PanelLinesControls, new Button { Content = "Farbe 2" });
             ColorPickerLinesBackground2.Click += ColorPickerLinesBackground2_Click;
-            TextInfoLineWarning = AddTo(PanelLinesControls, new TextBlock { Opacity = 0 });
+            TextInfoLineWarning = AddTo(PanelLinesControls, new TextBlock { Opacity = 0, Text = "Die Linie muss auf der Seite bleiben." });
             var storyLineWarning = new Storyboard();
             storyLineWarning.Children.Add(new DoubleAnimation(0, 1, System.TimeSpan.FromSeconds(2)) { AutoReverse = true });
             Storyboard.SetTarget(storyLineWarning, TextInfoLineWarning);
             Storyboard.SetTargetProperty(storyLineWarning, new PropertyPath(UIElement.OpacityProperty));
             Resources.Add("Storyboard_TextInfoLineWarning", storyLineWarning);
 
-            ExpanderApplySettings = AddTo(PanelEditorExpanders, new Expander());
+            ExpanderApplySettings = AddTo(PanelEditorExpanders, new Expander { Header = "Einstellungen übernehmen" });
             ExpanderApplySettings.Expanded += ExpanderApplySettings_Expanded;
             ExpanderApplySettings.Collapsed += ExpanderApplySettings_Collapsed;
             var apply = ContentPanel(ExpanderApplySettings);
-            CheckApply_Background = AddTo(apply, new CheckBox());
+            CheckApply_Background = AddTo(apply, new CheckBox { Content = "Hintergrund" });
             CheckApply_Background.Click += CheckApply_Background_Click;
-            CheckApply_DataMatrix = AddTo(apply, new CheckBox());
+            CheckApply_DataMatrix = AddTo(apply, new CheckBox { Content = "Datenfeld" });
             CheckApply_DataMatrix.Click += CheckApply_DataMatrix_Click;
-            CheckApply_MonthThumbs = AddTo(apply, new CheckBox());
+            CheckApply_MonthThumbs = AddTo(apply, new CheckBox { Content = "Daten-Vorschaufelder" });
             CheckApply_MonthThumbs.Click += CheckApply_MonthThumbs_Click;
-            CheckApply_Rectangles = AddTo(apply, new CheckBox());
+            CheckApply_Rectangles = AddTo(apply, new CheckBox { Content = "Rechtecke" });
             CheckApply_Rectangles.Click += CheckApply_Rectangles_Click;
-            CheckApply_Lines = AddTo(apply, new CheckBox());
+            CheckApply_Lines = AddTo(apply, new CheckBox { Content = "Linien" });
             CheckApply_Lines.Click += CheckApply_Lines_Click;
-            CheckApply_Images = AddTo(apply, new CheckBox());
+            CheckApply_Images = AddTo(apply, new CheckBox { Content = "Bilder" });
             CheckApply_Images.Click += CheckApply_Images_Click;
             // CheckApply_Images_Content, CheckApply_TextBox_Content and CheckApply_2Cover have no
             // Click handler. They are only read when ButtonApplySettings is clicked.
-            CheckApply_Images_Content = AddTo(apply, new CheckBox());
-            CheckApply_TextBox = AddTo(apply, new CheckBox());
+            CheckApply_Images_Content = AddTo(apply, new CheckBox { Content = "Mit Bildinhalt" });
+            CheckApply_TextBox = AddTo(apply, new CheckBox { Content = "Textfelder" });
             CheckApply_TextBox.Click += CheckApply_TextBox_Click;
-            CheckApply_TextBox_Content = AddTo(apply, new CheckBox());
-            CheckApply_2Cover = AddTo(apply, new CheckBox());
+            CheckApply_TextBox_Content = AddTo(apply, new CheckBox { Content = "Mit Textinhalt" });
+            CheckApply_2Cover = AddTo(apply, new CheckBox { Content = "Auch auf das Deckblatt" });
             ButtonApplySettings = AddTo(apply, new Button());
             ButtonApplySettings.Click += ButtonApplySettings_Click;
-            TextButtonApplySettings = new TextBlock();
+            TextButtonApplySettings = new TextBlock { Text = "Einstellungen übernehmen" };
             ButtonApplySettings.Content = TextButtonApplySettings;
 
-            ExpanderSmartGuides = AddTo(PanelEditorExpanders, new Expander());
+            ExpanderSmartGuides = AddTo(PanelEditorExpanders, new Expander { Header = "Hilfslinien" });
             ExpanderSmartGuides.Expanded += ExpanderSmartGuides_Expanded;
             ExpanderSmartGuides.Collapsed += ExpanderSmartGuides_Collapsed;
             var guides = ContentPanel(ExpanderSmartGuides);
-            CheckSmartGuideH = AddTo(guides, new CheckBox());
+            CheckSmartGuideH = AddTo(guides, new CheckBox { Content = "Horizontale Hilfslinie" });
             CheckSmartGuideH.Click += CheckSmartGuideH_Click;
-            CheckSmartGuideH_center = AddTo(guides, new CheckBox());
+            CheckSmartGuideH_center = AddTo(guides, new CheckBox { Content = "In der Mitte" });
             CheckSmartGuideH_center.Click += CheckSmartGuideH_center_Click;
-            CheckSmartGuideV = AddTo(guides, new CheckBox());
+            CheckSmartGuideV = AddTo(guides, new CheckBox { Content = "Vertikale Hilfslinie" });
             CheckSmartGuideV.Click += CheckSmartGuideV_Click;
-            CheckSmartGuideV_center = AddTo(guides, new CheckBox());
+            CheckSmartGuideV_center = AddTo(guides, new CheckBox { Content = "In der Mitte" });
             CheckSmartGuideV_center.Click += CheckSmartGuideV_center_Click;
-            CheckRulerH = AddTo(guides, new CheckBox());
+            CheckRulerH = AddTo(guides, new CheckBox { Content = "Horizontales Lineal" });
             CheckRulerH.Click += CheckRulerH_Click;
-            CheckRulerV = AddTo(guides, new CheckBox());
+            CheckRulerV = AddTo(guides, new CheckBox { Content = "Vertikales Lineal" });
             CheckRulerV.Click += CheckRulerV_Click;
         }
 
@@ -2317,8 +2331,9 @@ namespace Designer
         /// </summary>
         private void BuildColorSelector(Panel parent)
         {
-            PanelEditorSelectColors = AddTo(parent, new StackPanel());
-            ButtonCloseColorSelector = AddTo(PanelEditorSelectColors, new Button());
+            // Shown by SetSelectedColor and hidden again by a click on the page.
+            PanelEditorSelectColors = AddTo(parent, new StackPanel { Visibility = Visibility.Collapsed });
+            ButtonCloseColorSelector = AddTo(PanelEditorSelectColors, new Button { Content = "Schließen" });
             ButtonCloseColorSelector.Click += ButtonCloseColorSelector_Click;
 
             // The value boxes sit side by side in columns. They are placed by hand, because AddTo
@@ -2356,24 +2371,24 @@ namespace Designer
             ListPredefinedColorsDark.SelectionChanged += ListPredefinedColorsDark_SelectionChanged;
             ListPredefinedColorsOther = AddTo(PanelEditorSelectColors, new ListBox { ItemsSource = new PredefinedColorsOther(), DisplayMemberPath = "ColorName" });
             ListPredefinedColorsOther.SelectionChanged += ListPredefinedColorsOther_SelectionChanged;
-            ButtonAddSelfDefinedColor = AddTo(PanelEditorSelectColors, new Button());
+            ButtonAddSelfDefinedColor = AddTo(PanelEditorSelectColors, new Button { Content = "Farbe hinzufügen" });
             ButtonAddSelfDefinedColor.Click += ButtonAddSelfDefinedColor_Click;
-            ButtonRemoveSelfDefinedColor = AddTo(PanelEditorSelectColors, new Button());
+            ButtonRemoveSelfDefinedColor = AddTo(PanelEditorSelectColors, new Button { Content = "Farbe entfernen" });
             ButtonRemoveSelfDefinedColor.Click += ButtonRemoveSelfDefinedColor_Click;
             ListPredefinedColorsSelf = AddTo(PanelEditorSelectColors, new ListBox { DisplayMemberPath = "ColorName" });
             ListPredefinedColorsSelf.SelectionChanged += ListPredefinedColorsSelf_SelectionChanged;
-            ButtonShowColorDialog = AddTo(PanelEditorSelectColors, new Button());
+            ButtonShowColorDialog = AddTo(PanelEditorSelectColors, new Button { Content = "Weitere Farben" });
             ButtonShowColorDialog.Click += ButtonShowColorDialog_Click;
             ButtonColorPipette = AddTo(PanelEditorSelectColors, new Button());
             ButtonColorPipette.Click += ButtonColorPipette_Click;
-            TextButtonPipette = new TextBlock();
+            TextButtonPipette = new TextBlock { Text = "Pipette aktivieren" };
             ButtonColorPipette.Content = TextButtonPipette;
         }
 
         private void BuildFontSelector(Panel parent)
         {
-            PanelEditorSelectFont = AddTo(parent, new StackPanel());
-            ButtonCloseFontSelector = AddTo(PanelEditorSelectFont, new Button());
+            PanelEditorSelectFont = AddTo(parent, new StackPanel { Visibility = Visibility.Collapsed });
+            ButtonCloseFontSelector = AddTo(PanelEditorSelectFont, new Button { Content = "Schließen" });
             ButtonCloseFontSelector.Click += ButtonCloseFontSelector_Click;
             SelectFont_TextSelectedFont = AddTo(PanelEditorSelectFont, new TextBlock());
             SelectFont_ListBoxFonts = AddTo(PanelEditorSelectFont, new ListBox());
