@@ -2388,14 +2388,16 @@ namespace Designer
         {
             ButtonTabOrder = new Button();
             ButtonTabOrder.Click += ButtonTabOrder_Click;
-            Text_TabOrder = new TextBlock();
+            // UpdateControlsAfterXML sets the caption for the loaded product; until then it shows
+            // the full one.
+            Text_TabOrder = new TextBlock { Text = "Drucken / Bestellen" };
             ButtonTabOrder.Content = Text_TabOrder;
             TabOrder = AddTab(MainTabControl, ButtonTabOrder);
             var order = ContentPanel(TabOrder);
 
-            ExpanderPrintSelf = AddTo(order, new Expander());
+            ExpanderPrintSelf = AddTo(order, new Expander { Header = "Selbst drucken" });
             var print = ContentPanel(ExpanderPrintSelf);
-            ButtonPrint = AddTo(print, new Button());
+            ButtonPrint = AddTo(print, new Button { Content = "Seite drucken" });
             ButtonPrint.Click += ButtonPrint_Click;
             ButtonPrintAll = AddTo(print, new Button());
             ButtonPrintAll.Click += ButtonPrintAll_Click;
@@ -2403,27 +2405,27 @@ namespace Designer
             ButtonPrintAll.Content = Text_ButtonPrintAll;
             // RadioPrintFit and RadioPrintNoResize have no handlers and are read when printing.
             // They form one group inside the print panel.
-            RadioPrintFit = AddTo(print, new RadioButton());
-            RadioPrintNoResize = AddTo(print, new RadioButton());
-            CheckPrintRotateAuto = AddTo(print, new CheckBox());
+            RadioPrintFit = AddTo(print, new RadioButton { Content = "An Papiergröße anpassen" });
+            RadioPrintNoResize = AddTo(print, new RadioButton { Content = "Originalgröße" });
+            CheckPrintRotateAuto = AddTo(print, new CheckBox { Content = "Automatisch drehen" });
 
-            ExpanderSaveAsImageFile = AddTo(order, new Expander());
+            ExpanderSaveAsImageFile = AddTo(order, new Expander { Header = "Seite als Bilddatei speichern" });
             var saveImage = ContentPanel(ExpanderSaveAsImageFile);
-            ButtonSaveAsImage = AddTo(saveImage, new Button());
+            ButtonSaveAsImage = AddTo(saveImage, new Button { Content = "Speichern" });
             ButtonSaveAsImage.Click += ButtonSaveAsImage_Click;
             // SaveAsImage reads the format by index: 0 png, 1 jpg, 2 bmp, 3 pdf.
             ComboSavePageFormat = AddTo(saveImage, new ComboBox { ItemsSource = new[] { "png", "jpg", "bmp", "pdf" }, SelectedIndex = 0 });
 
-            ExpanderSaveAsImageFilesYear = AddTo(order, new Expander());
+            ExpanderSaveAsImageFilesYear = AddTo(order, new Expander { Header = "Alle Seiten speichern" });
             var saveYear = ContentPanel(ExpanderSaveAsImageFilesYear);
             TextSaveAll2ImageFile = AddTo(saveYear, new TextBlock());
-            ButtonSaveAsImagesYear = AddTo(saveYear, new Button());
+            ButtonSaveAsImagesYear = AddTo(saveYear, new Button { Content = "Speichern" });
             ButtonSaveAsImagesYear.Click += ButtonSaveAsImagesYear_Click;
-            TextYearSaveAsImage = AddTo(saveYear, new TextBlock());
+            TextYearSaveAsImage = AddTo(saveYear, new TextBlock { Text = "Jahr:" });
             ComboYearSaveAsImage = AddTo(saveYear, new ComboBox());
             ComboSavePageFormatYear = AddTo(saveYear, new ComboBox { ItemsSource = new[] { "png", "jpg", "bmp", "pdf" }, SelectedIndex = 0 });
 
-            ExpanderOrderSyriRel = AddTo(order, new Expander());
+            ExpanderOrderSyriRel = AddTo(order, new Expander { Header = "Beim SyriRel Printservice bestellen" });
             var orderOnline = ContentPanel(ExpanderOrderSyriRel);
             AddLink(orderOnline, new Hyperlink()).RequestNavigate += Hyperlink_WWWTo_RequestNavigate;
             TabOrderData = AddTo(orderOnline, new TabControl());
@@ -2466,25 +2468,25 @@ namespace Designer
             BoxPLZ = AddTo(address, new TextBox());
             BoxOrt = AddTo(address, new TextBox());
             BoxMail = AddTo(address, new TextBox());
-            check_DHL_Mail = AddTo(address, new CheckBox());
-            ButtonAdressDataSave = AddTo(address, new Button());
+            check_DHL_Mail = AddTo(address, new CheckBox { Content = "E-Mail an DHL weitergeben" });
+            ButtonAdressDataSave = AddTo(address, new Button { Content = "Adresse speichern" });
             ButtonAdressDataSave.Click += ButtonAdressDataSave_Click;
-            ButtonAdressDataOpen = AddTo(address, new Button());
+            ButtonAdressDataOpen = AddTo(address, new Button { Content = "Adresse laden" });
             ButtonAdressDataOpen.Click += ButtonAdressDataOpen_Click;
             TextBoxKommentar = AddTo(address, new TextBox());
             // The three delivery radios share the address panel and form one group. Their handlers
             // listen only to Checked, so each runs only when its option becomes selected.
-            RadioLief01 = AddTo(address, new RadioButton());
+            RadioLief01 = AddTo(address, new RadioButton { Content = "Lieferung an Rechnungsanschrift" });
             RadioLief01.Checked += RadioLief01_Click;
             Hinweis_Lief_RG_01 = AddTo(address, new TextBlock());
-            RadioLief02 = AddTo(address, new RadioButton());
+            RadioLief02 = AddTo(address, new RadioButton { Content = "Abweichende Lieferanschrift" });
             RadioLief02.Checked += RadioLief02_Click;
             Hinweis_Lief_Seperat_01 = AddTo(address, new TextBlock());
             Hinweis_Lief_Seperat_02 = AddTo(address, new TextBlock());
-            RadioLief03 = AddTo(address, new RadioButton());
+            RadioLief03 = AddTo(address, new RadioButton { Content = "Abholung im Ladengeschäft" });
             RadioLief03.Checked += RadioLief03_Click;
             AdresseAbholung = AddTo(address, new StackPanel());
-            CheckExpressversand = AddTo(address, new CheckBox());
+            CheckExpressversand = AddTo(address, new CheckBox { Content = "Express-Versand" });
             CheckExpressversand.Click += CheckExpressversand_Click;
             InfoExpressversand = AddTo(address, new StackPanel());
             TextBox_Telefon = AddTo(InfoExpressversand, new TextBox());
@@ -2535,16 +2537,16 @@ namespace Designer
             ComboCalendarPremiumEco.SelectionChanged += ComboCalendarPremiumEco_SelectionChanged;
             // The edition items are added in a fixed order, premium then eco. Code that reads the
             // combo by index relies on this order.
-            ComboItemCalendarPremium = new ComboBoxItem();
+            ComboItemCalendarPremium = new ComboBoxItem { Content = "Premium" };
             ComboCalendarPremiumEco.Items.Add(ComboItemCalendarPremium);
-            ComboItemCalendarEco = new ComboBoxItem();
+            ComboItemCalendarEco = new ComboBoxItem { Content = "Eco" };
             ComboCalendarPremiumEco.Items.Add(ComboItemCalendarEco);
             // UpdateOrderSettings sizes the rows of GridOrderData by index: 1 edition, 2 paper,
             // 3 binding, 4 binding colour, 5 and 6 box colours. A label and its combo therefore
             // share one row, in a horizontal panel.
             var paperRow = AddTo(GridOrderData, new StackPanel { Orientation = Orientation.Horizontal });
-            TextComboPaper = AddTo(paperRow, new TextBlock());
-            TextPaperAlbum = AddTo(paperRow, new TextBlock());
+            TextComboPaper = AddTo(paperRow, new TextBlock { Text = "Papier:" });
+            TextPaperAlbum = AddTo(paperRow, new TextBlock { Text = "Albumpapier" });
             ComboPaper = AddTo(paperRow, new ComboBox());
             ComboPaper.SelectionChanged += ComboPaper_SelectionChanged;
             // Tooltips are TextBlocks kept in fields, so their text can be set after construction.
@@ -2579,71 +2581,81 @@ namespace Designer
             ComboBindungUse.Items.Add(ComboBindungUse_Left);
             ComboBindungUse.SelectedIndex = 1;
             var bindingColorRow = AddTo(GridOrderData, new StackPanel { Orientation = Orientation.Horizontal });
-            TextBindungFarbe = AddTo(bindingColorRow, new TextBlock());
+            TextBindungFarbe = AddTo(bindingColorRow, new TextBlock { Text = "Farbe der Bindung:" });
             ComboBindungFarbe = AddTo(bindingColorRow, new ComboBox());
             var boxOutRow = AddTo(GridOrderData, new StackPanel { Orientation = Orientation.Horizontal });
-            TextFarbeBoxAussen = AddTo(boxOutRow, new TextBlock());
+            TextFarbeBoxAussen = AddTo(boxOutRow, new TextBlock { Text = "Farbe der Box außen:" });
             ComboFarbeBoxAussen = AddTo(boxOutRow, new ComboBox());
+            // SendOrder writes the Tag of each box colour item into the order. The code names no
+            // colour codes, so each item carries its colour name as both Content and Tag.
+            foreach (string strFarbe in new[] { "weiß", "schwarz" })
+                ComboFarbeBoxAussen.Items.Add(new ComboBoxItem { Content = strFarbe, Tag = strFarbe });
+            ComboFarbeBoxAussen.SelectedIndex = 0;
             var boxInRow = AddTo(GridOrderData, new StackPanel { Orientation = Orientation.Horizontal });
-            TextFarbeBoxInnen = AddTo(boxInRow, new TextBlock());
+            TextFarbeBoxInnen = AddTo(boxInRow, new TextBlock { Text = "Farbe der Box innen:" });
             ComboFarbeBoxInnen = AddTo(boxInRow, new ComboBox());
+            foreach (string strFarbe in new[] { "weiß", "schwarz" })
+                ComboFarbeBoxInnen.Items.Add(new ComboBoxItem { Content = strFarbe, Tag = strFarbe });
+            ComboFarbeBoxInnen.SelectedIndex = 0;
             // Wall and desk calendar share GridOrderData and form one radio group.
-            RadioWandkalender = AddTo(GridOrderData, new RadioButton());
+            RadioWandkalender = AddTo(GridOrderData, new RadioButton { Content = "Wandkalender" });
             RadioWandkalender.Checked += RadioWandkalender_Checked;
-            RadioTischkalender = AddTo(GridOrderData, new RadioButton());
+            RadioTischkalender = AddTo(GridOrderData, new RadioButton { Content = "Tischkalender" });
             RadioTischkalender.Checked += RadioTischkalender_Checked;
-            CheckFolie = AddTo(GridOrderData, new CheckBox());
+            CheckFolie = AddTo(GridOrderData, new CheckBox { Content = "Transparente Deckfolie" });
             // One handler serves both Checked and Unchecked, so it must read IsChecked to tell the
             // two states apart.
             CheckFolie.Checked += CheckFolie_Checked;
             CheckFolie.Unchecked += CheckFolie_Checked;
-            CheckBind2Parts = AddTo(GridOrderData, new CheckBox());
+            CheckBind2Parts = AddTo(GridOrderData, new CheckBox { Content = "Bindung in zwei Teilen" });
 
             TextPriceProductsType = AddTo(PanelOrder, new TextBlock());
             TextPriceProducts = AddTo(PanelOrder, new TextBlock());
             TextPriceShipping = AddTo(PanelOrder, new TextBlock());
             TextPriceSum = AddTo(PanelOrder, new TextBlock());
-            HyperWiderruf = AddLink(PanelOrder, new Hyperlink());
+            HyperWiderruf = AddLink(PanelOrder, new Hyperlink(new Run("Widerrufsbelehrung")));
             HyperWiderruf.Click += HyperWiderruf_Click;
-            CheckAGBAccepted = AddTo(PanelOrder, new CheckBox());
+            CheckAGBAccepted = AddTo(PanelOrder, new CheckBox { Content = "AGB akzeptieren" });
             CheckAGBAccepted.Click += CheckAGBAccepted_Click;
-            HyperAGB = AddLink(PanelOrder, new Hyperlink());
+            HyperAGB = AddLink(PanelOrder, new Hyperlink(new Run("AGB")));
             HyperAGB.Click += HyperAGB_Click;
-            CheckDatenschutzAccepted = AddTo(PanelOrder, new CheckBox());
+            CheckDatenschutzAccepted = AddTo(PanelOrder, new CheckBox { Content = "Datenschutzerklärung akzeptieren" });
             // The privacy check reuses the terms check handler, so one routine re-evaluates both
             // acceptances whichever box is clicked.
             CheckDatenschutzAccepted.Click += CheckAGBAccepted_Click;
-            HyperDatenschutz = AddLink(PanelOrder, new Hyperlink());
+            HyperDatenschutz = AddLink(PanelOrder, new Hyperlink(new Run("Datenschutzerklärung")));
             HyperDatenschutz.Click += HyperDatenschutz_Click;
-            CheckBox_MoreOrders = AddTo(PanelOrder, new CheckBox());
+            CheckBox_MoreOrders = AddTo(PanelOrder, new CheckBox { Content = "Aufträge bündeln" });
             CheckBox_MoreOrders.Click += CheckBox_MoreOrders_Click;
             TextVersandEU = AddTo(PanelOrder, new StackPanel());
             AddLink(TextVersandEU, new Hyperlink()).RequestNavigate += Hyperlink_WWWTo_RequestNavigate;
             TextIsPageInXML = AddTo(PanelOrder, new TextBlock());
-            ButtonOrder = AddTo(PanelOrder, new Button());
+            ButtonOrder = AddTo(PanelOrder, new Button { Content = "Auftrag übertragen" });
             ButtonOrder.Click += ButtonOrder_Click;
-            ButtonOrderSaveLocal = AddTo(PanelOrder, new Button());
+            ButtonOrderSaveLocal = AddTo(PanelOrder, new Button { Content = "Auftrag lokal speichern" });
             ButtonOrderSaveLocal.Click += ButtonOrderSaveLocal_Click;
             // The image format radios get their own panel so they form a group apart from the
             // server radios.
             var uploadFormat = AddTo(PanelOrder, new StackPanel());
-            RadioUploadPNG = AddTo(uploadFormat, new RadioButton());
-            RadioUploadJPG = AddTo(uploadFormat, new RadioButton());
+            RadioUploadPNG = AddTo(uploadFormat, new RadioButton { Content = "PNG" });
+            RadioUploadJPG = AddTo(uploadFormat, new RadioButton { Content = "JPG" });
             // The server radios form a second group. CheckNoSSL sits between them and does not
             // affect the grouping.
             var uploadServer = AddTo(PanelOrder, new StackPanel());
-            RadioUploadServer01 = AddTo(uploadServer, new RadioButton());
-            RadioUploadServer02 = AddTo(uploadServer, new RadioButton());
-            CheckNoSSL = AddTo(uploadServer, new CheckBox());
-            RadioUploadServer03 = AddTo(uploadServer, new RadioButton());
-            CheckTestPagesBeforeUpload = AddTo(PanelOrder, new CheckBox());
+            RadioUploadServer01 = AddTo(uploadServer, new RadioButton { Content = "Server 1" });
+            RadioUploadServer02 = AddTo(uploadServer, new RadioButton { Content = "Server 2" });
+            CheckNoSSL = AddTo(uploadServer, new CheckBox { Content = "Ohne SSL" });
+            RadioUploadServer03 = AddTo(uploadServer, new RadioButton { Content = "Server 3" });
+            CheckTestPagesBeforeUpload = AddTo(PanelOrder, new CheckBox { Content = "Seiten vor der Übertragung prüfen" });
             // Both test options share CheckVerifyUpload_Click.
             CheckTestPagesBeforeUpload.Click += CheckVerifyUpload_Click;
             // Checked from the start, as m_bVerifyUpload starts true.
-            CheckVerifyUpload = AddTo(PanelOrder, new CheckBox { IsChecked = true });
+            CheckVerifyUpload = AddTo(PanelOrder, new CheckBox { IsChecked = true, Content = "Übertragung prüfen" });
             CheckVerifyUpload.Click += CheckVerifyUpload_Click;
-            ContainerUploadInfo = AddTo(PanelOrder, new StackPanel());
-            ButtonCancelUpload = AddTo(ContainerUploadInfo, new Button());
+            // SendOrder collapses PanelOrder and shows this panel in its place, so it sits beside
+            // PanelOrder and starts collapsed.
+            ContainerUploadInfo = AddTo(upload, new StackPanel { Visibility = Visibility.Collapsed });
+            ButtonCancelUpload = AddTo(ContainerUploadInfo, new Button { Content = "Abbrechen" });
             ButtonCancelUpload.Click += ButtonCancelUpload_Click;
             ButtonCancelUpload.MouseEnter += ButtonCancelUpload_MouseEnter;
             TextUploadInfo = AddTo(ContainerUploadInfo, new TextBlock());
@@ -2664,43 +2676,43 @@ namespace Designer
         /// </summary>
         private void BuildToolsTab()
         {
-            ButtonTabTools = new Button();
+            ButtonTabTools = new Button { Content = "Werkzeuge" };
             ButtonTabTools.Click += ButtonTabTools_Click;
             TabTools = AddTab(MainTabControl, ButtonTabTools);
             var tools = ContentPanel(TabTools);
 
             InfoOpenedProject = AddTo(tools, new TextBlock());
-            ButtonExportProjekt = AddTo(tools, new Button());
+            ButtonExportProjekt = AddTo(tools, new Button { Content = "Sicherungskopie erstellen" });
             ButtonExportProjekt.Click += ButtonExportProjekt_Click;
-            CheckExportProjektAuto = AddTo(tools, new CheckBox());
+            CheckExportProjektAuto = AddTo(tools, new CheckBox { Content = "Sicherungskopien automatisch erstellen" });
             CheckExportProjektAuto.Click += CheckExportProjektAuto_Click;
             PanelExportProjektAutoFolder = AddTo(tools, new StackPanel());
-            ButtonExportProjektAutoFolder = AddTo(PanelExportProjektAutoFolder, new Button());
+            ButtonExportProjektAutoFolder = AddTo(PanelExportProjektAutoFolder, new Button { Content = "Verzeichnis für Sicherungskopien" });
             ButtonExportProjektAutoFolder.Click += ButtonExportProjektAutoFolder_Click;
             TextExportProjektAutoFolder = AddTo(PanelExportProjektAutoFolder, new TextBlock());
 
-            ExpanderSaveAsTemplate = AddTo(tools, new Expander());
+            ExpanderSaveAsTemplate = AddTo(tools, new Expander { Header = "Vorlagen" });
             var saveTemplate = ContentPanel(ExpanderSaveAsTemplate);
-            ButtonSaveAsTemplate = AddTo(saveTemplate, new Button());
+            ButtonSaveAsTemplate = AddTo(saveTemplate, new Button { Content = "Vorlage speichern" });
             ButtonSaveAsTemplate.Click += ButtonSaveAsTemplate_Click;
             PanelTemplates2DefaultThemaGreetingCard = AddTo(saveTemplate, new StackPanel());
             ComboTemplates2DefaultThemaGreetingCard = AddTo(PanelTemplates2DefaultThemaGreetingCard, new ComboBox());
             foreach (string strThema in new[] { "Liebe", "Neutral", "Ostern", "Schule", "Trauer", "Weihnachten" })
                 AddItem(ComboTemplates2DefaultThemaGreetingCard).Content = strThema;
             ComboTemplates2DefaultThemaGreetingCard.SelectedIndex = 0;
-            ButtonTemplates2Default = AddTo(saveTemplate, new Button());
+            ButtonTemplates2Default = AddTo(saveTemplate, new Button { Content = "Vorlagen zurücksetzen" });
             ButtonTemplates2Default.Click += ButtonTemplates2Default_Click;
-            CheckTemplatWithImages = AddTo(saveTemplate, new CheckBox());
+            CheckTemplatWithImages = AddTo(saveTemplate, new CheckBox { Content = "Vorlage mit Bildern" });
 
-            ExpanderChangeSize = AddTo(tools, new Expander());
+            ExpanderChangeSize = AddTo(tools, new Expander { Header = "Größe / Format" });
             var changeSize = ContentPanel(ExpanderChangeSize);
-            ButtonChangeSize = AddTo(changeSize, new Button());
+            ButtonChangeSize = AddTo(changeSize, new Button { Content = "Größe / Format ändern" });
             ButtonChangeSize.Click += ButtonChangeSize_Click;
             InfoActualSize = AddTo(changeSize, new TextBlock());
             PanelChangeSize_InchDIN = AddTo(changeSize, new StackPanel());
-            RadioFormateInch_OpenedProduct = AddTo(PanelChangeSize_InchDIN, new RadioButton());
+            RadioFormateInch_OpenedProduct = AddTo(PanelChangeSize_InchDIN, new RadioButton { Content = "Fotoformate" });
             RadioFormateInch_OpenedProduct.Checked += RadioFormateInch_OpenedProduct_Checked;
-            RadioFormateDIN_OpenedProduct = AddTo(PanelChangeSize_InchDIN, new RadioButton());
+            RadioFormateDIN_OpenedProduct = AddTo(PanelChangeSize_InchDIN, new RadioButton { Content = "DIN-Formate" });
             RadioFormateDIN_OpenedProduct.Checked += RadioFormateDIN_OpenedProduct_Checked;
             // The size items are created in ascending order, and their index matches the order of
             // the fields below. Inserting an item shifts every later index.
@@ -2725,64 +2737,73 @@ namespace Designer
             string[] arrChangeSizes = { "10x10", "10x20", "13x13", "13x30", "13x45", "15x15", "15x23", "15x30", "15x45", "20x30", "30x30", "30x45", "30x61", "41x61", "61x61" };
             for (int i = 0; i < arrChangeSizes.Length; i++) ((ComboBoxItem)ComboOpenedProductSizes.Items[i]).Content = arrChangeSizes[i];
             ComboProductSizesDIN_OpenedProduct = AddTo(changeSize, new ComboBox());
+            // The DIN items hold the sizes A4 and A3 that GetPageSize compares, as in
+            // ComboProductSizesDIN.
+            foreach (string strSize in new[] { "A4", "A3" })
+                AddItem(ComboProductSizesDIN_OpenedProduct).Content = strSize;
+            ComboProductSizesDIN_OpenedProduct.SelectedIndex = 0;
             ComboOpenedProductFormat = AddTo(changeSize, new ComboBox());
+            // Read by index like ComboProductFormat: 0 portrait, 1 landscape.
+            foreach (string strFormat in new[] { "Hochformat", "Querformat" })
+                AddItem(ComboOpenedProductFormat).Content = strFormat;
+            ComboOpenedProductFormat.SelectedIndex = 0;
 
-            ExpanderChangeCalendarType = AddTo(tools, new Expander());
+            ExpanderChangeCalendarType = AddTo(tools, new Expander { Header = "Kalendertyp" });
             var changeType = ContentPanel(ExpanderChangeCalendarType);
-            ButtonChangeCalendarType = AddTo(changeType, new Button());
+            ButtonChangeCalendarType = AddTo(changeType, new Button { Content = "Kalendertyp ändern" });
             ButtonChangeCalendarType.Click += ButtonChangeCalendarType_Click;
             TextChangeCalendarType = AddTo(changeType, new TextBlock());
 
-            ExpanderConvertYear = AddTo(tools, new Expander());
+            ExpanderConvertYear = AddTo(tools, new Expander { Header = "Jahr konvertieren" });
             var convertYear = ContentPanel(ExpanderConvertYear);
-            ButtonConvertYear = AddTo(convertYear, new Button());
+            ButtonConvertYear = AddTo(convertYear, new Button { Content = "Konvertieren" });
             ButtonConvertYear.Click += ButtonConvertYear_Click;
             UpDownConvertYear_SourceYear = AddTo(convertYear, new IntegerUpDown());
             UpDownConvertYear_DestYear = AddTo(convertYear, new IntegerUpDown());
 
-            ExpanderSystemInfo = AddTo(tools, new Expander());
+            ExpanderSystemInfo = AddTo(tools, new Expander { Header = "Systeminfo" });
             var systemInfo = ContentPanel(ExpanderSystemInfo);
             InfoAvailableIS = AddTo(systemInfo, new TextBlock());
             IS_Speicherort = AddTo(systemInfo, new TextBox());
-            ButtonOpenExplorer_IS_Speicherort = AddTo(systemInfo, new Button());
+            ButtonOpenExplorer_IS_Speicherort = AddTo(systemInfo, new Button { Content = "Im Explorer öffnen" });
             ButtonOpenExplorer_IS_Speicherort.Click += ButtonOpenExplorer_IS_Speicherort_Click;
             Application_Speicherort = AddTo(systemInfo, new TextBox());
 
-            ExpanderLogging = AddTo(tools, new Expander());
+            ExpanderLogging = AddTo(tools, new Expander { Header = "Protokoll" });
             var logging = ContentPanel(ExpanderLogging);
-            CheckEnableLogging = AddTo(logging, new CheckBox());
+            CheckEnableLogging = AddTo(logging, new CheckBox { Content = "Protokoll schreiben" });
             TextLoggingLocation = AddTo(logging, new TextBox());
 
-            ExpanderBatches = AddTo(tools, new Expander());
+            ExpanderBatches = AddTo(tools, new Expander { Header = "Stapelverarbeitung" });
             var batches = ContentPanel(ExpanderBatches);
-            CheckBatches_ReplaceImage01 = AddTo(batches, new CheckBox());
+            CheckBatches_ReplaceImage01 = AddTo(batches, new CheckBox { Content = "Bild ersetzen" });
             // All three batch checkboxes share one handler that refreshes the batch controls from
             // the state of all three.
             CheckBatches_ReplaceImage01.Click += CheckBatches_UpdateControls;
             PanelBatches_ReplaceImage01 = AddTo(batches, new StackPanel());
             UpDownBatchesImageNumber = AddTo(PanelBatches_ReplaceImage01, new IntegerUpDown());
-            ButtonBatchesSelectSourceFolder_Image01 = AddTo(PanelBatches_ReplaceImage01, new Button());
+            ButtonBatchesSelectSourceFolder_Image01 = AddTo(PanelBatches_ReplaceImage01, new Button { Content = "Quellverzeichnis für Bilder" });
             ButtonBatchesSelectSourceFolder_Image01.Click += ButtonBatchesSelectSourceFolder_Image01_Click;
             TextBatchesSourceFolder_Image01 = AddTo(PanelBatches_ReplaceImage01, new TextBlock());
-            CheckBatches_ReplaceText01 = AddTo(batches, new CheckBox());
+            CheckBatches_ReplaceText01 = AddTo(batches, new CheckBox { Content = "Text 1 ersetzen" });
             CheckBatches_ReplaceText01.Click += CheckBatches_UpdateControls;
             PanelBatches_ReplaceText01 = AddTo(batches, new StackPanel());
-            ButtonBatchesSelectSourceFile_Text01 = AddTo(PanelBatches_ReplaceText01, new Button());
+            ButtonBatchesSelectSourceFile_Text01 = AddTo(PanelBatches_ReplaceText01, new Button { Content = "Textdatei für Text 1" });
             ButtonBatchesSelectSourceFile_Text01.Click += ButtonBatchesSelectSourceFile_Text01_Click;
             TextBatchesSourceFile_Text01 = AddTo(PanelBatches_ReplaceText01, new TextBlock());
-            CheckBatches_ReplaceText02 = AddTo(batches, new CheckBox());
+            CheckBatches_ReplaceText02 = AddTo(batches, new CheckBox { Content = "Text 2 ersetzen" });
             CheckBatches_ReplaceText02.Click += CheckBatches_UpdateControls;
             PanelBatches_ReplaceText02 = AddTo(batches, new StackPanel());
-            ButtonBatchesSelectSourceFile_Text02 = AddTo(PanelBatches_ReplaceText02, new Button());
+            ButtonBatchesSelectSourceFile_Text02 = AddTo(PanelBatches_ReplaceText02, new Button { Content = "Textdatei für Text 2" });
             ButtonBatchesSelectSourceFile_Text02.Click += ButtonBatchesSelectSourceFile_Text02_Click;
             TextBatchesSourceFile_Text02 = AddTo(PanelBatches_ReplaceText02, new TextBlock());
-            ButtonBatchesSelectDestFolder = AddTo(batches, new Button());
+            ButtonBatchesSelectDestFolder = AddTo(batches, new Button { Content = "Zielverzeichnis" });
             ButtonBatchesSelectDestFolder.Click += ButtonBatchesSelectDestFolder_Click;
             TextBatchesDestFolder = AddTo(batches, new TextBlock());
-            ButtonBatchesStart = AddTo(batches, new Button());
+            ButtonBatchesStart = AddTo(batches, new Button { Content = "Start" });
             ButtonBatchesStart.Click += ButtonBatchesStart_Click;
 
-            Check_IgnoreColorProfile = AddTo(tools, new CheckBox());
+            Check_IgnoreColorProfile = AddTo(tools, new CheckBox { Content = "Farbprofile ignorieren" });
             Check_IgnoreColorProfile.Click += Check_IgnoreColorProfile_Click;
         }
 
@@ -2791,7 +2812,7 @@ namespace Designer
         /// </summary>
         private void BuildOverviewTab()
         {
-            ButtonTabItem_Overview = new Button();
+            ButtonTabItem_Overview = new Button { Content = "Übersicht" };
             ButtonTabItem_Overview.Click += ButtonTabItem_Overview_Click;
             TabOverview = AddTab(MainTabControl, ButtonTabItem_Overview);
             // MainTabControl_SelectionChanged fills the overview when the selected tab has this tag.
@@ -2800,25 +2821,29 @@ namespace Designer
             TabOverview.Content = ScrollViewerTabOverview;
             var overview = ContentPanel(ScrollViewerTabOverview);
 
-            TextOverViewDragPage = AddTo(overview, new TextBlock());
+            TextOverViewDragPage = AddTo(overview, new TextBlock { Text = "Zum Verschieben eine Seite auf einen grauen Balken ziehen" });
             ComboYearOverview = AddTo(overview, new ComboBox());
             ComboYearOverview.SelectionChanged += ComboYearOverview_SelectionChanged;
-            Slider_Overview = AddTo(overview, new Slider());
+            // The value is added to the base size of each page thumb (200 x 220) and drop target;
+            // -190 or less would give negative sizes.
+            Slider_Overview = AddTo(overview, new Slider { Minimum = -100, Maximum = 100 });
             Slider_Overview.ValueChanged += Slider_Overview_ValueChanged;
             WrapPanel_Overview = AddTo(overview, new WrapPanel());
             // PreviewMouseMove is a tunneling event, so the panel sees the mouse move before the
             // page thumbnails inside it do.
             WrapPanel_Overview.PreviewMouseMove += WrapPanel_Overview_PreviewMouseMove;
 
-            GroupBoxSaveOverviewImage = AddTo(overview, new Expander());
+            GroupBoxSaveOverviewImage = AddTo(overview, new Expander { Header = "Übersicht als Bilddatei speichern" });
             var saveOverview = ContentPanel(GroupBoxSaveOverviewImage);
             ColorPicker_OverviewImage = AddTo(saveOverview, new ColorPicker());
             ColorPicker_OverviewImage.SelectedColorChanged += ColorPicker_OverviewImage_SelectedColorChanged;
-            ButtonSaveOverviewImage = AddTo(saveOverview, new Button());
+            ButtonSaveOverviewImage = AddTo(saveOverview, new Button { Content = "Speichern" });
             ButtonSaveOverviewImage.Click += ButtonSaveOverviewImage_Click;
             WrapPanel_OverviewImage = AddTo(saveOverview, new WrapPanel());
             Viewbox_OverviewImageLarge = AddTo(saveOverview, new Viewbox());
-            WrapPanel_OverviewImageLarge = new WrapPanel();
+            // Each large thumb is 500 wide with a margin of 5, so this width holds four pages a
+            // row: twelve months give three rows.
+            WrapPanel_OverviewImageLarge = new WrapPanel { Width = 4 * 510 };
             Viewbox_OverviewImageLarge.Child = WrapPanel_OverviewImageLarge;
         }
 
@@ -2828,9 +2853,9 @@ namespace Designer
         /// </summary>
         private void BuildMoreTab()
         {
-            ButtonTabItem_More = new Button();
+            ButtonTabItem_More = new Button { Content = "Mehr" };
             ButtonTabItem_More.Click += ButtonTabItem_More_Click;
-            TextTooltipButtonTabItem_More = new TextBlock();
+            TextTooltipButtonTabItem_More = new TextBlock { Text = "weitere Menüpunkte anzeigen" };
             ButtonTabItem_More.ToolTip = TextTooltipButtonTabItem_More;
             TabItem_More = AddTab(MainTabControl, ButtonTabItem_More);
             // The extra tabs sit in MainTabControl itself: ButtonTabItem_More_Click shows and hides
@@ -2838,29 +2863,29 @@ namespace Designer
             // the tag of the selected main tab.
             var moreTabs = MainTabControl;
 
-            TabInfo = AddTab(moreTabs, null);
+            TabInfo = AddTab(moreTabs, "Info");
             var info = ContentPanel(TabInfo);
             TextVersionInfoGUI = AddTo(info, new TextBlock());
             AddLink(info, new Hyperlink()).RequestNavigate += Hyperlink_WWWTo_RequestNavigate;
             AddLink(info, new Hyperlink()).RequestNavigate += Hyperlink_WWWTo_RequestNavigate;
 
-            TabWiderruf = AddTab(moreTabs, null);
+            TabWiderruf = AddTab(moreTabs, "Widerruf");
             TabWiderruf.GotFocus += TabWiderruf_GotFocus;
             ScrollViewer_TabWiderruf = new ScrollViewer();
             TabWiderruf.Content = ScrollViewer_TabWiderruf;
             var withdrawal = ContentPanel(ScrollViewer_TabWiderruf);
             AddLink(withdrawal, new Hyperlink()).RequestNavigate += Hyperlink_WWWTo_RequestNavigate;
 
-            TabAGB = AddTab(moreTabs, null);
+            TabAGB = AddTab(moreTabs, "AGB");
             AddLink(ContentPanel(TabAGB), new Hyperlink()).RequestNavigate += Hyperlink_WWWTo_RequestNavigate;
 
-            TabDatenschutz = AddTab(moreTabs, null);
+            TabDatenschutz = AddTab(moreTabs, "Datenschutz");
             AddLink(ContentPanel(TabDatenschutz), new Hyperlink()).RequestNavigate += Hyperlink_WWWTo_RequestNavigate;
 
-            TabKontakt = AddTab(moreTabs, null);
+            TabKontakt = AddTab(moreTabs, "Kontakt");
             AddLink(ContentPanel(TabKontakt), new Hyperlink()).RequestNavigate += Hyperlink_MailTo_RequestNavigate;
 
-            TabImpressum = AddTab(moreTabs, null);
+            TabImpressum = AddTab(moreTabs, "Impressum");
             TabImpressum.Tag = "Impressum";
             TabImpressum.GotFocus += TabImpressum_GotFocus;
             GridImpressum = new Grid();
@@ -2906,20 +2931,20 @@ namespace Designer
             // m_bTabItemsShowAll starts false, so the extra tabs start hidden.
             TabInfo.Visibility = TabWiderruf.Visibility = TabAGB.Visibility = TabDatenschutz.Visibility = TabKontakt.Visibility = TabImpressum.Visibility = Visibility.Collapsed;
 
-            TabExperte = AddTab(moreTabs, null);
+            TabExperte = AddTab(moreTabs, "Experte");
             var expert = ContentPanel(TabExperte);
             InfoExpert = AddTo(expert, new TextBlock());
             TextTools01 = AddTo(expert, new TextBlock());
             ButtonExperte = AddTo(expert, new Button());
             ButtonExperte.Click += ButtonExperte_Click;
 
-            TabLicense = AddTab(moreTabs, null);
+            TabLicense = AddTab(moreTabs, "Lizenz");
             PanelLicense = ContentPanel(TabLicense);
-            ButtonLicenseGetPCID = AddTo(PanelLicense, new Button());
+            ButtonLicenseGetPCID = AddTo(PanelLicense, new Button { Content = "PC-ID holen" });
             ButtonLicenseGetPCID.Click += ButtonLicenseGetPCID_Click;
             LicensePCID = AddTo(PanelLicense, new TextBox());
             LicenseSoftwareID = AddTo(PanelLicense, new TextBox());
-            ButtonLicenseRegister = AddTo(PanelLicense, new Button());
+            ButtonLicenseRegister = AddTo(PanelLicense, new Button { Content = "Lizenz registrieren" });
             ButtonLicenseRegister.Click += ButtonLicenseRegister_Click;
         }
 
