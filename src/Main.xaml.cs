@@ -40,8 +40,8 @@ namespace Designer
         private void ButtonObjectPaste_Click(object sender, RoutedEventArgs e)
         {
             // This flag is held for the whole paste and cleared on both the normal and the error
-            // path. It is cleared before SaveUndoSettings, so that call runs with the flag already
-            // false.
+            // path. It is cleared before UpdateActivation and SaveUndoSettings, so those calls run
+            // with the flag already false.
             m_bUploadRunning = true;
             try
             {
@@ -509,11 +509,12 @@ namespace Designer
                 }
 
                 // The panels and the activation state are refreshed even when nothing was pasted,
-                // either because no clipboard flag was set or because the slot was null.
+                // either because no clipboard flag was set or because the slot was null. The flag
+                // is cleared before UpdateActivation, which returns at once while it is set.
                 UpdateControls();
+                m_bUploadRunning = false;
                 UpdateActivation(true);
 
-                m_bUploadRunning = false;
                 // The undo snapshot is taken last, after the object, the panels and the activation
                 // state all reflect the pasted object.
                 SaveUndoSettings(false);

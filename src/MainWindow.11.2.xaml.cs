@@ -364,7 +364,7 @@ namespace Designer
                     if (MyImageControl == null) { return; }
                     if (MyImageControl.m_bHasFocus)
                     {
-                        MyImageControl.SetRoundedCorners(Convert.ToDouble(UpDownImageBorderRadius.Value), true);
+                        MyImageControl.SetStrokeRadius(Convert.ToDouble(UpDownImageBorderRadius.Value), true);
                         SaveUndoSettings(false);
                         break;
                     }

@@ -384,6 +384,12 @@ namespace Designer
             ButtonImageNoCropping   .Visibility = System.Windows.Visibility.Collapsed;
 
             RadioCropImage_Free.IsEnabled = RadioCropImage_Ellipse.IsEnabled = RadioCropImage_Rect.IsEnabled = true;
+
+            // Zoom and both offsets return to zero on the image and on the sliders alike, so the
+            // cropped image is not zoomed a second time when it is loaded again.
+            myImage.m_nImageZoom = myImage.m_nImageZoomMoveH = myImage.m_nImageZoomMoveV = 0;
+            SliderImageZoom.Value = SliderImageZoomMoveH.Value = SliderImageZoomMoveV.Value = 0;
+            ImageZoomMoveH.Visibility = ImageZoomMoveV.Visibility = System.Windows.Visibility.Collapsed;
             break;
           }
         }

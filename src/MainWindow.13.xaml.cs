@@ -417,6 +417,7 @@ namespace Designer
                 if (myImage.m_bHasFocus)
                 {
                     BringObject2Front(myImage.m_nZIndex);
+                    InfoObjectZIndex.Text = "Z-Index: " + myImage.m_nZIndex.ToString();
                     // The break leaves only this collection's loop; the following collections are
                     // still searched.
                     break;
@@ -428,6 +429,7 @@ namespace Designer
                 if (myText.m_bHasFocus)
                 {
                     BringObject2Front(myText.m_nZIndex);
+                    InfoObjectZIndex.Text = "Z-Index: " + myText.m_nZIndex.ToString();
                     break;
                 }
             }
@@ -437,6 +439,7 @@ namespace Designer
                 if (myMonthThumb.m_bHasFocus)
                 {
                     BringObject2Front(myMonthThumb.m_nZIndex);
+                    InfoObjectZIndex.Text = "Z-Index: " + myMonthThumb.m_nZIndex.ToString();
                     break;
                 }
             }
@@ -446,6 +449,7 @@ namespace Designer
                 if (myImage.m_bHasFocus)
                 {
                     BringObject2Front(myImage.m_nZIndex);
+                    InfoObjectZIndex.Text = "Z-Index: " + myImage.m_nZIndex.ToString();
                     break;
                 }
             }
@@ -455,6 +459,7 @@ namespace Designer
                 if (myClipArt.m_bHasFocus)
                 {
                     BringObject2Front(myClipArt.m_nZIndex);
+                    InfoObjectZIndex.Text = "Z-Index: " + myClipArt.m_nZIndex.ToString();
                     break;
                 }
             }
@@ -464,6 +469,7 @@ namespace Designer
                 if (myRectangle.m_bHasFocus)
                 {
                     BringObject2Front(myRectangle.m_nZIndex);
+                    InfoObjectZIndex.Text = "Z-Index: " + myRectangle.m_nZIndex.ToString();
                     break;
                 }
             }
@@ -473,6 +479,7 @@ namespace Designer
                 if (myLine.m_bHasFocus)
                 {
                     BringObject2Front(myLine.m_nZIndex);
+                    InfoObjectZIndex.Text = "Z-Index: " + myLine.m_nZIndex.ToString();
                     break;
                 }
             }
@@ -481,11 +488,13 @@ namespace Designer
             if (this.m_DateControl.m_bHasFocus)
             {
                 BringObject2Front(this.m_DateControl.m_nZIndex);
+                InfoObjectZIndex.Text = "Z-Index: " + this.m_DateControl.m_nZIndex.ToString();
             }
 
             if (this.m_DateControl02.m_bHasFocus)
             {
                 BringObject2Front(this.m_DateControl02.m_nZIndex);
+                InfoObjectZIndex.Text = "Z-Index: " + this.m_DateControl02.m_nZIndex.ToString();
             }
         }
 
@@ -499,6 +508,7 @@ namespace Designer
                 if (myImage.m_bHasFocus)
                 {
                     BringObject2Back(myImage.m_nZIndex);
+                    InfoObjectZIndex.Text = "Z-Index: " + myImage.m_nZIndex.ToString();
                     break;
                 }
             }
@@ -508,6 +518,7 @@ namespace Designer
                 if (myText.m_bHasFocus)
                 {
                     BringObject2Back(myText.m_nZIndex);
+                    InfoObjectZIndex.Text = "Z-Index: " + myText.m_nZIndex.ToString();
                     break;
                 }
             }
@@ -517,6 +528,7 @@ namespace Designer
                 if (myMonthThumb.m_bHasFocus)
                 {
                     BringObject2Back(myMonthThumb.m_nZIndex);
+                    InfoObjectZIndex.Text = "Z-Index: " + myMonthThumb.m_nZIndex.ToString();
                     break;
                 }
             }
@@ -526,6 +538,7 @@ namespace Designer
                 if (myImage.m_bHasFocus)
                 {
                     BringObject2Back(myImage.m_nZIndex);
+                    InfoObjectZIndex.Text = "Z-Index: " + myImage.m_nZIndex.ToString();
                     break;
                 }
             }
@@ -535,6 +548,7 @@ namespace Designer
                 if (myClipArt.m_bHasFocus)
                 {
                     BringObject2Back(myClipArt.m_nZIndex);
+                    InfoObjectZIndex.Text = "Z-Index: " + myClipArt.m_nZIndex.ToString();
                     break;
                 }
             }
@@ -544,6 +558,7 @@ namespace Designer
                 if (myRectangle.m_bHasFocus)
                 {
                     BringObject2Back(myRectangle.m_nZIndex);
+                    InfoObjectZIndex.Text = "Z-Index: " + myRectangle.m_nZIndex.ToString();
                     break;
                 }
             }
@@ -553,6 +568,7 @@ namespace Designer
                 if (myLine.m_bHasFocus)
                 {
                     BringObject2Back(myLine.m_nZIndex);
+                    InfoObjectZIndex.Text = "Z-Index: " + myLine.m_nZIndex.ToString();
                     break;
                 }
             }
@@ -560,11 +576,13 @@ namespace Designer
             if (this.m_DateControl.m_bHasFocus)
             {
                 BringObject2Back(this.m_DateControl.m_nZIndex);
+                InfoObjectZIndex.Text = "Z-Index: " + this.m_DateControl.m_nZIndex.ToString();
             }
 
             if (this.m_DateControl02.m_bHasFocus)
             {
                 BringObject2Back(this.m_DateControl02.m_nZIndex);
+                InfoObjectZIndex.Text = "Z-Index: " + this.m_DateControl02.m_nZIndex.ToString();
             }
         }
 
@@ -838,6 +856,7 @@ namespace Designer
                     this.m_ImageClipboard.m_bShowStroke = myImage.m_bShowStroke;
                     this.m_ImageClipboard.m_dStrokeThickness = myImage.m_dStrokeThickness;
                     this.m_ImageClipboard.m_dStrokeDistance = myImage.m_dStrokeDistance;
+                    this.m_ImageClipboard.m_bRoundedCorners = myImage.m_bRoundedCorners;
                     this.m_ImageClipboard.m_dStrokeRadius = myImage.m_dStrokeRadius;
 
                     this.m_ImageClipboard.m_StrokeColor = myImage.m_StrokeColor;

@@ -144,6 +144,7 @@ namespace Designer
                     img.SetStampTextColor(bgColor.Color);
                     img.ShowMirror(false, true);
           		    BringObject2Front(img.m_nZIndex);
+          		    InfoObjectZIndex.Text = "Z-Index: " + img.m_nZIndex.ToString();
                 }
                 UpdateActivation(true);
                 SaveUndoSettings(false);

@@ -245,11 +245,15 @@ namespace Designer
 
                 ListImageFramesThumbs.SelectedIndex = 0;
 
-                // The current, cover and default year all start at 2023, and the countdown year is
-                // one earlier. The default must lie in 2020 to 2050, or the selection loops below
-                // find no match and leave the year combos unselected.
-                m_nYear = m_nYearCover = m_nYearDefault = m_nYearDefault = 2023;
-                m_nYearCountdown = m_nYear - 1;
+                // Months 1 to 5 default to the current year Y, and June onward defaults to Y + 1; the
+                // countdown year is always the current year. The default must lie in 2020 to 2050,
+                // or the selection loops below find no match and leave the year combos unselected.
+                DateTime dt = DateTime.Now;
+                if (dt.Month < 6)
+                    m_nYear = m_nYearCover = m_nYearDefault = m_nYearDefault = dt.Year;
+                else
+                    m_nYear = m_nYearCover = m_nYearDefault = m_nYearDefault = dt.Year + 1;
+                m_nYearCountdown = dt.Year;
                 nYearStart = 2020;
                 nYearEnd = 2050;
                 // Four combos get their own ComboBoxItem for each year, because a WPF item can
@@ -372,7 +376,7 @@ namespace Designer
                 m_RectangleBG.Height = CanvasPage.Height = m_sizePage.Height;
                 m_BG_Border.Width = m_sizePage.Width;
                 m_BG_Border.Height = m_sizePage.Height;
-                m_strVersion = (m_bIs32Bit ? "32-Bit-Version 2.0.1.61 vom 18.03.2022" : "64-Bit-Version 2.0.1.61 vom 12.04.2022");
+                m_strVersion = (m_bIs32Bit ? "32-Bit-Version 2.0.1.64 vom 29.09.2023" : "64-Bit-Version 2.0.1.65 vom 23.11.2023");
                 this.TextVersionInfoGUI.Text = m_strVersion;
                 // Templates are copied into isolated storage before the existing projects are
                 // listed and the storage contents are read.

@@ -939,8 +939,11 @@ namespace Designer
                 InfoPanel02.Height = MainDockPanel.ActualHeight;
                 
                 // When nothing changed, m_strTemplateFolder still holds the folder from the
-                // previous call.
-                GetTemplatesFromIS(m_strTemplateFolder);
+                // previous call. PVC cards (type 11) have no template viewer and no folder.
+                if (m_nProductType.Equals(11) == false)
+                {
+                    GetTemplatesFromIS(m_strTemplateFolder);
+                }
                 
                 InfoPanel02.Visibility = Visibility.Hidden;
                 

@@ -73,8 +73,10 @@ namespace Designer
                 return;
             }
 
-            // Unlike the other products, the countdown calendar sets its type here and does not
-            // reset m_nProductType_Old or go through a ShowTemplates method.
+            // Unlike the other products, the countdown calendar sets its type here and does not go
+            // through a ShowTemplates method. m_nProductType_Old is reset as they do, so the
+            // viewer is cleared before the previews are listed again.
+            m_nProductType_Old = 99;
             m_nProductType = 20;
             m_bIsBoxCalendar = false;
 

@@ -823,6 +823,10 @@ namespace Designer
                 theImage.Focus();
 
                 UpdateActivation(true);
+
+                // The crop expander is opened after UpdateActivation, so the activation pass does
+                // not undo the expansion.
+                ExpanderImageCrop.IsExpanded = true;
             }
             catch (Exception ex)
             {

@@ -789,6 +789,13 @@ namespace Designer
                                                         {
                                                             writer.WriteStartElement(reader.Name); // schreibe nur den Elementanfang!
                                                         }
+                                                        // An empty element (<Text />) has no end tag of its
+                                                        // own: it is ended at once, as its end tag would be,
+                                                        // so it neither stays open nor starts a skip.
+                                                        if (reader.IsEmptyElement)
+                                                        {
+                                                            goto case XmlNodeType.EndElement;
+                                                        }
                                                         break;
                                                     }
                                                 case XmlNodeType.Text:

@@ -207,6 +207,7 @@ namespace Designer
 				}
 				else
 				{
+					TextExistingProjects.Text = "";
 					ExpanderExistingProjects.Visibility = Visibility.Collapsed;
 					BoxOpenProject.Visibility = Settings.Default.IsExperte ? Visibility.Visible : Visibility.Collapsed;
 				}
@@ -470,6 +471,9 @@ namespace Designer
 
 					string strImagePath = m_strProjectName + "/images/image_" + m_nYear.ToString() + "_" + m_nMonth.ToString() + "_" + nIndex.ToString() + ".png";
 					image.m_bKeepImageRatio = true;
+					image.m_nImageZoom = image.m_nImageZoomMoveH = image.m_nImageZoomMoveV = 0;
+					SliderImageZoom.Value = SliderImageZoomMoveH.Value = SliderImageZoomMoveV.Value = 0d;
+					ImageZoomMoveH.Visibility = ImageZoomMoveV.Visibility = Visibility.Collapsed;
 					image.SetSource(fileInfo, m_strProjectName, strImagePath);
 
 					// While this flag is set, ValueChanged handlers return early. The defaults
@@ -505,6 +509,18 @@ namespace Designer
 					CheckImageKeepRatio.IsChecked = true;
 					image.SetKeepImageRatio(true);
 
+					CheckImageSkew.IsChecked = false;
+					image.ShowSkew(false);
+					UpDownImageSkewX.Value = 0d;
+					image.SetSkewX(Convert.ToDouble(UpDownImageSkewX.Value), true);
+					UpDownImageSkewY.Value = 0d;
+					image.SetSkewY(Convert.ToDouble(UpDownImageSkewY.Value), true);
+
+					CheckImageCornerRadius.IsChecked = false;
+					image.ShowRoundedCorners(false);
+					SliderImageCornerRadius.Value = 20d;
+					image.SetRoundedCorners(Convert.ToDouble(SliderImageCornerRadius.Value), true);
+
 					CheckImageBorderNONE.IsChecked = true;
 					CheckImageBorder.IsChecked = false;
 					image.ShowStroke(false, true);
@@ -513,7 +529,7 @@ namespace Designer
 					UpDownImageBorderDistance.Value = 0d;
 					image.SetStrokeDistance(Convert.ToDouble(UpDownImageBorderDistance.Value), true);
 					UpDownImageBorderRadius.Value = 0d;
-					image.SetRoundedCorners(Convert.ToDouble(UpDownImageBorderRadius.Value), true);
+					image.SetStrokeRadius(Convert.ToDouble(UpDownImageBorderRadius.Value), true);
 					ColorPickerImageBorder.Background = new SolidColorBrush(Colors.Gray);
 					image.SetStrokeColor(Colors.Gray);
 

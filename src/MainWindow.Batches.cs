@@ -110,7 +110,7 @@ namespace Designer
 
                     InfoImportProject01.Text = InfoImportProject02.Text = "";
                     BoxInfoImportProject.Visibility = Visibility.Collapsed;
-                    BoxNewProjects.Visibility = Visibility.Collapsed;
+                    BoxNewProjects.Visibility = Visibility.Visible;
                     BoxOpenProject.Visibility = Visibility.Visible;
                     // Date and size selection handling is switched off while LoadSettings fills
                     // the controls, so that their change handlers do not react to values set by
@@ -137,6 +137,10 @@ namespace Designer
             }
             catch (IsolatedStorageException ex)
             {
+                // A failed import puts the new and open project boxes back in place of the
+                // progress box.
+                BoxInfoImportProject.Visibility = Visibility.Collapsed;
+                BoxNewProjects.Visibility = BoxOpenProject.Visibility = Visibility.Visible;
                 Xceed.Wpf.Toolkit.MessageBox.Show(
                     Application.Current.MainWindow,
                     "dlg_Closed02: Nicht genügend Anwendungsspeicher!\n" + ex.Message,
@@ -146,6 +150,8 @@ namespace Designer
             }
             catch (Exception ex)
             {
+                BoxInfoImportProject.Visibility = Visibility.Collapsed;
+                BoxNewProjects.Visibility = BoxOpenProject.Visibility = Visibility.Visible;
                 Xceed.Wpf.Toolkit.MessageBox.Show(
                     Application.Current.MainWindow,
                     "Fehler beim Importieren.\nOriginale Fehlermeldung: " + ex.Message,

@@ -475,6 +475,9 @@ namespace Designer
             m_bUploadRunning = true;
             UpdateControlsAfterXML();
             m_bUploadRunning = false;
+            // UpdateControlsAfterXML hides the overview tab while the flag is set; it is shown
+            // again by the product rule once the flag is cleared.
+            TabOverview.Visibility = (m_nProductType == 0 || m_nProductType == 1 || m_nProductType == 3 || m_nProductType == 4 || m_nProductType == 10 || m_nProductType == 20) ? System.Windows.Visibility.Visible : System.Windows.Visibility.Collapsed;
         }
 
         private void AddUploadInfoTextBox(string strText01, string strText02)

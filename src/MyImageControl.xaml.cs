@@ -1543,6 +1543,23 @@ namespace Designer
             }
         }
 
+        public void SetStrokeRadius(double dValue, bool bDrawReflection = true)
+        {
+            m_dStrokeRadius = dValue;
+            // Corner radius scales with page width, whether or not rounded corners are on.
+            // Example: page 2000 gives 8 per unit, so 5 gives 40.
+            double dStrokeRadius = m_dCanvasPageWidth / 250.0 * m_dStrokeRadius;
+
+            this.LoadedImage.RadiusX = dStrokeRadius;
+            this.LoadedImage.RadiusY = dStrokeRadius;
+
+            // set mirror
+            if (bDrawReflection == true)
+            {
+                this.DrawReflection();
+            }
+        }
+
         public void SetStrokeColor(Color theColor)
         {
             this.LoadedImage.Stroke = new SolidColorBrush(theColor);
