@@ -1,4 +1,3 @@
-using Designer.ControlHelper;
 using System;
 using System.ComponentModel;
 using System.Windows;
