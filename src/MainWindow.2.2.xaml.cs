@@ -19,6 +19,12 @@ namespace Designer
             Thread.CurrentThread.CurrentCulture = System.Globalization.CultureInfo.InvariantCulture;
             // Lets pending UI work finish before the long setup below runs on the UI thread.
             DoEvents(true);
+            // Until the licence code is registered (ButtonLicenseRegister_Click stores IsX86 and
+            // then shows the layout and expert tabs and hides its own), only the licence tab is
+            // offered in their place, whether or not isolated storage is available.
+            TabLicense.Visibility = Designer.Properties.Settings.Default.IsX86 ? Visibility.Collapsed : Visibility.Visible;
+            TabLayout.Visibility = TabExperte.Visibility = Designer.Properties.Settings.Default.IsX86 ? Visibility.Visible : Visibility.Collapsed;
+            if (!Designer.Properties.Settings.Default.IsX86) TabLicense.IsSelected = true;
             // All setup, including settings and templates, runs only when isolated storage is
             // available. Otherwise the user gets a message and m_bInitReady stays unset.
             if (IsolatedStorageFile.IsEnabled == true)
@@ -392,12 +398,6 @@ namespace Designer
                 {
                     AddError("UserControl_Loaded", ex.Message);
                 }
-                // Until the licence code is registered (ButtonLicenseRegister_Click stores IsX86 and
-                // then shows the layout and expert tabs and hides its own), only the licence tab is
-                // offered in their place.
-                TabLicense.Visibility = Designer.Properties.Settings.Default.IsX86 ? Visibility.Collapsed : Visibility.Visible;
-                TabLayout.Visibility = TabExperte.Visibility = Designer.Properties.Settings.Default.IsX86 ? Visibility.Visible : Visibility.Collapsed;
-                if (!Designer.Properties.Settings.Default.IsX86) TabLicense.IsSelected = true;
                 GetBroadcastMessage();
                 GetAvailableIS();
                 GetSelfDefinedColors();

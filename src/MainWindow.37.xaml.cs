@@ -1049,6 +1049,10 @@ namespace Designer
             ButtonTabTemplates = new Button { Content = "Vorlagen" };
             ButtonTabTemplates.Click += ButtonTabTemplates_Click;
             TabTemplates = AddTab(MainTabControl, ButtonTabTemplates);
+            // Templates, editor, order and tools start disabled: the Layout tab enables them when
+            // a product is chosen (GetTemplates) or a project is made or opened (the
+            // _ApplyTemplate_* methods, ButtonLoadSettings_Click).
+            TabTemplates.IsEnabled = false;
             var templates = ContentPanel(TabTemplates);
             TextSelectTemplate = AddTo(templates, new TextBlock());
 
@@ -1232,6 +1236,7 @@ namespace Designer
             ButtonTabEditor = new Button { Content = "Editor" };
             ButtonTabEditor.Click += ButtonTabEditor_Click;
             TabEditor = AddTab(MainTabControl, ButtonTabEditor);
+            TabEditor.IsEnabled = false;
             DockEditor = new DockPanel();
             TabEditor.Content = DockEditor;
 
@@ -2446,6 +2451,7 @@ namespace Designer
             Text_TabOrder = new TextBlock { Text = "Drucken / Bestellen" };
             ButtonTabOrder.Content = Text_TabOrder;
             TabOrder = AddTab(MainTabControl, ButtonTabOrder);
+            TabOrder.IsEnabled = false;
             var order = ContentPanel(TabOrder);
 
             ExpanderPrintSelf = AddTo(order, new Expander { Header = "Selbst drucken" });
@@ -2732,6 +2738,7 @@ namespace Designer
             ButtonTabTools = new Button { Content = "Werkzeuge" };
             ButtonTabTools.Click += ButtonTabTools_Click;
             TabTools = AddTab(MainTabControl, ButtonTabTools);
+            TabTools.IsEnabled = false;
             var tools = ContentPanel(TabTools);
 
             InfoOpenedProject = AddTo(tools, new TextBlock());

@@ -340,12 +340,13 @@ namespace Designer
 
             TextTooltipButtonTabItem_More.Text = m_bTabItemsShowAll ? "Zusatzmenü verbergen" : "weitere Menüpunkte anzeigen";
 
-            // Tabs with an index above 4 belong to the extra menu. If one of them is selected when
-            // the menu is hidden, the selection moves to the first tab so a collapsed tab does not
-            // stay selected.
-            if (!m_bTabItemsShowAll && MainTabControl.SelectedIndex > 4)
+            // If one of the extra tabs just hidden is selected, the selection moves to the layout
+            // tab, or to the licence tab that stands in its place until a code is registered, so a
+            // collapsed tab does not stay selected.
+            TabItem tabSelected = MainTabControl.SelectedItem as TabItem;
+            if (!m_bTabItemsShowAll && tabSelected != null && tabSelected.Visibility == Visibility.Collapsed)
             {
-                MainTabControl.SelectedIndex = 0;
+                MainTabControl.SelectedItem = TabLayout.Visibility == Visibility.Visible ? TabLayout : TabLicense;
             }
         }
         private void theStamp_MyEventDeleteControl(object sender, MyImageControl.MyEventArgs02 e)
