@@ -910,6 +910,8 @@ namespace Designer
                     myMonthThumbControl.SetPosY(Convert.ToDouble(UpDownMonthThumbDaysPosY.Value));
 
                     BringObject2Front(myMonthThumbControl.m_nZIndex);
+
+                    InfoObjectZIndex.Text = "Z-Index: " + myMonthThumbControl.m_nZIndex.ToString();
                 }
 
                 UpdateActivation(true); // herausgenommen -> updatecontrols wird hier aufgerufen

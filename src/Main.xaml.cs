@@ -295,6 +295,7 @@ namespace Designer
                         TheText.SetMirrorGradientStop02(m_TextClipboard.m_dMirrorGradientStop02);
 
                         BringObject2Front(TheText.m_nZIndex);
+                        InfoObjectZIndex.Text = "Z-Index: " + TheText.m_nZIndex;
                     }
                 }
                 else if (m_bImageInClipboard)
@@ -504,6 +505,7 @@ namespace Designer
                         }
 
                         BringObject2Front(TheImage.m_nZIndex);
+                        InfoObjectZIndex.Text = "Z-Index: " + TheImage.m_nZIndex;
                         m_bUpdateControlsRunning = false;
                     }
                 }

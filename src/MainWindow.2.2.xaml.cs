@@ -17,14 +17,15 @@ namespace Designer
             // items such as "2023" and later parsing do not depend on the user's regional
             // settings.
             Thread.CurrentThread.CurrentCulture = System.Globalization.CultureInfo.InvariantCulture;
-            // Lets pending UI work finish before the long setup below runs on the UI thread.
-            DoEvents(true);
             // Until the licence code is registered (ButtonLicenseRegister_Click stores IsX86 and
             // then shows the layout and expert tabs and hides its own), only the licence tab is
-            // offered in their place, whether or not isolated storage is available.
+            // offered in their place, whether or not isolated storage is available. The gate is
+            // set before DoEvents, so the layout tab takes no click while pending work runs.
             TabLicense.Visibility = Designer.Properties.Settings.Default.IsX86 ? Visibility.Collapsed : Visibility.Visible;
             TabLayout.Visibility = TabExperte.Visibility = Designer.Properties.Settings.Default.IsX86 ? Visibility.Visible : Visibility.Collapsed;
             if (!Designer.Properties.Settings.Default.IsX86) TabLicense.IsSelected = true;
+            // Lets pending UI work finish before the long setup below runs on the UI thread.
+            DoEvents(true);
             // All setup, including settings and templates, runs only when isolated storage is
             // available. Otherwise the user gets a message and m_bInitReady stays unset.
             if (IsolatedStorageFile.IsEnabled == true)

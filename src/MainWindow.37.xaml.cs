@@ -1023,8 +1023,8 @@ namespace Designer
             ButtonNewPVCCard.Click += ButtonNewPVCCard_Click;
             ButtonNewPVCCard.MouseEnter += ButtonNewPVCCard_MouseEnter;
             ButtonNewPVCCard.MouseLeave += ButtonNewPVCCard_MouseLeave;
-            AddTo(Panel_ButtonNewPVCCard_Img, new TextBlock { Text = "PVC-Serienkarte" });
-            AddTo(Panel_ButtonNewPVCCard_Text, new TextBlock { Text = "Neue PVC-Serienkarte" });
+            AddTo(Panel_ButtonNewPVCCard_Img, new TextBlock { Text = "Plastikkarte" });
+            AddTo(Panel_ButtonNewPVCCard_Text, new TextBlock { Text = "Neue Plastikkarte" });
             Panel_ButtonNewPVCCard_Text.Visibility = Visibility.Collapsed;
 
             BoxOpenProject = AddTo(layout, new GroupBox { Header = "Vorhandenes Projekt" });

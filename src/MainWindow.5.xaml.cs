@@ -223,6 +223,7 @@ namespace Designer
                         theImage.m_bIsCroppingRect = RadioCropImage_Rect.IsChecked.Value;
 
                         BringObject2Front(theImage.m_nZIndex);
+                        InfoObjectZIndex.Text = "Z-Index: " + theImage.m_nZIndex;
 
                         m_bUpdateControlsRunning = false;
                     }

@@ -516,11 +516,6 @@ namespace Designer
 					UpDownImageSkewY.Value = 0d;
 					image.SetSkewY(Convert.ToDouble(UpDownImageSkewY.Value), true);
 
-					CheckImageCornerRadius.IsChecked = false;
-					image.ShowRoundedCorners(false);
-					SliderImageCornerRadius.Value = 20d;
-					image.SetRoundedCorners(Convert.ToDouble(SliderImageCornerRadius.Value), true);
-
 					CheckImageBorderNONE.IsChecked = true;
 					CheckImageBorder.IsChecked = false;
 					image.ShowStroke(false, true);
@@ -532,6 +527,11 @@ namespace Designer
 					image.SetStrokeRadius(Convert.ToDouble(UpDownImageBorderRadius.Value), true);
 					ColorPickerImageBorder.Background = new SolidColorBrush(Colors.Gray);
 					image.SetStrokeColor(Colors.Gray);
+
+					CheckImageCornerRadius.IsChecked = false;
+					image.ShowRoundedCorners(false);
+					SliderImageCornerRadius.Value = 20d;
+					image.SetRoundedCorners(Convert.ToDouble(SliderImageCornerRadius.Value), true);
 
 					CheckImageEffektShadow.IsChecked = false;
 					image.ShowShadow(false, true);

@@ -103,6 +103,7 @@ namespace Designer
 
                     // Raises the new rectangle above the others, using its own z-index.
                     BringObject2Front(theRectangle.m_nZIndex);
+                    InfoObjectZIndex.Text = "Z-Index: " + theRectangle.m_nZIndex;
                 }
                 // This also runs when no slot was filled. The whole add is recorded as a single
                 // undo step.
