@@ -1606,7 +1606,7 @@ namespace Designer
             RadioBackgroundLinearGradient.Click += RadioBackgroundLinearGradient_Click;
             RadioBackgroundRadialGradient = AddTo(GridBackgroundRadios, new RadioButton { Content = "Radialer Verlauf" });
             RadioBackgroundRadialGradient.Click += RadioBackgroundRadialGradient_Click;
-            RadioBackgroundImage = AddTo(GridBackgroundRadios, new RadioButton { Content = "Bild" });
+            RadioBackgroundImage = AddTo(GridBackgroundRadios, new RadioButton { Content = "Foto" });
             RadioBackgroundImage.Click += RadioBackgroundImage_Click;
             RadioBackgroundPattern = AddTo(GridBackgroundRadios, new RadioButton { Content = "Muster" });
             RadioBackgroundPattern.Click += RadioBackgroundPattern_Click;
@@ -1624,28 +1624,38 @@ namespace Designer
             ComboBackgroundPatterns.Items.Add(new ComboBoxItem { Content = "Muster 2", Tag = "pattern02" });
             ComboBackgroundPatterns.SelectedIndex = 0;
             ComboBackgroundPatterns.SelectionChanged += ComboBackgroundPatterns_SelectionChanged;
+            AddTo(patterns, new TextBlock { Text = "Kacheln nebeneinander" });
             BackgroundPatternsAnzahl = AddTo(patterns, new IntegerUpDown { Minimum = 1, Value = 10 });
             BackgroundPatternsAnzahl.ValueChanged += BackgroundPatternsAnzahl_ValueChanged;
             GridBackgroundSettings = AddTo(background, new Grid());
+            AddTo(GridBackgroundSettings, new TextBlock { Text = "Verlauf Start X (%)" });
             LinearGradientStartX = AddTo(GridBackgroundSettings, new DoubleUpDown());
             LinearGradientStartX.ValueChanged += LinearGradientStartX_ValueChanged;
+            AddTo(GridBackgroundSettings, new TextBlock { Text = "Verlauf Start Y (%)" });
             LinearGradientStartY = AddTo(GridBackgroundSettings, new DoubleUpDown());
             LinearGradientStartY.ValueChanged += LinearGradientStartY_ValueChanged;
+            AddTo(GridBackgroundSettings, new TextBlock { Text = "Verlauf Ende X (%)" });
             LinearGradientEndX = AddTo(GridBackgroundSettings, new DoubleUpDown());
             LinearGradientEndX.ValueChanged += LinearGradientEndX_ValueChanged;
+            AddTo(GridBackgroundSettings, new TextBlock { Text = "Verlauf Ende Y (%)" });
             LinearGradientEndY = AddTo(GridBackgroundSettings, new DoubleUpDown());
             LinearGradientEndY.ValueChanged += LinearGradientEndY_ValueChanged;
+            AddTo(GridBackgroundSettings, new TextBlock { Text = "Mittelpunkt X (%)" });
             RadialGradientCenterX = AddTo(GridBackgroundSettings, new DoubleUpDown());
             RadialGradientCenterX.ValueChanged += RadialGradientCenterX_ValueChanged;
+            AddTo(GridBackgroundSettings, new TextBlock { Text = "Mittelpunkt Y (%)" });
             RadialGradientCenterY = AddTo(GridBackgroundSettings, new DoubleUpDown());
             RadialGradientCenterY.ValueChanged += RadialGradientCenterY_ValueChanged;
+            AddTo(GridBackgroundSettings, new TextBlock { Text = "Radius X (%)" });
             RadialGradientRadiusX = AddTo(GridBackgroundSettings, new DoubleUpDown());
             RadialGradientRadiusX.ValueChanged += RadialGradientRadiusX_ValueChanged;
+            AddTo(GridBackgroundSettings, new TextBlock { Text = "Radius Y (%)" });
             RadialGradientRadiusY = AddTo(GridBackgroundSettings, new DoubleUpDown());
             RadialGradientRadiusY.ValueChanged += RadialGradientRadiusY_ValueChanged;
             // BGImageTransparenz is placed in the gradient settings grid, not in
             // PanelSettings_BackgroundImage, so any code that shows or hides that grid also
             // affects this control.
+            AddTo(GridBackgroundSettings, new TextBlock { Text = "Transparenz (%)" });
             BGImageTransparenz = AddTo(GridBackgroundSettings, new DoubleUpDown());
             BGImageTransparenz.ValueChanged += BGImageTransparenz_ValueChanged;
             PanelSettings_BackgroundImage = AddTo(background, new Grid());
@@ -1655,13 +1665,14 @@ namespace Designer
             SliderBGImageSectionV.ValueChanged += SliderBGImageSectionV_ValueChanged;
             SliderBGImageSectionH = AddTo(PanelSettings_BackgroundImage, new Slider { Minimum = -10, Maximum = 10 });
             SliderBGImageSectionH.ValueChanged += SliderBGImageSectionH_ValueChanged;
-            ButtonRotateBackgroundImage90Right = AddTo(PanelSettings_BackgroundImage, new Button { Content = "90° rechts drehen" });
+            ButtonRotateBackgroundImage90Right = AddTo(PanelSettings_BackgroundImage, new Button { Content = "90° nach rechts drehen" });
             ButtonRotateBackgroundImage90Right.Click += ButtonRotateBackgroundImage90Right_Click;
-            ButtonRotateBackgroundImage90Left = AddTo(PanelSettings_BackgroundImage, new Button { Content = "90° links drehen" });
+            ButtonRotateBackgroundImage90Left = AddTo(PanelSettings_BackgroundImage, new Button { Content = "90° nach links drehen" });
             ButtonRotateBackgroundImage90Left.Click += ButtonRotateBackgroundImage90Left_Click;
             CheckBackgroundBorder = AddTo(background, new CheckBox { Content = "Rahmen" });
             CheckBackgroundBorder.Click += CheckBackgroundBorder_Click;
             Panel_BG_BorderSettings = AddTo(background, new StackPanel());
+            AddTo(Panel_BG_BorderSettings, new TextBlock { Text = "Rahmenbreite (%)" });
             UpDownBG_BorderWidth = AddTo(Panel_BG_BorderSettings, new DoubleUpDown());
             UpDownBG_BorderWidth.ValueChanged += UpDownBG_BorderWidth_ValueChanged;
             ColorPickerBG_Border = AddTo(Panel_BG_BorderSettings, new Button { Content = "Rahmenfarbe" });
@@ -1682,6 +1693,7 @@ namespace Designer
             ButtonFreeDaysAddTextField = AddTo(text, new Button { Content = "Feiertage als Textfeld" });
             ButtonFreeDaysAddTextField.Click += ButtonFreeDaysAddTextField_Click;
             PanelTextNumber = AddTo(text, new StackPanel());
+            AddTo(PanelTextNumber, new TextBlock { Text = "Textfeld Nr." });
             UpDown_TextNumber = AddTo(PanelTextNumber, new IntegerUpDown());
             UpDown_TextNumber.ValueChanged += UpDown_TextNumber_ValueChanged;
             TextTextNumber_Empty = AddTo(text, new StackPanel());
@@ -1702,6 +1714,7 @@ namespace Designer
             ButtonTextAlignmentBlock.Click += ButtonTextAlignmentBlock_Click;
             ButtonSelectFont_TextBox = AddTo(PanelTextSettings, new Button { Content = "Schriftart" });
             ButtonSelectFont_TextBox.Click += ButtonSelectFont_TextBox_Click;
+            AddTo(PanelTextSettings, new TextBlock { Text = "Schriftgröße" });
             NumericTextSize = AddTo(PanelTextSettings, new DoubleUpDown());
             NumericTextSize.ValueChanged += NumericTextSize_ValueChanged;
             // The two text color radios are the only radios in PanelTextSettings, so they form a
@@ -1717,25 +1730,33 @@ namespace Designer
             ColorPickerText2 = AddTo(PanelTextSettings, new Button { Content = "Farbe 2" });
             ColorPickerText2.Click += ColorPickerText2_Click;
             GridFontColorSettings_LinearGradient = AddTo(PanelTextSettings, new Grid());
+            AddTo(GridFontColorSettings_LinearGradient, new TextBlock { Text = "Verlauf Start X (%)" });
             FontLinearGradientStartX = AddTo(GridFontColorSettings_LinearGradient, new DoubleUpDown());
             FontLinearGradientStartX.ValueChanged += OnSetTextColor;
+            AddTo(GridFontColorSettings_LinearGradient, new TextBlock { Text = "Verlauf Start Y (%)" });
             FontLinearGradientStartY = AddTo(GridFontColorSettings_LinearGradient, new DoubleUpDown());
             FontLinearGradientStartY.ValueChanged += OnSetTextColor;
+            AddTo(GridFontColorSettings_LinearGradient, new TextBlock { Text = "Verlauf Ende X (%)" });
             FontLinearGradientEndX = AddTo(GridFontColorSettings_LinearGradient, new DoubleUpDown());
             FontLinearGradientEndX.ValueChanged += OnSetTextColor;
+            AddTo(GridFontColorSettings_LinearGradient, new TextBlock { Text = "Verlauf Ende Y (%)" });
             FontLinearGradientEndY = AddTo(GridFontColorSettings_LinearGradient, new DoubleUpDown());
             FontLinearGradientEndY.ValueChanged += OnSetTextColor;
+            AddTo(PanelTextSettings, new TextBlock { Text = "Position X (%)" });
             UpDownTextPosX = AddTo(PanelTextSettings, new DoubleUpDown());
             UpDownTextPosX.ValueChanged += UpDownTextPosX_ValueChanged;
             CheckTextCenterX = AddTo(PanelTextSettings, new CheckBox { Content = "Horizontal zentrieren" });
             CheckTextCenterX.Click += CheckTextCenterX_Click;
+            AddTo(PanelTextSettings, new TextBlock { Text = "Position Y (%)" });
             UpDownTextPosY = AddTo(PanelTextSettings, new DoubleUpDown());
             UpDownTextPosY.ValueChanged += UpDownTextPosY_ValueChanged;
+            AddTo(PanelTextSettings, new TextBlock { Text = "Drehung (°)" });
             UpDownTextRotationZ = AddTo(PanelTextSettings, new DoubleUpDown());
             UpDownTextRotationZ.ValueChanged += UpDownTextRotationZ_ValueChanged;
             PanelCheckTextFixedWidth = AddTo(PanelTextSettings, new StackPanel());
             CheckTextFixedWidth = AddTo(PanelCheckTextFixedWidth, new CheckBox { Content = "Feste Breite" });
             CheckTextFixedWidth.Click += CheckTextFixedWidth_Click;
+            AddTo(PanelTextSettings, new TextBlock { Text = "Breite (%)" });
             UpDownTextWidth = AddTo(PanelTextSettings, new DoubleUpDown());
             UpDownTextWidth.ValueChanged += UpDownTextWidth_ValueChanged;
             CheckTextBackground = AddTo(PanelTextSettings, new CheckBox { Content = "Hintergrund" });
@@ -1747,20 +1768,25 @@ namespace Designer
             CheckTextBorder = AddTo(PanelTextSettings, new CheckBox { Content = "Rahmen" });
             CheckTextBorder.Click += CheckTextBorder_Click;
             GridTextBorder = AddTo(PanelTextSettings, new Grid());
+            AddTo(GridTextBorder, new TextBlock { Text = "Rahmenstärke" });
             UpDownTextBorderThickness = AddTo(GridTextBorder, new DoubleUpDown());
             UpDownTextBorderThickness.ValueChanged += UpDownTextBorderThickness_ValueChanged;
             ColorPickerTextBorder = AddTo(GridTextBorder, new Button { Content = "Rahmenfarbe" });
             ColorPickerTextBorder.Click += ColorPickerTextBorder_Click;
             PanelTextBorder = AddTo(PanelTextSettings, new StackPanel());
+            AddTo(PanelTextBorder, new TextBlock { Text = "Eckenradius" });
             UpDownTextBorderRadius = AddTo(PanelTextBorder, new DoubleUpDown());
             UpDownTextBorderRadius.ValueChanged += UpDownTextBorderRadius_ValueChanged;
             CheckTextEffektShadow = AddTo(PanelTextSettings, new CheckBox { Content = "Schatten" });
             CheckTextEffektShadow.Click += CheckTextEffektShadow_Click;
             GridTextEffektShadow = AddTo(PanelTextSettings, new Grid());
+            AddTo(GridTextEffektShadow, new TextBlock { Text = "Schattenabstand" });
             UpDownTextEffektShadowDepth = AddTo(GridTextEffektShadow, new DoubleUpDown());
             UpDownTextEffektShadowDepth.ValueChanged += UpDownTextEffektShadowDepth_ValueChanged;
+            AddTo(GridTextEffektShadow, new TextBlock { Text = "Unschärfe" });
             UpDownTextEffektBlurRadius = AddTo(GridTextEffektShadow, new DoubleUpDown());
             UpDownTextEffektBlurRadius.ValueChanged += UpDownTextEffektBlurRadius_ValueChanged;
+            AddTo(GridTextEffektShadow, new TextBlock { Text = "Schattenrichtung (°)" });
             UpDownTextEffektDirection = AddTo(GridTextEffektShadow, new DoubleUpDown());
             UpDownTextEffektDirection.ValueChanged += UpDownTextEffektDirection_ValueChanged;
             ColorPickerTextEffekt = AddTo(GridTextEffektShadow, new Button { Content = "Schattenfarbe" });
@@ -1768,18 +1794,25 @@ namespace Designer
             CheckTextMirror = AddTo(PanelTextSettings, new CheckBox { Content = "Spiegelung" });
             CheckTextMirror.Click += CheckTextMirror_Click;
             GridTextMirror = AddTo(PanelTextSettings, new Grid());
+            AddTo(GridTextMirror, new TextBlock { Text = "Neigung (°)" });
             UpDownTextMirrorAngle = AddTo(GridTextMirror, new DoubleUpDown());
             UpDownTextMirrorAngle.ValueChanged += UpDownTextMirrorAngle_ValueChanged;
+            AddTo(GridTextMirror, new TextBlock { Text = "Höhe (%)" });
             UpDownTextMirrorHeight = AddTo(GridTextMirror, new DoubleUpDown());
             UpDownTextMirrorHeight.ValueChanged += UpDownTextMirrorHeight_ValueChanged;
+            AddTo(GridTextMirror, new TextBlock { Text = "Abstand" });
             UpDownTextMirrorDistance = AddTo(GridTextMirror, new DoubleUpDown());
             UpDownTextMirrorDistance.ValueChanged += UpDownTextMirrorDistance_ValueChanged;
+            AddTo(GridTextMirror, new TextBlock { Text = "Versatz X" });
             UpDownTextMirrorPosX = AddTo(GridTextMirror, new DoubleUpDown());
             UpDownTextMirrorPosX.ValueChanged += UpDownTextMirrorPosX_ValueChanged;
+            AddTo(GridTextMirror, new TextBlock { Text = "Stärke (%)" });
             UpDownTextMirrorStrength = AddTo(GridTextMirror, new DoubleUpDown());
             UpDownTextMirrorStrength.ValueChanged += UpDownTextMirrorStrength_ValueChanged;
+            AddTo(GridTextMirror, new TextBlock { Text = "Ausblenden ab (%)" });
             UpDownTextMirrorGradientStop01 = AddTo(GridTextMirror, new DoubleUpDown());
             UpDownTextMirrorGradientStop01.ValueChanged += UpDownTextMirrorGradientStop01_ValueChanged;
+            AddTo(GridTextMirror, new TextBlock { Text = "Ausblenden bis (%)" });
             UpDownTextMirrorGradientStop02 = AddTo(GridTextMirror, new DoubleUpDown());
             UpDownTextMirrorGradientStop02.ValueChanged += UpDownTextMirrorGradientStop02_ValueChanged;
         }
@@ -1819,31 +1852,39 @@ namespace Designer
 
             ExpanderDaysPosition = AddTo(days, new Expander());
             var position = ContentPanel(ExpanderDaysPosition);
+            AddTo(position, new TextBlock { Text = "Position X (%)" });
             UpDownDaysPosX = AddTo(position, new DoubleUpDown());
             UpDownDaysPosX.ValueChanged += UpDownDaysPosX_ValueChanged;
             CheckDaysCenterX = AddTo(position, new CheckBox { Content = "Horizontal zentrieren" });
             CheckDaysCenterX.Click += CheckDaysCenterX_Click;
+            AddTo(position, new TextBlock { Text = "Position Y (%)" });
             UpDownDaysPosY = AddTo(position, new DoubleUpDown());
             UpDownDaysPosY.ValueChanged += UpDownDaysPosY_ValueChanged;
+            AddTo(position, new TextBlock { Text = "Drehung (°)" });
             UpDownDaysRotationZ = AddTo(position, new DoubleUpDown());
             UpDownDaysRotationZ.ValueChanged += UpDownDaysRotationZ_ValueChanged;
 
             // A second position block, for the second part of the grid when the grid is split.
             ExpanderDays02Position = AddTo(days, new Expander { Header = "Position des zweiten Datenfeldes" });
             var position02 = ContentPanel(ExpanderDays02Position);
+            AddTo(position02, new TextBlock { Text = "Position X (%)" });
             UpDownDays02PosX = AddTo(position02, new DoubleUpDown());
             UpDownDays02PosX.ValueChanged += UpDownDays02PosX_ValueChanged;
             CheckDays02CenterX = AddTo(position02, new CheckBox { Content = "Horizontal zentrieren" });
             CheckDays02CenterX.Click += CheckDays02CenterX_Click;
+            AddTo(position02, new TextBlock { Text = "Position Y (%)" });
             UpDownDays02PosY = AddTo(position02, new DoubleUpDown());
             UpDownDays02PosY.ValueChanged += UpDownDays02PosY_ValueChanged;
+            AddTo(position02, new TextBlock { Text = "Drehung (°)" });
             UpDownDays02RotationZ = AddTo(position02, new DoubleUpDown());
             UpDownDays02RotationZ.ValueChanged += UpDownDays02RotationZ_ValueChanged;
 
             ExpanderDaysSize = AddTo(days, new Expander { Header = "Größe" });
             var daysSize = ContentPanel(ExpanderDaysSize);
+            AddTo(daysSize, new TextBlock { Text = "Spaltenbreite" });
             UpDownDaysColumns = AddTo(daysSize, new DoubleUpDown());
             UpDownDaysColumns.ValueChanged += UpDownDaysColumns_ValueChanged;
+            AddTo(daysSize, new TextBlock { Text = "Zeilenhöhe" });
             UpDownDaysRows = AddTo(daysSize, new DoubleUpDown());
             UpDownDaysRows.ValueChanged += UpDownDaysRows_ValueChanged;
 
@@ -1854,6 +1895,7 @@ namespace Designer
             PanelSettingsDayNames = AddTo(dayNames, new StackPanel());
             ButtonSelectFont_DayNames = AddTo(PanelSettingsDayNames, new Button { Content = "Schriftart" });
             ButtonSelectFont_DayNames.Click += ButtonSelectFont_DayNames_Click;
+            AddTo(PanelSettingsDayNames, new TextBlock { Text = "Schriftgröße" });
             NumericSizeDayNames = AddTo(PanelSettingsDayNames, new DoubleUpDown());
             NumericSizeDayNames.ValueChanged += NumericSizeDayNames_ValueChanged;
             ColorPickerDayNames = AddTo(PanelSettingsDayNames, new Button { Content = "Farbe" });
@@ -1901,6 +1943,7 @@ namespace Designer
             var weekDays = ContentPanel(ExpanderWeekDays);
             ButtonSelectFont_WorkingDays = AddTo(weekDays, new Button { Content = "Schriftart" });
             ButtonSelectFont_WorkingDays.Click += ButtonSelectFont_WorkingDays_Click;
+            AddTo(weekDays, new TextBlock { Text = "Schriftgröße" });
             NumericSizeWorkingDays = AddTo(weekDays, new DoubleUpDown());
             NumericSizeWorkingDays.ValueChanged += NumericSizeWorkingDays_ValueChanged;
             ColorPickerWorkingDays = AddTo(weekDays, new Button { Content = "Farbe" });
@@ -1956,6 +1999,7 @@ namespace Designer
             PanelSettingsWeekNumbers = AddTo(weekNumbers, new StackPanel());
             ButtonSelectFont_WeekNumbers = AddTo(PanelSettingsWeekNumbers, new Button { Content = "Schriftart" });
             ButtonSelectFont_WeekNumbers.Click += ButtonSelectFont_WeekNumbers_Click;
+            AddTo(PanelSettingsWeekNumbers, new TextBlock { Text = "Schriftgröße" });
             NumericSizeWeekNumbers = AddTo(PanelSettingsWeekNumbers, new DoubleUpDown());
             NumericSizeWeekNumbers.ValueChanged += NumericSizeWeekNumbers_ValueChanged;
             ColorPickerWeekNumbers = AddTo(PanelSettingsWeekNumbers, new Button { Content = "Farbe" });
@@ -1976,6 +2020,7 @@ namespace Designer
             PanelTextBelowDays_Settings = AddTo(additionalTexts, new StackPanel());
             // Despite its name this field holds a DoubleUpDown, and its handler is
             // DoubleUpDownTextBelowDays_ValueChanged.
+            AddTo(PanelTextBelowDays_Settings, new TextBlock { Text = "Schriftgröße" });
             RadioTextBelowDays = AddTo(PanelTextBelowDays_Settings, new DoubleUpDown());
             RadioTextBelowDays.ValueChanged += DoubleUpDownTextBelowDays_ValueChanged;
             TextBelowDays_Scale = AddTo(PanelTextBelowDays_Settings, new TextBlock { Text = "Skalierung" });
@@ -1988,8 +2033,10 @@ namespace Designer
             ColorPickerTextBelowDaysColor_Separate = AddTo(PanelTextBelowDays_Settings, new Button { Content = "Farbe" });
             ColorPickerTextBelowDaysColor_Separate.Click += ColorPickerTextBelowDaysColor_Separate_Click;
             GridZusatztexteColumns = AddTo(additionalTexts, new Grid());
+            AddTo(GridZusatztexteColumns, new TextBlock { Text = "Anzahl Zusatzspalten" });
             UpDownDays_NumberOfZusatzspalten = AddTo(GridZusatztexteColumns, new IntegerUpDown());
             UpDownDays_NumberOfZusatzspalten.ValueChanged += UpDownDays_NumberOfZusatzspalten_ValueChanged;
+            AddTo(GridZusatztexteColumns, new TextBlock { Text = "Breite Zusatzspalten" });
             UpDownDaysColumn1Width = AddTo(GridZusatztexteColumns, new DoubleUpDown());
             UpDownDaysColumn1Width.ValueChanged += UpDownDaysColumn1Width_ValueChanged;
             ButtonTextBelowDaysExport = AddTo(additionalTexts, new Button { Content = "Exportieren" });
@@ -2001,9 +2048,9 @@ namespace Designer
             var daysLayout = ContentPanel(ExpanderDaysLayout);
             ButtonDataLayout00 = AddTo(daysLayout, new Button { Content = "Standardkalender" });
             ButtonDataLayout00.Click += ButtonDataLayout00_Click;
-            ButtonDataLayout01 = AddTo(daysLayout, new Button { Content = "Wochenplan" });
+            ButtonDataLayout01 = AddTo(daysLayout, new Button { Content = "Tage in einer Zeile" });
             ButtonDataLayout01.Click += ButtonDataLayout01_Click;
-            ButtonDataLayout02 = AddTo(daysLayout, new Button { Content = "Tagesplan" });
+            ButtonDataLayout02 = AddTo(daysLayout, new Button { Content = "Tage in einer Spalte" });
             ButtonDataLayout02.Click += ButtonDataLayout02_Click;
             ButtonDataLayout03 = AddTo(daysLayout, new Button { Content = "Zwei Wochen" });
             ButtonDataLayout03.Click += ButtonDataLayout03_Click;
@@ -2018,6 +2065,7 @@ namespace Designer
             CheckMatrixBorder = AddTo(daysBackground, new CheckBox { Content = "Rahmen" });
             CheckMatrixBorder.Click += CheckMatrixBorder_Click;
             GridMatrixBorder = AddTo(daysBackground, new Grid());
+            AddTo(GridMatrixBorder, new TextBlock { Text = "Rahmenstärke" });
             UpDownMatrixBorderThickness = AddTo(GridMatrixBorder, new DoubleUpDown());
             UpDownMatrixBorderThickness.ValueChanged += UpDownMatrixBorderThickness_ValueChanged;
             ColorPickerMatrixBorder = AddTo(GridMatrixBorder, new Button { Content = "Rahmenfarbe" });
@@ -2025,6 +2073,7 @@ namespace Designer
             CheckMatrixLinesH = AddTo(daysBackground, new CheckBox { Content = "Horizontale Linien" });
             CheckMatrixLinesH.Click += CheckMatrixLinesH_Click;
             GridMatrixLinesH = AddTo(daysBackground, new Grid());
+            AddTo(GridMatrixLinesH, new TextBlock { Text = "Linienstärke" });
             UpDownMatrixLinesHThickness = AddTo(GridMatrixLinesH, new DoubleUpDown());
             UpDownMatrixLinesHThickness.ValueChanged += UpDownMatrixLinesHThickness_ValueChanged;
             // The horizontal line radios sit in GridMatrixLinesH and the vertical ones in
@@ -2040,6 +2089,7 @@ namespace Designer
             CheckMatrixLinesV = AddTo(daysBackground, new CheckBox { Content = "Vertikale Linien" });
             CheckMatrixLinesV.Click += CheckMatrixLinesV_Click;
             GridMatrixLinesV = AddTo(daysBackground, new Grid());
+            AddTo(GridMatrixLinesV, new TextBlock { Text = "Linienstärke" });
             UpDownMatrixLinesVThickness = AddTo(GridMatrixLinesV, new DoubleUpDown());
             UpDownMatrixLinesVThickness.ValueChanged += UpDownMatrixLinesVThickness_ValueChanged;
             RadioMatrixLinesVBackgroundSolid = AddTo(GridMatrixLinesV, new RadioButton { Content = "Einfarbig" });
@@ -2051,13 +2101,16 @@ namespace Designer
             ColorPickerMatrixLinesV2 = AddTo(GridMatrixLinesV, new Button { Content = "Farbe 2" });
             ColorPickerMatrixLinesV2.Click += ColorPickerMatrixLinesV2_Click;
             PanelMatrixRundung = AddTo(daysBackground, new StackPanel());
+            AddTo(PanelMatrixRundung, new TextBlock { Text = "Eckenradius" });
             UpDownMatrixBorderRadius = AddTo(PanelMatrixRundung, new DoubleUpDown());
             UpDownMatrixBorderRadius.ValueChanged += UpDownMatrixBorderRadius_ValueChanged;
 
             ExpanderDaysSkew = AddTo(days, new Expander { Header = "Neigung" });
             var skew = ContentPanel(ExpanderDaysSkew);
+            AddTo(skew, new TextBlock { Text = "Neigung X (°)" });
             UpDownDaysSkewX = AddTo(skew, new DoubleUpDown());
             UpDownDaysSkewX.ValueChanged += UpDownDaysSkewX_ValueChanged;
+            AddTo(skew, new TextBlock { Text = "Neigung Y (°)" });
             UpDownDaysSkewY = AddTo(skew, new DoubleUpDown());
             UpDownDaysSkewY.ValueChanged += UpDownDaysSkewY_ValueChanged;
         }
@@ -2072,7 +2125,7 @@ namespace Designer
             ExpanderMonthThumbs.Expanded += ExpanderMonthThumbs_Expanded;
             ExpanderMonthThumbs.Collapsed += ExpanderMonthThumbs_Collapsed;
             var thumbs = ContentPanel(ExpanderMonthThumbs);
-            InfoApplySettingsMonthThumbs = AddTo(thumbs, new TextBlock());
+            InfoApplySettingsMonthThumbs = AddTo(thumbs, new TextBlock { Text = "Für andere Seiten: 'Einstellungen übernehmen -> Daten-Vorschaufelder'" });
             ButtonAddMonthThumb = AddTo(thumbs, new Button { Content = "Daten-Vorschaufeld hinzufügen" });
             ButtonAddMonthThumb.Click += ButtonAddMonthThumb_Click;
             ComboMonthThumbSelectMonth = AddTo(thumbs, new ComboBox());
@@ -2085,12 +2138,16 @@ namespace Designer
             ComboMonthThumbSelectYear = AddTo(thumbs, new ComboBox());
             ComboMonthThumbSelectYear.SelectionChanged += ComboMonthThumbSelectYear_SelectionChanged;
             PanelMonthThumbsData = AddTo(thumbs, new StackPanel());
+            AddTo(PanelMonthThumbsData, new TextBlock { Text = "Spaltenbreite" });
             UpDownMonthThumbDaysColumns = AddTo(PanelMonthThumbsData, new DoubleUpDown());
             UpDownMonthThumbDaysColumns.ValueChanged += UpDownMonthThumbDaysColumns_ValueChanged;
+            AddTo(PanelMonthThumbsData, new TextBlock { Text = "Zeilenhöhe" });
             UpDownMonthThumbDaysRows = AddTo(PanelMonthThumbsData, new DoubleUpDown());
             UpDownMonthThumbDaysRows.ValueChanged += UpDownMonthThumbDaysRows_ValueChanged;
+            AddTo(PanelMonthThumbsData, new TextBlock { Text = "Position X (%)" });
             UpDownMonthThumbDaysPosX = AddTo(PanelMonthThumbsData, new DoubleUpDown());
             UpDownMonthThumbDaysPosX.ValueChanged += UpDownMonthThumbDaysPosX_ValueChanged;
+            AddTo(PanelMonthThumbsData, new TextBlock { Text = "Position Y (%)" });
             UpDownMonthThumbDaysPosY = AddTo(PanelMonthThumbsData, new DoubleUpDown());
             UpDownMonthThumbDaysPosY.ValueChanged += UpDownMonthThumbDaysPosY_ValueChanged;
             Check_ShowMonthThumbsYear = AddTo(PanelMonthThumbsData, new CheckBox { Content = "Jahr anzeigen" });
@@ -2102,6 +2159,7 @@ namespace Designer
             ButtonMonthThumbs_TitelAlignmentCenter.Click += ButtonMonthThumbs_TitelAlignmentCenter_Click;
             ButtonSelectFont_MonthThumbsTitle = AddTo(PanelMonthThumbsData, new Button { Content = "Schriftart Titel" });
             ButtonSelectFont_MonthThumbsTitle.Click += ButtonSelectFont_MonthThumbsTitle_Click;
+            AddTo(PanelMonthThumbsData, new TextBlock { Text = "Schriftgröße Titel" });
             NumericSizeMonthThumbsTitle = AddTo(PanelMonthThumbsData, new DoubleUpDown());
             NumericSizeMonthThumbsTitle.ValueChanged += NumericSizeMonthThumbsTitle_ValueChanged;
             ColorPickerMonthThumbsTitle = AddTo(PanelMonthThumbsData, new Button { Content = "Farbe Titel" });
@@ -2112,6 +2170,7 @@ namespace Designer
             Check_ShowMonthThumbsDayNames.Click += Check_ShowMonthThumbsDayNames_Click;
             ButtonSelectFont_MonthThumbsDayNames = AddTo(PanelMonthThumbsData, new Button { Content = "Schriftart Tagesnamen" });
             ButtonSelectFont_MonthThumbsDayNames.Click += ButtonSelectFont_MonthThumbsDayNames_Click;
+            AddTo(PanelMonthThumbsData, new TextBlock { Text = "Schriftgröße Tagesnamen" });
             NumericSizeMonthThumbsDayNames = AddTo(PanelMonthThumbsData, new DoubleUpDown());
             NumericSizeMonthThumbsDayNames.ValueChanged += NumericSizeMonthThumbsDayNames_ValueChanged;
             ColorPickerMonthThumbsDayNames = AddTo(PanelMonthThumbsData, new Button { Content = "Farbe Tagesnamen" });
@@ -2120,6 +2179,7 @@ namespace Designer
             ButtonBoldMonthThumbsDayNames.Click += ButtonBoldMonthThumbsDayNames_Click;
             ButtonSelectFont_MonthThumbsWorkingDays = AddTo(PanelMonthThumbsData, new Button { Content = "Schriftart Arbeitstage" });
             ButtonSelectFont_MonthThumbsWorkingDays.Click += ButtonSelectFont_MonthThumbsWorkingDays_Click;
+            AddTo(PanelMonthThumbsData, new TextBlock { Text = "Schriftgröße Arbeitstage" });
             NumericSizeMonthThumbsWorkingDays = AddTo(PanelMonthThumbsData, new DoubleUpDown());
             NumericSizeMonthThumbsWorkingDays.ValueChanged += NumericSizeMonthThumbsWorkingDays_ValueChanged;
             ColorPickerMonthThumbsWorkingDays = AddTo(PanelMonthThumbsData, new Button { Content = "Farbe Arbeitstage" });
@@ -2169,6 +2229,7 @@ namespace Designer
             PanelSettingsWeekNumbers_MonthThumbs = AddTo(thumbWeekNumbers, new StackPanel());
             ButtonSelectFont_MonthThumbsWeekNumbers = AddTo(PanelSettingsWeekNumbers_MonthThumbs, new Button { Content = "Schriftart" });
             ButtonSelectFont_MonthThumbsWeekNumbers.Click += ButtonSelectFont_MonthThumbsWeekNumbers_Click;
+            AddTo(PanelSettingsWeekNumbers_MonthThumbs, new TextBlock { Text = "Schriftgröße" });
             NumericSizeMonthThumbsWeekNumbers = AddTo(PanelSettingsWeekNumbers_MonthThumbs, new DoubleUpDown());
             NumericSizeMonthThumbsWeekNumbers.ValueChanged += NumericSizeMonthThumbsWeekNumbers_ValueChanged;
             ColorPickerMonthThumbsWeekNumbers = AddTo(PanelSettingsWeekNumbers_MonthThumbs, new Button { Content = "Farbe" });
