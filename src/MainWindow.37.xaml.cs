@@ -2257,13 +2257,17 @@ namespace Designer
             var stamps = ContentPanel(ExpanderStamps);
             ButtonAddStamp = AddTo(stamps, new Button { Content = "Stempel hinzufügen" });
             ButtonAddStamp.Click += ButtonAddStamp_Click;
+            AddTo(stamps, new TextBlock { Text = "Breite (%)" });
             // Width in percent of the page width; 5 is the start width of a MyImageControl.
             UpDownStampWidth = AddTo(stamps, new DoubleUpDown { Minimum = 1, Maximum = 100, Value = 5 });
             UpDownStampWidth.ValueChanged += UpDownStampWidth_ValueChanged;
+            AddTo(stamps, new TextBlock { Text = "Position X (%)" });
             UpDownStampPosX = AddTo(stamps, new DoubleUpDown());
             UpDownStampPosX.ValueChanged += UpDownStampPosX_ValueChanged;
+            AddTo(stamps, new TextBlock { Text = "Position Y (%)" });
             UpDownStampPosY = AddTo(stamps, new DoubleUpDown());
             UpDownStampPosY.ValueChanged += UpDownStampPosY_ValueChanged;
+            AddTo(stamps, new TextBlock { Text = "Drehung (°)" });
             UpDownStampRotationZ = AddTo(stamps, new DoubleUpDown());
             UpDownStampRotationZ.ValueChanged += UpDownStampRotationZ_ValueChanged;
             ColorPickerStamp = AddTo(stamps, new Button { Content = "Farbe" });
@@ -2277,14 +2281,18 @@ namespace Designer
             var cliparts = ContentPanel(ExpanderCliparts);
             ButtonAddClipArt = AddTo(cliparts, new Button { Content = "Clipart hinzufügen" });
             ButtonAddClipArt.Click += ButtonAddClipArt_Click;
+            AddTo(cliparts, new TextBlock { Text = "Breite (%)" });
             // Width in percent of the page width; 5 is about the clip art's own 100 px on a
             // 2000 px page.
             UpDownClipArtWidth = AddTo(cliparts, new DoubleUpDown { Minimum = 1, Maximum = 100, Value = 5 });
             UpDownClipArtWidth.ValueChanged += UpDownClipArtWidth_ValueChanged;
+            AddTo(cliparts, new TextBlock { Text = "Position X (%)" });
             UpDownClipArtPosX = AddTo(cliparts, new DoubleUpDown());
             UpDownClipArtPosX.ValueChanged += UpDownClipArtPosX_ValueChanged;
+            AddTo(cliparts, new TextBlock { Text = "Position Y (%)" });
             UpDownClipArtPosY = AddTo(cliparts, new DoubleUpDown());
             UpDownClipArtPosY.ValueChanged += UpDownClipArtPosY_ValueChanged;
+            AddTo(cliparts, new TextBlock { Text = "Drehung (°)" });
             UpDownClipArtRotationZ = AddTo(cliparts, new DoubleUpDown());
             UpDownClipArtRotationZ.ValueChanged += UpDownClipArtRotationZ_ValueChanged;
             ComboClips_Selection = AddTo(cliparts, new ComboBox());
@@ -2318,25 +2326,32 @@ namespace Designer
             ButtonAddRectangle = AddTo(rectangles, new Button { Content = "Rechteck hinzufügen" });
             ButtonAddRectangle.Click += ButtonAddRectangle_Click;
             PanelRectanglesControls = AddTo(rectangles, new StackPanel());
+            AddTo(PanelRectanglesControls, new TextBlock { Text = "Breite (%)" });
             UpDownRectangleWidth = AddTo(PanelRectanglesControls, new DoubleUpDown());
             UpDownRectangleWidth.ValueChanged += UpDownRectangleWidth_ValueChanged;
+            AddTo(PanelRectanglesControls, new TextBlock { Text = "Höhe (%)" });
             UpDownRectangleHeight = AddTo(PanelRectanglesControls, new DoubleUpDown());
             UpDownRectangleHeight.ValueChanged += UpDownRectangleHeight_ValueChanged;
+            AddTo(PanelRectanglesControls, new TextBlock { Text = "Position X (%)" });
             UpDownRectanglePosX = AddTo(PanelRectanglesControls, new DoubleUpDown());
             UpDownRectanglePosX.ValueChanged += UpDownRectanglePosX_ValueChanged;
             CheckRectangleCenterX = AddTo(PanelRectanglesControls, new CheckBox { Content = "Horizontal zentrieren" });
             CheckRectangleCenterX.Click += CheckRectangleCenterX_Click;
+            AddTo(PanelRectanglesControls, new TextBlock { Text = "Position Y (%)" });
             UpDownRectanglePosY = AddTo(PanelRectanglesControls, new DoubleUpDown());
             UpDownRectanglePosY.ValueChanged += UpDownRectanglePosY_ValueChanged;
+            AddTo(PanelRectanglesControls, new TextBlock { Text = "Drehung (°)" });
             UpDownRectangleRotationZ = AddTo(PanelRectanglesControls, new DoubleUpDown());
             UpDownRectangleRotationZ.ValueChanged += UpDownRectangleRotationZ_ValueChanged;
             ColorPickerRectangleBackground1 = AddTo(PanelRectanglesControls, new Button { Content = "Farbe" });
             ColorPickerRectangleBackground1.Click += ColorPickerRectangleBackground1_Click;
+            AddTo(PanelRectanglesControls, new TextBlock { Text = "Eckenradius" });
             UpDownRectangleBorderRadius = AddTo(PanelRectanglesControls, new DoubleUpDown());
             UpDownRectangleBorderRadius.ValueChanged += UpDownRectangleBorderRadius_ValueChanged;
             CheckRectangleBorder = AddTo(PanelRectanglesControls, new CheckBox { Content = "Rahmen" });
             CheckRectangleBorder.Click += CheckRectangleBorder_Click;
             GridRectangleStroke = AddTo(PanelRectanglesControls, new Grid());
+            AddTo(GridRectangleStroke, new TextBlock { Text = "Rahmenstärke" });
             UpDownRectangleBorderThickness = AddTo(GridRectangleStroke, new DoubleUpDown());
             UpDownRectangleBorderThickness.ValueChanged += UpDownRectangleBorderThickness_ValueChanged;
             ColorPickerRectangleBorder = AddTo(GridRectangleStroke, new Button { Content = "Rahmenfarbe" });
@@ -2356,14 +2371,19 @@ namespace Designer
             ButtonAddLine = AddTo(lines, new Button { Content = "Linie hinzufügen" });
             ButtonAddLine.Click += ButtonAddLine_Click;
             PanelLinesControls = AddTo(lines, new StackPanel());
+            AddTo(PanelLinesControls, new TextBlock { Text = "Länge (%)" });
             UpDownLineLength = AddTo(PanelLinesControls, new DoubleUpDown());
             UpDownLineLength.ValueChanged += UpDownLineLength_ValueChanged;
+            AddTo(PanelLinesControls, new TextBlock { Text = "Linienstärke (%)" });
             UpDownLineThickness = AddTo(PanelLinesControls, new DoubleUpDown());
             UpDownLineThickness.ValueChanged += UpDownLineThickness_ValueChanged;
+            AddTo(PanelLinesControls, new TextBlock { Text = "Position X (%)" });
             UpDownLinePosX = AddTo(PanelLinesControls, new DoubleUpDown());
             UpDownLinePosX.ValueChanged += UpDownLinePosX_ValueChanged;
+            AddTo(PanelLinesControls, new TextBlock { Text = "Position Y (%)" });
             UpDownLinePosY = AddTo(PanelLinesControls, new DoubleUpDown());
             UpDownLinePosY.ValueChanged += UpDownLinePosY_ValueChanged;
+            AddTo(PanelLinesControls, new TextBlock { Text = "Drehung (°)" });
             UpDownLinesRotationZ = AddTo(PanelLinesControls, new DoubleUpDown());
             UpDownLinesRotationZ.ValueChanged += UpDownLinesRotationZ_ValueChanged;
             // Both line color radios share OnSetLineColor and form one group inside
@@ -2578,21 +2598,30 @@ namespace Designer
             TabItemAnschrift = AddTab(TabOrderData, null);
             var address = ContentPanel(TabItemAnschrift);
             ComboAdresseAnrede = AddTo(address, new ComboBox());
+            AddTo(address, new TextBlock { Text = "Vorname" });
             BoxVorname = AddTo(address, new TextBox());
+            AddTo(address, new TextBlock { Text = "Nachname" });
             BoxNachname = AddTo(address, new TextBox());
+            AddTo(address, new TextBlock { Text = "Adresszusatz" });
             BoxZusatz = AddTo(address, new TextBox());
+            AddTo(address, new TextBlock { Text = "Straße" });
             BoxStrasse = AddTo(address, new TextBox());
+            AddTo(address, new TextBlock { Text = "Hausnummer" });
             BoxHausnummer = AddTo(address, new TextBox());
             BoxLand = AddTo(address, new ComboBox());
             BoxLand.SelectionChanged += BoxLand_SelectionChanged;
+            AddTo(address, new TextBlock { Text = "PLZ" });
             BoxPLZ = AddTo(address, new TextBox());
+            AddTo(address, new TextBlock { Text = "Ort" });
             BoxOrt = AddTo(address, new TextBox());
+            AddTo(address, new TextBlock { Text = "E-Mail" });
             BoxMail = AddTo(address, new TextBox());
             check_DHL_Mail = AddTo(address, new CheckBox { Content = "E-Mail an DHL weitergeben" });
             ButtonAdressDataSave = AddTo(address, new Button { Content = "Adresse speichern" });
             ButtonAdressDataSave.Click += ButtonAdressDataSave_Click;
             ButtonAdressDataOpen = AddTo(address, new Button { Content = "Adresse laden" });
             ButtonAdressDataOpen.Click += ButtonAdressDataOpen_Click;
+            AddTo(address, new TextBlock { Text = "Bemerkung" });
             TextBoxKommentar = AddTo(address, new TextBox());
             // The three delivery radios share the address panel and form one group. Their handlers
             // listen only to Checked, so each runs only when its option becomes selected.
@@ -2609,19 +2638,27 @@ namespace Designer
             CheckExpressversand = AddTo(address, new CheckBox { Content = "Express-Versand" });
             CheckExpressversand.Click += CheckExpressversand_Click;
             InfoExpressversand = AddTo(address, new StackPanel());
+            AddTo(InfoExpressversand, new TextBlock { Text = "Telefonnummer" });
             TextBox_Telefon = AddTo(InfoExpressversand, new TextBox());
             PanelLieferanschrift = AddTo(address, new StackPanel());
             ComboAdresseAnredeLief = AddTo(PanelLieferanschrift, new ComboBox());
+            AddTo(PanelLieferanschrift, new TextBlock { Text = "Vorname" });
             BoxVornameLief = AddTo(PanelLieferanschrift, new TextBox());
+            AddTo(PanelLieferanschrift, new TextBlock { Text = "Nachname" });
             BoxNachnameLief = AddTo(PanelLieferanschrift, new TextBox());
+            AddTo(PanelLieferanschrift, new TextBlock { Text = "Adresszusatz" });
             BoxZusatzLief = AddTo(PanelLieferanschrift, new TextBox());
+            AddTo(PanelLieferanschrift, new TextBlock { Text = "Straße" });
             BoxStrasseLief = AddTo(PanelLieferanschrift, new TextBox());
+            AddTo(PanelLieferanschrift, new TextBlock { Text = "Hausnummer" });
             BoxHausnummerLief = AddTo(PanelLieferanschrift, new TextBox());
             BoxLandLief = AddTo(PanelLieferanschrift, new ComboBox());
             // The delivery country box reuses the billing country handler, which must use the
             // sender to know which address changed.
             BoxLandLief.SelectionChanged += BoxLand_SelectionChanged;
+            AddTo(PanelLieferanschrift, new TextBlock { Text = "PLZ" });
             BoxPLZLief = AddTo(PanelLieferanschrift, new TextBox());
+            AddTo(PanelLieferanschrift, new TextBlock { Text = "Ort" });
             BoxOrtLief = AddTo(PanelLieferanschrift, new TextBox());
             // The address boxes bind to the Customer that the constructor sets as DataContext. A
             // value its rules reject marks the box, which CheckOrderData reads with
@@ -2650,6 +2687,7 @@ namespace Designer
             AddLink(InfoRueckseitePearl, new Hyperlink()).RequestNavigate += Hyperlink_WWWTo_RequestNavigate;
             InfoKarton = AddTo(PanelOrder, new StackPanel());
 
+            AddTo(PanelOrder, new TextBlock { Text = "Anzahl" });
             GridOrderData = AddTo(PanelOrder, new Grid());
             NumericAnzahlProducts = AddTo(GridOrderData, new DoubleUpDown { Minimum = 1, Value = 1 });
             NumericAnzahlProducts.ValueChanged += NumericAnzahlProducts_ValueChanged;
@@ -2808,7 +2846,7 @@ namespace Designer
             CheckExportProjektAuto = AddTo(tools, new CheckBox { Content = "Sicherungskopien automatisch erstellen" });
             CheckExportProjektAuto.Click += CheckExportProjektAuto_Click;
             PanelExportProjektAutoFolder = AddTo(tools, new StackPanel());
-            ButtonExportProjektAutoFolder = AddTo(PanelExportProjektAutoFolder, new Button { Content = "Verzeichnis für Sicherungskopien" });
+            ButtonExportProjektAutoFolder = AddTo(PanelExportProjektAutoFolder, new Button { Content = "Verzeichnis für Sicherungskopien wählen" });
             ButtonExportProjektAutoFolder.Click += ButtonExportProjektAutoFolder_Click;
             TextExportProjektAutoFolder = AddTo(PanelExportProjektAutoFolder, new TextBlock());
 
@@ -2831,7 +2869,7 @@ namespace Designer
             ButtonChangeSize.Click += ButtonChangeSize_Click;
             InfoActualSize = AddTo(changeSize, new TextBlock());
             PanelChangeSize_InchDIN = AddTo(changeSize, new StackPanel());
-            RadioFormateInch_OpenedProduct = AddTo(PanelChangeSize_InchDIN, new RadioButton { Content = "Fotoformate" });
+            RadioFormateInch_OpenedProduct = AddTo(PanelChangeSize_InchDIN, new RadioButton { Content = "Fotolabor-Formate" });
             RadioFormateInch_OpenedProduct.Checked += RadioFormateInch_OpenedProduct_Checked;
             RadioFormateDIN_OpenedProduct = AddTo(PanelChangeSize_InchDIN, new RadioButton { Content = "DIN-Formate" });
             RadioFormateDIN_OpenedProduct.Checked += RadioFormateDIN_OpenedProduct_Checked;
@@ -2879,20 +2917,25 @@ namespace Designer
             var convertYear = ContentPanel(ExpanderConvertYear);
             ButtonConvertYear = AddTo(convertYear, new Button { Content = "Konvertieren" });
             ButtonConvertYear.Click += ButtonConvertYear_Click;
+            AddTo(convertYear, new TextBlock { Text = "Quelljahr" });
             UpDownConvertYear_SourceYear = AddTo(convertYear, new IntegerUpDown());
+            AddTo(convertYear, new TextBlock { Text = "Zieljahr" });
             UpDownConvertYear_DestYear = AddTo(convertYear, new IntegerUpDown());
 
             ExpanderSystemInfo = AddTo(tools, new Expander { Header = "Systeminfo" });
             var systemInfo = ContentPanel(ExpanderSystemInfo);
             InfoAvailableIS = AddTo(systemInfo, new TextBlock());
+            AddTo(systemInfo, new TextBlock { Text = "Datenverzeichnis" });
             IS_Speicherort = AddTo(systemInfo, new TextBox());
             ButtonOpenExplorer_IS_Speicherort = AddTo(systemInfo, new Button { Content = "Im Explorer öffnen" });
             ButtonOpenExplorer_IS_Speicherort.Click += ButtonOpenExplorer_IS_Speicherort_Click;
+            AddTo(systemInfo, new TextBlock { Text = "Programmverzeichnis" });
             Application_Speicherort = AddTo(systemInfo, new TextBox());
 
             ExpanderLogging = AddTo(tools, new Expander { Header = "Protokoll" });
             var logging = ContentPanel(ExpanderLogging);
             CheckEnableLogging = AddTo(logging, new CheckBox { Content = "Protokoll schreiben" });
+            AddTo(logging, new TextBlock { Text = "Protokolldatei" });
             TextLoggingLocation = AddTo(logging, new TextBox());
 
             ExpanderBatches = AddTo(tools, new Expander { Header = "Stapelverarbeitung" });
@@ -2902,6 +2945,7 @@ namespace Designer
             // the state of all three.
             CheckBatches_ReplaceImage01.Click += CheckBatches_UpdateControls;
             PanelBatches_ReplaceImage01 = AddTo(batches, new StackPanel());
+            AddTo(PanelBatches_ReplaceImage01, new TextBlock { Text = "Bildnummer" });
             UpDownBatchesImageNumber = AddTo(PanelBatches_ReplaceImage01, new IntegerUpDown());
             ButtonBatchesSelectSourceFolder_Image01 = AddTo(PanelBatches_ReplaceImage01, new Button { Content = "Quellverzeichnis für Bilder" });
             ButtonBatchesSelectSourceFolder_Image01.Click += ButtonBatchesSelectSourceFolder_Image01_Click;
@@ -2945,6 +2989,7 @@ namespace Designer
             TextOverViewDragPage = AddTo(overview, new TextBlock { Text = "Zum Verschieben eine Seite auf einen grauen Balken ziehen" });
             ComboYearOverview = AddTo(overview, new ComboBox());
             ComboYearOverview.SelectionChanged += ComboYearOverview_SelectionChanged;
+            AddTo(overview, new TextBlock { Text = "Vorschaugröße" });
             // The value is added to the base size of each page thumb (200 x 220) and drop target;
             // -190 or less would give negative sizes.
             Slider_Overview = AddTo(overview, new Slider { Minimum = -100, Maximum = 100 });
