@@ -1100,9 +1100,11 @@ namespace Designer
             ButtonApplyTemplate.Click += ButtonApplyTemplate_Click;
             TextSelectedTemplate = AddTo(PanelTemplatesPhotoCalendars, new TextBlock());
             Container_Templates_Customer = AddTo(PanelTemplatesPhotoCalendars, new StackPanel());
+            AddTo(Container_Templates_Customer, new TextBlock { Text = "Breite (mm)" });
             UpDown_CustomerFormat_Width = AddTo(Container_Templates_Customer, new IntegerUpDown());
             UpDown_CustomerFormat_Width.ValueChanged += UpDown_CustomerFormat_Width_ValueChanged;
             CustomerFormatPixel_Width = AddTo(Container_Templates_Customer, new TextBlock());
+            AddTo(Container_Templates_Customer, new TextBlock { Text = "Höhe (mm)" });
             UpDown_CustomerFormat_Height = AddTo(Container_Templates_Customer, new IntegerUpDown());
             UpDown_CustomerFormat_Height.ValueChanged += UpDown_CustomerFormat_Height_ValueChanged;
             CustomerFormatPixel_Height = AddTo(Container_Templates_Customer, new TextBlock());
@@ -1172,8 +1174,10 @@ namespace Designer
             RadioCollage_CustomerSize = AddTo(PanelTemplatesCollage, new RadioButton { Content = "Beliebiges Format" });
             RadioCollage_CustomerSize.Checked += RadioCollage_CustomerSize_Checked;
             PanelCollage_CustomerSizeWidth = AddTo(PanelTemplatesCollage, new StackPanel());
+            AddTo(PanelCollage_CustomerSizeWidth, new TextBlock { Text = "Breite (mm)" });
             UpDownCollage_CustomerSizeWidth = AddTo(PanelCollage_CustomerSizeWidth, new DoubleUpDown());
             PanelCollage_CustomerSizeHeight = AddTo(PanelTemplatesCollage, new StackPanel());
+            AddTo(PanelCollage_CustomerSizeHeight, new TextBlock { Text = "Höhe (mm)" });
             UpDownCollage_CustomerSizeHeight = AddTo(PanelCollage_CustomerSizeHeight, new DoubleUpDown());
             TextSelectedTemplateCollage = AddTo(PanelTemplatesCollage, new TextBlock());
             ViewerTemplatesCollage = AddTo(PanelTemplatesCollage, new WrapPanel());
@@ -1351,6 +1355,7 @@ namespace Designer
             ButtonAddImage = AddTo(fotos, new Button { Content = "Foto hinzufügen" });
             ButtonAddImage.Click += ButtonAddImage_Click;
             PanelImageNumber = AddTo(fotos, new StackPanel());
+            AddTo(PanelImageNumber, new TextBlock { Text = "Fotonummer" });
             UpDown_ImageNumber = AddTo(PanelImageNumber, new IntegerUpDown());
             UpDown_ImageNumber.ValueChanged += UpDown_ImageNumber_ValueChanged;
             TextImageNumber_Empty = AddTo(fotos, new StackPanel());
@@ -1358,18 +1363,22 @@ namespace Designer
 
             ExpanderImageSize = AddTo(PanelImageSettings, new Expander { Header = "Größe und Position" });
             var size = ContentPanel(ExpanderImageSize);
+            AddTo(size, new TextBlock { Text = "Breite (%)" });
             UpDownImageWidth = AddTo(size, new DoubleUpDown());
             UpDownImageWidth.ValueChanged += UpDownImageWidth_ValueChanged;
             ShapeImageQuality = AddTo(size, new Rectangle());
             InfoImageQuality = AddTo(size, new TextBlock());
+            AddTo(size, new TextBlock { Text = "Position X (%)" });
             UpDownImagePosX = AddTo(size, new DoubleUpDown());
             UpDownImagePosX.ValueChanged += UpDownImagePosX_ValueChanged;
             CheckImageCenterX = AddTo(size, new CheckBox { Content = "Horizontal zentrieren" });
             CheckImageCenterX.Click += CheckImageCenterX_Click;
+            AddTo(size, new TextBlock { Text = "Position Y (%)" });
             UpDownImagePosY = AddTo(size, new DoubleUpDown());
             UpDownImagePosY.ValueChanged += UpDownImagePosY_ValueChanged;
             CheckImageCenterY = AddTo(size, new CheckBox { Content = "Vertikal zentrieren" });
             CheckImageCenterY.Click += CheckImageCenterY_Click;
+            AddTo(size, new TextBlock { Text = "Drehung (°)" });
             UpDownImageRotationZ = AddTo(size, new DoubleUpDown());
             UpDownImageRotationZ.ValueChanged += UpDownImageRotationZ_ValueChanged;
             ButtonRotateImage90Right = AddTo(size, new Button { Content = "90° nach rechts drehen" });
@@ -1383,31 +1392,37 @@ namespace Designer
             TextInfoBlitzer = AddTo(size, new TextBlock { Text = "Achtung: Bildrand weniger als 5 mm vom Seitenrand (Blitzer)", Visibility = Visibility.Collapsed });
             CheckImageKeepRatio = AddTo(size, new CheckBox { Content = "Seitenverhältnis beibehalten" });
             CheckImageKeepRatio.Click += CheckImageKeepRatio_Click;
+            AddTo(size, new TextBlock { Text = "Bildausschnitt horizontal" });
             SliderImageOtherRatioMoveH = AddTo(size, new Slider { Minimum = -50, Maximum = 50 });
             SliderImageOtherRatioMoveH.ValueChanged += SliderImageOtherRatioMove_ValueChanged;
             SliderImageOtherRatioMoveH.AddHandler(Thumb.DragStartedEvent, new RoutedEventHandler(Slider_DragStarted));
             SliderImageOtherRatioMoveH.AddHandler(Thumb.DragCompletedEvent, new RoutedEventHandler(Slider_DragCompleted));
+            AddTo(size, new TextBlock { Text = "Bildausschnitt vertikal" });
             SliderImageOtherRatioMoveV = AddTo(size, new Slider { Minimum = -50, Maximum = 50 });
             SliderImageOtherRatioMoveV.ValueChanged += SliderImageOtherRatioMove_ValueChanged;
             SliderImageOtherRatioMoveV.AddHandler(Thumb.DragStartedEvent, new RoutedEventHandler(Slider_DragStarted));
             SliderImageOtherRatioMoveV.AddHandler(Thumb.DragCompletedEvent, new RoutedEventHandler(Slider_DragCompleted));
             // The two offset sliders share the zoom handler, which applies zoom and both offsets
             // together.
+            AddTo(size, new TextBlock { Text = "Zoom" });
             SliderImageZoom = AddTo(size, new Slider { Minimum = 0, Maximum = 74 });
             SliderImageZoom.ValueChanged += SliderImageZoom_ValueChanged;
             SliderImageZoom.AddHandler(Thumb.DragStartedEvent, new RoutedEventHandler(Slider_DragStarted));
             SliderImageZoom.AddHandler(Thumb.DragCompletedEvent, new RoutedEventHandler(Slider_DragCompleted));
             ImageZoomMoveH = AddTo(size, new StackPanel());
+            AddTo(ImageZoomMoveH, new TextBlock { Text = "Zoomausschnitt horizontal" });
             SliderImageZoomMoveH = AddTo(ImageZoomMoveH, new Slider { Minimum = -74, Maximum = 74 });
             SliderImageZoomMoveH.ValueChanged += SliderImageZoom_ValueChanged;
             SliderImageZoomMoveH.AddHandler(Thumb.DragStartedEvent, new RoutedEventHandler(Slider_DragStarted));
             SliderImageZoomMoveH.AddHandler(Thumb.DragCompletedEvent, new RoutedEventHandler(Slider_DragCompleted));
             ImageZoomMoveV = AddTo(size, new StackPanel());
+            AddTo(ImageZoomMoveV, new TextBlock { Text = "Zoomausschnitt vertikal" });
             SliderImageZoomMoveV = AddTo(ImageZoomMoveV, new Slider { Minimum = -74, Maximum = 74 });
             SliderImageZoomMoveV.ValueChanged += SliderImageZoom_ValueChanged;
             SliderImageZoomMoveV.AddHandler(Thumb.DragStartedEvent, new RoutedEventHandler(Slider_DragStarted));
             SliderImageZoomMoveV.AddHandler(Thumb.DragCompletedEvent, new RoutedEventHandler(Slider_DragCompleted));
 
+            AddTo(PanelImageSettings, new TextBlock { Text = "Eckenradius" });
             UpDownImageBorderRadius = AddTo(PanelImageSettings, new DoubleUpDown());
             UpDownImageBorderRadius.ValueChanged += UpDownImageBorderRadius_ValueChanged;
             CheckImageCornerRadius = AddTo(PanelImageSettings, new CheckBox { Content = "Abgerundete Ecken" });
@@ -1426,8 +1441,10 @@ namespace Designer
             CheckImageBorder.Checked += CheckImageBorder_Click;
             CheckImageBorder.Unchecked += CheckImageBorder_Click;
             GridImageStroke = AddTo(PanelImageSettings, new Grid());
+            AddTo(GridImageStroke, new TextBlock { Text = "Stärke" });
             UpDownImageBorderThickness = AddTo(GridImageStroke, new DoubleUpDown());
             UpDownImageBorderThickness.ValueChanged += UpDownImageBorderThickness_ValueChanged;
+            AddTo(GridImageStroke, new TextBlock { Text = "Abstand" });
             UpDownImageBorderDistance = AddTo(GridImageStroke, new DoubleUpDown());
             UpDownImageBorderDistance.ValueChanged += UpDownImageBorderDistance_ValueChanged;
             ColorPickerImageBorder = AddTo(GridImageStroke, new Button { Content = "Farbe" });
@@ -1436,13 +1453,16 @@ namespace Designer
             CheckImageEffektShadow.Checked += CheckImageEffektShadow_Click;
             CheckImageEffektShadow.Unchecked += CheckImageEffektShadow_Click;
             GridImageEffektShadow = AddTo(PanelImageSettings, new Grid());
+            AddTo(GridImageEffektShadow, new TextBlock { Text = "Tiefe" });
             UpDownImageEffektShadowDepth = AddTo(GridImageEffektShadow, new DoubleUpDown());
             UpDownImageEffektShadowDepth.ValueChanged += UpDownImageEffektShadowDepth_ValueChanged;
+            AddTo(GridImageEffektShadow, new TextBlock { Text = "Unschärfe" });
             UpDownImageEffektBlurRadius = AddTo(GridImageEffektShadow, new DoubleUpDown());
             UpDownImageEffektBlurRadius.ValueChanged += UpDownImageEffektBlurRadius_ValueChanged;
+            AddTo(GridImageEffektShadow, new TextBlock { Text = "Richtung (°)" });
             UpDownImageEffektDirection = AddTo(GridImageEffektShadow, new DoubleUpDown());
             UpDownImageEffektDirection.ValueChanged += UpDownImageEffektDirection_ValueChanged;
-            ColorPickerImageEffekt = AddTo(GridImageEffektShadow, new Button { Content = "Farbe" });
+            ColorPickerImageEffekt = AddTo(GridImageEffektShadow, new Button { Content = "Schattenfarbe" });
             ColorPickerImageEffekt.Click += ColorPickerImageEffekt_Click;
             CheckImageEffektFrame = AddTo(PanelImageSettings, new RadioButton { Content = "Rahmen" });
             CheckImageEffektFrame.Checked += CheckImageEffektFrame_Click;
@@ -1453,6 +1473,7 @@ namespace Designer
             // Each item is an Image whose Tag is the frame path that SetImageEffektFrame and
             // SelectImageFrame read; the frame that ships is Frames/001.png.
             ListImageFramesThumbs.Items.Add(new Image { Width = 72, Height = 72, Tag = "Frames/001.png", Source = new System.Windows.Media.Imaging.BitmapImage(new System.Uri(System.Windows.Navigation.BaseUriHelper.GetBaseUri(this), "Frames/001.png")) });
+            AddTo(GridImageEffektFrame, new TextBlock { Text = "Abstand" });
             UpDownImageFrameDistance = AddTo(GridImageEffektFrame, new DoubleUpDown());
             UpDownImageFrameDistance.ValueChanged += UpDownImageFrameDistance_ValueChanged;
 
@@ -1461,16 +1482,22 @@ namespace Designer
             CheckImageMirror = AddTo(PanelImageSettings, new CheckBox { Content = "Spiegelung" });
             CheckImageMirror.Click += CheckImageMirror_Click;
             GridImageMirror = AddTo(PanelImageSettings, new Grid());
+            AddTo(GridImageMirror, new TextBlock { Text = "Winkel (°)" });
             UpDownImageMirrorAngle = AddTo(GridImageMirror, new DoubleUpDown());
             UpDownImageMirrorAngle.ValueChanged += UpDownImageMirrorAngle_ValueChanged;
+            AddTo(GridImageMirror, new TextBlock { Text = "Höhe (%)" });
             UpDownImageMirrorHeight = AddTo(GridImageMirror, new DoubleUpDown());
             UpDownImageMirrorHeight.ValueChanged += UpDownImageMirrorHeight_ValueChanged;
+            AddTo(GridImageMirror, new TextBlock { Text = "Abstand" });
             UpDownImageMirrorDistance = AddTo(GridImageMirror, new DoubleUpDown());
             UpDownImageMirrorDistance.ValueChanged += UpDownImageMirrorDistance_ValueChanged;
+            AddTo(GridImageMirror, new TextBlock { Text = "Stärke (%)" });
             UpDownImageMirrorStrength = AddTo(GridImageMirror, new DoubleUpDown());
             UpDownImageMirrorStrength.ValueChanged += UpDownImageMirrorStrength_ValueChanged;
+            AddTo(GridImageMirror, new TextBlock { Text = "Verlauf 1 (%)" });
             UpDownImageMirrorGradientStop01 = AddTo(GridImageMirror, new DoubleUpDown());
             UpDownImageMirrorGradientStop01.ValueChanged += UpDownImageMirrorGradientStop01_ValueChanged;
+            AddTo(GridImageMirror, new TextBlock { Text = "Verlauf 2 (%)" });
             UpDownImageMirrorGradientStop02 = AddTo(GridImageMirror, new DoubleUpDown());
             UpDownImageMirrorGradientStop02.ValueChanged += UpDownImageMirrorGradientStop02_ValueChanged;
 
@@ -1501,29 +1528,40 @@ namespace Designer
             ButtonImageOpacityBrushFromImage = AddTo(PanelImageOpacityBrushFromImage, new Button { Content = "Eigene Maske laden" });
             ButtonImageOpacityBrushFromImage.Click += ButtonImageOpacityBrushFromImage_Click;
             GridImageTransparentBorder = AddTo(PanelImageSettings, new Grid());
+            AddTo(GridImageTransparentBorder, new TextBlock { Text = "Tiefe (%)" });
             UpDownImageTransparentBorder_Deepth = AddTo(GridImageTransparentBorder, new DoubleUpDown());
             UpDownImageTransparentBorder_Deepth.ValueChanged += UpDownImageTransparentBorder_Deepth_ValueChanged;
+            AddTo(GridImageTransparentBorder, new TextBlock { Text = "Abstufung" });
             UpDownImageTransparentBorder_Abstufung = AddTo(GridImageTransparentBorder, new DoubleUpDown());
             UpDownImageTransparentBorder_Abstufung.ValueChanged += UpDownImageTransparentBorder_Abstufung_ValueChanged;
+            AddTo(GridImageTransparentBorder, new TextBlock { Text = "Rundung" });
             UpDownImageTransparentBorder_Rundung = AddTo(GridImageTransparentBorder, new DoubleUpDown());
             UpDownImageTransparentBorder_Rundung.ValueChanged += UpDownImageTransparentBorder_Rundung_ValueChanged;
             GridImageOpacityMask = AddTo(PanelImageSettings, new Grid());
+            AddTo(GridImageOpacityMask, new TextBlock { Text = "Verlauf 1 (%)" });
             UpDownImageOpacityMaskGradientStop01 = AddTo(GridImageOpacityMask, new DoubleUpDown());
             UpDownImageOpacityMaskGradientStop01.ValueChanged += UpDownImageOpacityMaskGradientStop01_ValueChanged;
+            AddTo(GridImageOpacityMask, new TextBlock { Text = "Verlauf 2 (%)" });
             UpDownImageOpacityMaskGradientStop02 = AddTo(GridImageOpacityMask, new DoubleUpDown());
             UpDownImageOpacityMaskGradientStop02.ValueChanged += UpDownImageOpacityMaskGradientStop02_ValueChanged;
+            AddTo(GridImageOpacityMask, new TextBlock { Text = "Radius X (%)" });
             UpDownImageOpacityMaskRadiusX = AddTo(GridImageOpacityMask, new DoubleUpDown());
             UpDownImageOpacityMaskRadiusX.ValueChanged += UpDownImageOpacityMaskRadiusX_ValueChanged;
+            AddTo(GridImageOpacityMask, new TextBlock { Text = "Radius Y (%)" });
             UpDownImageOpacityMaskRadiusY = AddTo(GridImageOpacityMask, new DoubleUpDown());
             UpDownImageOpacityMaskRadiusY.ValueChanged += UpDownImageOpacityMaskRadiusY_ValueChanged;
+            AddTo(GridImageOpacityMask, new TextBlock { Text = "Ursprung X (%)" });
             UpDownImageOpacityGradientOriginX = AddTo(GridImageOpacityMask, new DoubleUpDown());
             UpDownImageOpacityGradientOriginX.ValueChanged += UpDownImageOpacityGradientOriginX_ValueChanged;
+            AddTo(GridImageOpacityMask, new TextBlock { Text = "Ursprung Y (%)" });
             UpDownImageOpacityGradientOriginY = AddTo(GridImageOpacityMask, new DoubleUpDown());
             UpDownImageOpacityGradientOriginY.ValueChanged += UpDownImageOpacityGradientOriginY_ValueChanged;
             CheckImageSkew = AddTo(PanelImageSettings, new CheckBox { Content = "Verzerren" });
             CheckImageSkew.Click += CheckImageSkew_Click;
+            AddTo(PanelImageSettings, new TextBlock { Text = "Verzerrung X (°)" });
             UpDownImageSkewX = AddTo(PanelImageSettings, new DoubleUpDown());
             UpDownImageSkewX.ValueChanged += UpDownImageSkewX_ValueChanged;
+            AddTo(PanelImageSettings, new TextBlock { Text = "Verzerrung Y (°)" });
             UpDownImageSkewY = AddTo(PanelImageSettings, new DoubleUpDown());
             UpDownImageSkewY.ValueChanged += UpDownImageSkewY_ValueChanged;
 
@@ -1539,11 +1577,12 @@ namespace Designer
             TextInfoCrop = AddTo(crop, new TextBlock());
             ButtonImageStartCropping = AddTo(crop, new Button());
             ButtonImageStartCropping.Click += ButtonImageStartCropping_Click;
-            ButtonImageStartCropping_Symbol = new TextBlock();
+            // UserControl_Loaded sets symbol-font codes: scissors in Wingdings, a cross in Marlett.
+            ButtonImageStartCropping_Symbol = new TextBlock { FontFamily = new System.Windows.Media.FontFamily("Wingdings") };
             ButtonImageStartCropping.Content = ButtonImageStartCropping_Symbol;
             ButtonImageNoCropping = AddTo(crop, new Button());
             ButtonImageNoCropping.Click += ButtonImageNoCropping_Click;
-            ButtonImageNoCropping_Symbol = new TextBlock();
+            ButtonImageNoCropping_Symbol = new TextBlock { FontFamily = new System.Windows.Media.FontFamily("Marlett") };
             ButtonImageNoCropping.Content = ButtonImageNoCropping_Symbol;
 
             ExpanderImagesOnline = AddTo(PanelEditorExpanders, new Expander { Header = "Online-Bilder" });
@@ -1554,6 +1593,7 @@ namespace Designer
             // ButtonImagesOnlineSearch_Click queries.
             AddLink(online, new Hyperlink(new Run("Bilder von pixabay.com")) { NavigateUri = new System.Uri("https://pixabay.com") }).RequestNavigate += Hyperlink_WWWTo_RequestNavigate;
             TextBoxImagesOnline_DownloadInfo = AddTo(online, new TextBlock());
+            AddTo(online, new TextBlock { Text = "Suchbegriff" });
             ComboImagesOnline_Selection = AddTo(online, new ComboBox());
             // The Tag is the search word that ButtonImagesOnlineSearch_Click sends with lang=en.
             foreach (var thema in new[] { ("Natur", "nature"), ("Landschaft", "landscape"), ("Blumen", "flowers"), ("Tiere", "animals"), ("Ostern", "easter"), ("Weihnachten", "christmas") })
@@ -1562,6 +1602,7 @@ namespace Designer
             TextBoxImagesOnline_Selection = AddTo(online, new TextBox());
             ButtonImagesOnlineSearch = AddTo(online, new Button { Content = "Suchen" });
             ButtonImagesOnlineSearch.Click += ButtonImagesOnlineSearch_Click;
+            AddTo(online, new TextBlock { Text = "Anzahl Bilder" });
             UpDownImagesOnlineAmount = AddTo(online, new IntegerUpDown { Minimum = 3, Maximum = 200, Value = 20 });
             // The two theme radios share the online panel with no other radios, so they form a
             // group of two.
