@@ -1669,35 +1669,35 @@ namespace Designer
             BackgroundPatternsAnzahl = AddTo(patterns, new IntegerUpDown { Minimum = 1, Value = 10 });
             BackgroundPatternsAnzahl.ValueChanged += BackgroundPatternsAnzahl_ValueChanged;
             GridBackgroundSettings = AddTo(background, new Grid());
-            AddTo(GridBackgroundSettings, new TextBlock { Text = "Verlauf Start X (%)" });
-            LinearGradientStartX = AddTo(GridBackgroundSettings, new DoubleUpDown());
+            // MainWindow.13.2 shows and hides the rows of GridBackgroundSettings by index, one row
+            // per box: 0-3 linear gradient, 4-7 radial gradient, 8 image transparency. Each label
+            // therefore shares the row of its box, in a horizontal panel.
+            StackPanel settingsRow(string strLabel)
+            {
+                var row = AddTo(GridBackgroundSettings, new StackPanel { Orientation = Orientation.Horizontal });
+                AddTo(row, new TextBlock { Text = strLabel });
+                return row;
+            }
+            LinearGradientStartX = AddTo(settingsRow("Verlauf Start X (%)"), new DoubleUpDown());
             LinearGradientStartX.ValueChanged += LinearGradientStartX_ValueChanged;
-            AddTo(GridBackgroundSettings, new TextBlock { Text = "Verlauf Start Y (%)" });
-            LinearGradientStartY = AddTo(GridBackgroundSettings, new DoubleUpDown());
+            LinearGradientStartY = AddTo(settingsRow("Verlauf Start Y (%)"), new DoubleUpDown());
             LinearGradientStartY.ValueChanged += LinearGradientStartY_ValueChanged;
-            AddTo(GridBackgroundSettings, new TextBlock { Text = "Verlauf Ende X (%)" });
-            LinearGradientEndX = AddTo(GridBackgroundSettings, new DoubleUpDown());
+            LinearGradientEndX = AddTo(settingsRow("Verlauf Ende X (%)"), new DoubleUpDown());
             LinearGradientEndX.ValueChanged += LinearGradientEndX_ValueChanged;
-            AddTo(GridBackgroundSettings, new TextBlock { Text = "Verlauf Ende Y (%)" });
-            LinearGradientEndY = AddTo(GridBackgroundSettings, new DoubleUpDown());
+            LinearGradientEndY = AddTo(settingsRow("Verlauf Ende Y (%)"), new DoubleUpDown());
             LinearGradientEndY.ValueChanged += LinearGradientEndY_ValueChanged;
-            AddTo(GridBackgroundSettings, new TextBlock { Text = "Mittelpunkt X (%)" });
-            RadialGradientCenterX = AddTo(GridBackgroundSettings, new DoubleUpDown());
+            RadialGradientCenterX = AddTo(settingsRow("Mittelpunkt X (%)"), new DoubleUpDown());
             RadialGradientCenterX.ValueChanged += RadialGradientCenterX_ValueChanged;
-            AddTo(GridBackgroundSettings, new TextBlock { Text = "Mittelpunkt Y (%)" });
-            RadialGradientCenterY = AddTo(GridBackgroundSettings, new DoubleUpDown());
+            RadialGradientCenterY = AddTo(settingsRow("Mittelpunkt Y (%)"), new DoubleUpDown());
             RadialGradientCenterY.ValueChanged += RadialGradientCenterY_ValueChanged;
-            AddTo(GridBackgroundSettings, new TextBlock { Text = "Radius X (%)" });
-            RadialGradientRadiusX = AddTo(GridBackgroundSettings, new DoubleUpDown());
+            RadialGradientRadiusX = AddTo(settingsRow("Radius X (%)"), new DoubleUpDown());
             RadialGradientRadiusX.ValueChanged += RadialGradientRadiusX_ValueChanged;
-            AddTo(GridBackgroundSettings, new TextBlock { Text = "Radius Y (%)" });
-            RadialGradientRadiusY = AddTo(GridBackgroundSettings, new DoubleUpDown());
+            RadialGradientRadiusY = AddTo(settingsRow("Radius Y (%)"), new DoubleUpDown());
             RadialGradientRadiusY.ValueChanged += RadialGradientRadiusY_ValueChanged;
             // BGImageTransparenz is placed in the gradient settings grid, not in
             // PanelSettings_BackgroundImage, so any code that shows or hides that grid also
             // affects this control.
-            AddTo(GridBackgroundSettings, new TextBlock { Text = "Transparenz (%)" });
-            BGImageTransparenz = AddTo(GridBackgroundSettings, new DoubleUpDown());
+            BGImageTransparenz = AddTo(settingsRow("Transparenz (%)"), new DoubleUpDown());
             BGImageTransparenz.ValueChanged += BGImageTransparenz_ValueChanged;
             PanelSettings_BackgroundImage = AddTo(background, new Grid());
             TextBGImageSectionPosition = AddTo(PanelSettings_BackgroundImage, new TextBlock { Text = "Bildausschnitt" });
@@ -3150,6 +3150,7 @@ namespace Designer
             ButtonLicenseGetPCID = AddTo(PanelLicense, new Button { Content = "PC-ID holen" });
             ButtonLicenseGetPCID.Click += ButtonLicenseGetPCID_Click;
             LicensePCID = AddTo(PanelLicense, new TextBox());
+            AddTo(PanelLicense, new TextBlock { Text = "Software-ID" });
             LicenseSoftwareID = AddTo(PanelLicense, new TextBox());
             ButtonLicenseRegister = AddTo(PanelLicense, new Button { Content = "Lizenz registrieren" });
             ButtonLicenseRegister.Click += ButtonLicenseRegister_Click;
