@@ -1672,32 +1672,32 @@ namespace Designer
             // MainWindow.13.2 shows and hides the rows of GridBackgroundSettings by index, one row
             // per box: 0-3 linear gradient, 4-7 radial gradient, 8 image transparency. Each label
             // therefore shares the row of its box, in a horizontal panel.
-            StackPanel settingsRow(string strLabel)
+            StackPanel SettingsRow(string strLabel)
             {
                 var row = AddTo(GridBackgroundSettings, new StackPanel { Orientation = Orientation.Horizontal });
                 AddTo(row, new TextBlock { Text = strLabel });
                 return row;
             }
-            LinearGradientStartX = AddTo(settingsRow("Verlauf Start X (%)"), new DoubleUpDown());
+            LinearGradientStartX = AddTo(SettingsRow("Verlauf Start X (%)"), new DoubleUpDown());
             LinearGradientStartX.ValueChanged += LinearGradientStartX_ValueChanged;
-            LinearGradientStartY = AddTo(settingsRow("Verlauf Start Y (%)"), new DoubleUpDown());
+            LinearGradientStartY = AddTo(SettingsRow("Verlauf Start Y (%)"), new DoubleUpDown());
             LinearGradientStartY.ValueChanged += LinearGradientStartY_ValueChanged;
-            LinearGradientEndX = AddTo(settingsRow("Verlauf Ende X (%)"), new DoubleUpDown());
+            LinearGradientEndX = AddTo(SettingsRow("Verlauf Ende X (%)"), new DoubleUpDown());
             LinearGradientEndX.ValueChanged += LinearGradientEndX_ValueChanged;
-            LinearGradientEndY = AddTo(settingsRow("Verlauf Ende Y (%)"), new DoubleUpDown());
+            LinearGradientEndY = AddTo(SettingsRow("Verlauf Ende Y (%)"), new DoubleUpDown());
             LinearGradientEndY.ValueChanged += LinearGradientEndY_ValueChanged;
-            RadialGradientCenterX = AddTo(settingsRow("Mittelpunkt X (%)"), new DoubleUpDown());
+            RadialGradientCenterX = AddTo(SettingsRow("Mittelpunkt X (%)"), new DoubleUpDown());
             RadialGradientCenterX.ValueChanged += RadialGradientCenterX_ValueChanged;
-            RadialGradientCenterY = AddTo(settingsRow("Mittelpunkt Y (%)"), new DoubleUpDown());
+            RadialGradientCenterY = AddTo(SettingsRow("Mittelpunkt Y (%)"), new DoubleUpDown());
             RadialGradientCenterY.ValueChanged += RadialGradientCenterY_ValueChanged;
-            RadialGradientRadiusX = AddTo(settingsRow("Radius X (%)"), new DoubleUpDown());
+            RadialGradientRadiusX = AddTo(SettingsRow("Radius X (%)"), new DoubleUpDown());
             RadialGradientRadiusX.ValueChanged += RadialGradientRadiusX_ValueChanged;
-            RadialGradientRadiusY = AddTo(settingsRow("Radius Y (%)"), new DoubleUpDown());
+            RadialGradientRadiusY = AddTo(SettingsRow("Radius Y (%)"), new DoubleUpDown());
             RadialGradientRadiusY.ValueChanged += RadialGradientRadiusY_ValueChanged;
             // BGImageTransparenz is placed in the gradient settings grid, not in
             // PanelSettings_BackgroundImage, so any code that shows or hides that grid also
             // affects this control.
-            BGImageTransparenz = AddTo(settingsRow("Transparenz (%)"), new DoubleUpDown());
+            BGImageTransparenz = AddTo(SettingsRow("Transparenz (%)"), new DoubleUpDown());
             BGImageTransparenz.ValueChanged += BGImageTransparenz_ValueChanged;
             PanelSettings_BackgroundImage = AddTo(background, new Grid());
             TextBGImageSectionPosition = AddTo(PanelSettings_BackgroundImage, new TextBlock { Text = "Bildausschnitt" });
