@@ -65,7 +65,7 @@ namespace Designer
 
                     MyLineControl TheLine;
                     TheLine = (MyLineControl)ArrayLines.GetValue(nIndex);
-                    if (TheLine != null)
+                    if ((TheLine != null) && TheLine.Visibility.Equals(Visibility.Collapsed))
                     {
                         TheLine.Visibility = Visibility.Visible;
                         // All other objects are deactivated before the new one takes focus, so
@@ -154,7 +154,7 @@ namespace Designer
 
                     MyTextControl TheText;
                     TheText = (MyTextControl)ArrayTexts.GetValue(nIndex);
-                    if (TheText != null)
+                    if ((TheText != null) && TheText.Visibility.Equals(Visibility.Collapsed))
                     {
                         TheText.Visibility = Visibility.Visible;
                         DeactivateAllObjects();
@@ -314,7 +314,7 @@ namespace Designer
 
                     MyImageControl TheImage;
                     TheImage = (MyImageControl)ArrayImages.GetValue(nIndex);
-                    if (TheImage != null)
+                    if ((TheImage != null) && TheImage.Visibility.Equals(Visibility.Collapsed))
                     {
                         TheImage.Visibility = Visibility.Visible;
                         DeactivateAllObjects();
@@ -363,9 +363,9 @@ namespace Designer
 
                         CheckImageKeepRatio.IsChecked = TheImage.m_bKeepImageRatio = m_ImageClipboard.m_bKeepImageRatio;
 
-                        SliderImageZoom.Value = TheImage.m_nImageZoom;
-                        SliderImageZoomMoveH.Value = TheImage.m_nImageZoomMoveH;
-                        SliderImageZoomMoveV.Value = TheImage.m_nImageZoomMoveV;
+                        SliderImageZoom.Value = TheImage.m_nImageZoom = m_ImageClipboard.m_nImageZoom;
+                        SliderImageZoomMoveH.Value = TheImage.m_nImageZoomMoveH = m_ImageClipboard.m_nImageZoomMoveH;
+                        SliderImageZoomMoveV.Value = TheImage.m_nImageZoomMoveV = m_ImageClipboard.m_nImageZoomMoveV;
 
                         CheckImageCornerRadius.IsChecked = TheImage.m_bRoundedCorners = m_ImageClipboard.m_bRoundedCorners;
                         TheImage.ShowRoundedCorners(m_ImageClipboard.m_bRoundedCorners, false);
@@ -511,8 +511,8 @@ namespace Designer
                 }
 
                 // The panels and the activation state are refreshed even when nothing was pasted,
-                // either because no clipboard flag was set or because the slot was null. The flag
-                // is cleared before UpdateActivation, which returns at once while it is set.
+                // because no clipboard flag was set, the slot was null or no slot was free. The
+                // flag is cleared before UpdateActivation, which returns at once while it is set.
                 UpdateControls();
                 m_bUploadRunning = false;
                 UpdateActivation(true);
