@@ -510,6 +510,7 @@ namespace Designer
                         {
                             bMapImage.DecodePixelWidth = nPageSize;
                         }
+                        bMapImage.CacheOption = BitmapCacheOption.OnLoad;
                         bMapImage.StreamSource = sourceStream;
                         bMapImage.EndInit();
 
