@@ -126,6 +126,9 @@ namespace Designer
 			{
 				foreach (MyMonthThumbControl monthThumbControl in ArrayMonthThumbs)
 				{
+					if (monthThumbControl == null)
+						break;
+
 					monthThumbControl.m_TitelAlignment = HorizontalAlignment.Left;
 					monthThumbControl.SetDates(monthThumbControl.m_nYear, monthThumbControl.m_nMonth, false);
 				}
@@ -150,6 +153,9 @@ namespace Designer
 			{
 				foreach (MyMonthThumbControl monthThumbControl in ArrayMonthThumbs)
 				{
+					if (monthThumbControl == null)
+						break;
+
 					monthThumbControl.m_TitelAlignment = HorizontalAlignment.Center;
 					monthThumbControl.SetDates(monthThumbControl.m_nYear, monthThumbControl.m_nMonth, false);
 				}

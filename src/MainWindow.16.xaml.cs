@@ -108,6 +108,7 @@ namespace Designer
             {
                 foreach (MyMonthThumbControl p in ArrayMonthThumbs)
                 {
+                    if (p == null) break;
                     p.m_TitelAlignment = HorizontalAlignment.Left;
                     p.SetDates(p.m_nYear, p.m_nMonth);
                 }
@@ -131,6 +132,7 @@ namespace Designer
             {
                 foreach (MyMonthThumbControl p in ArrayMonthThumbs)
                 {
+                    if (p == null) break;
                     p.m_TitelAlignment = HorizontalAlignment.Center;
                     p.SetDates(p.m_nYear, p.m_nMonth);
                 }
