@@ -638,7 +638,8 @@ namespace Designer
                 // example, 20 requested and 7 total hits gives at most 7 thumbnails.
                 while (amount < Convert.ToInt32(UpDownImagesOnlineAmount.Value) && amount < totalHits)
                 {
-                    reader.Read();
+                    if (!reader.Read())
+                        break;
                     if (reader.NodeType.Equals(XmlNodeType.Element) && reader.Name.Equals("item"))
                     {
                         TextBoxImagesOnline_DownloadInfo.Text = "Lese Bild Nr. " + (amount + 1).ToString();
