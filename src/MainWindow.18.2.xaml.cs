@@ -644,6 +644,10 @@ namespace Designer
                                                     if (!bCopy) // true am Schluss eines skipped pages, dann kopiert er wieder
                                                     {
                                                         oWrite.WriteStartElement(oRead.Name);
+                                                        if (oRead.IsEmptyElement)
+                                                        {
+                                                            oWrite.WriteEndElement();
+                                                        }
                                                     }
                                                     else
                                                     {
@@ -654,6 +658,10 @@ namespace Designer
                                                         if (!(bBackground || bDays || bText || bImage || bMonthThumb || bLine || bRectangle))
                                                         {
                                                             oWrite.WriteStartElement(oRead.Name);
+                                                            if (oRead.IsEmptyElement)
+                                                            {
+                                                                oWrite.WriteEndElement();
+                                                            }
                                                         }
 
                                                         // When settings are not applied to the cover, a page
@@ -671,12 +679,14 @@ namespace Designer
                                                                 {
                                                                     if (substrings[2].Equals("0")) // Coverseite bei Änderung auslassen
                                                                     {
-                                                                        // The cover's own start tag must be written here,
-                                                                        // because with bCopy still true the write at 561
-                                                                        // happened in merge mode. Setting bCopy afterwards
-                                                                        // ensures the matching end tag is written in copy
-                                                                        // mode.
-                                                                        oWrite.WriteStartElement(oRead.Name);
+                                                                        // The cover's own start tag is written here only when
+                                                                        // a section flag suppressed the merge-mode write
+                                                                        // above. Setting bCopy afterwards ensures the matching
+                                                                        // end tag is written in copy mode.
+                                                                        if (bBackground || bDays || bText || bImage || bMonthThumb || bLine || bRectangle)
+                                                                        {
+                                                                            oWrite.WriteStartElement(oRead.Name);
+                                                                        }
                                                                         bCopy = false; // überspringen von kopieren
                                                                         // This leaves the switch case early, so the cover
                                                                         // element itself does not set any section flag or
@@ -789,14 +799,19 @@ namespace Designer
                                                         // interpreted against the innermost element that was
                                                         // opened.
                                                         strPrevName = oRead.Name;
+                                                        // An empty child inside a replaced section has no text
+                                                        // node, so it is passed to the text branch from here.
+                                                        if (oRead.IsEmptyElement && (bBackground || bDays || bText || bImage || bMonthThumb || bLine || bRectangle))
+                                                        {
+                                                            goto case XmlNodeType.Text;
+                                                        }
                                                     }                                                                                                       
                                                     break;
 
 
-                                                // Only text nodes trigger rewriting. An element
-                                                // without text, such as <Color1/> or
-                                                // <Color1></Color1>, produces no node here, so
-                                                // inside a replaced section it is dropped entirely.
+                                                // Text nodes trigger rewriting. An empty element,
+                                                // such as <Color1/>, has no text node and is passed
+                                                // here from the element branch.
                                                 case XmlNodeType.Text:
                                                     if (!bCopy)
                                                     {
