@@ -294,10 +294,16 @@ namespace Designer
           bFocusFound = true;
       }
 
-      // The fallback picks the element at index 0 even if that text is hidden. In that case the
-      // hidden text gets focus.
+      // Without a focused text, the first visible text gets focus.
       if (nArrayCounter > 0 && !bFocusFound)
-        ((MyTextControl)this.ArrayTexts.GetValue(0)).m_bHasFocus = true;
+      {
+        foreach (MyTextControl mtc in this.ArrayTexts)
+          if (mtc.Visibility.Equals(System.Windows.Visibility.Visible))
+          {
+            mtc.m_bHasFocus = true;
+            break;
+          }
+      }
 
 
 
@@ -794,6 +800,8 @@ namespace Designer
 
 
       // DEACTIVATE ALL ARRAY ITEMS
+      foreach (object loa in this.ArrayLines)
+        ((MyLineControl)loa).m_bHasFocus = false;
       foreach (object poa in this.ArrayImages)
         ((MyImageControl)poa).m_bHasFocus = false;
       foreach (object toa in this.ArrayTexts)

@@ -360,7 +360,15 @@ namespace Designer
             // Erstes Element aktiv setzen.
             if (ArrayTexts_Count > 0 && bTextActive == false)
             {
-                ((MyTextControl)ArrayTexts.GetValue(0)).m_bHasFocus = true;
+                foreach (MyTextControl objControl in ArrayTexts)
+                {
+                    if (objControl.Visibility.Equals(Visibility.Visible))
+                    {
+                        objControl.m_bHasFocus = true;
+
+                        break;
+                    }
+                }
             }
 
             if (m_bUpdateControls == true) UpdateActivation(false);
@@ -891,6 +899,11 @@ namespace Designer
             ExpanderCliparts.IsExpanded = false;
             ExpanderLines.IsExpanded = false;
             ExpanderApplySettings.IsExpanded = false;
+
+            foreach (MyLineControl objControl in ArrayLines)
+            {
+                objControl.m_bHasFocus = false;
+            }
 
             foreach (MyImageControl objControl in ArrayImages)
             {
