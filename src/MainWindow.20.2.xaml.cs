@@ -751,9 +751,11 @@ namespace Designer
                             image.Height = d2;
                         }
 
-                        // The bitmap is created once, at the page size when first printed, and
-                        // reused. A later page size does not change it.
-                        if (m_RenderTargetBitmap == null)
+                        // The bitmap is created at the current page size and reused until the
+                        // page size changes.
+                        if (m_RenderTargetBitmap == null ||
+                            m_RenderTargetBitmap.PixelWidth != System.Convert.ToInt32(CanvasPage.Width) ||
+                            m_RenderTargetBitmap.PixelHeight != System.Convert.ToInt32(CanvasPage.Height))
                             m_RenderTargetBitmap = new RenderTargetBitmap((System.Convert.ToInt32(CanvasPage.Width)), (System.Convert.ToInt32(CanvasPage.Height)),
                                 96d, 96d, PixelFormats.Default);
 
@@ -953,7 +955,9 @@ namespace Designer
                     CanvasPage.UpdateLayout();
                     DoEvents();
 
-                    if (m_RenderTargetBitmap == null)
+                    if (m_RenderTargetBitmap == null ||
+                        m_RenderTargetBitmap.PixelWidth != System.Convert.ToInt32(CanvasPage.Width) ||
+                        m_RenderTargetBitmap.PixelHeight != System.Convert.ToInt32(CanvasPage.Height))
                         m_RenderTargetBitmap = new RenderTargetBitmap((System.Convert.ToInt32(CanvasPage.Width)), (System.Convert.ToInt32(CanvasPage.Height)),
                                96d, 96d, PixelFormats.Default);
                     m_RenderTargetBitmap.Render(CanvasPage);

@@ -822,9 +822,9 @@ namespace Designer
                         ctrlImage.Height = img_print_image_height_inch;
                     }
 
-                    // The bitmap is created on the first print and reused afterwards. At 96 dpi
-                    // each canvas unit is one pixel.
-                    if (m_RenderTargetBitmap == null)
+                    // The bitmap is created at the current page size and reused until the page
+                    // size changes. At 96 dpi each canvas unit is one pixel.
+                    if (m_RenderTargetBitmap == null || m_RenderTargetBitmap.PixelWidth != Convert.ToInt32(CanvasPage.Width) || m_RenderTargetBitmap.PixelHeight != Convert.ToInt32(CanvasPage.Height))
                     {
                         m_RenderTargetBitmap = new RenderTargetBitmap(Convert.ToInt32(CanvasPage.Width), Convert.ToInt32(CanvasPage.Height), 96, 96, PixelFormats.Default);
                     }

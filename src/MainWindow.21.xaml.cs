@@ -181,10 +181,9 @@ namespace Designer
                     Thread.Sleep(3000);
                     CanvasPage.UpdateLayout();
                     DoEvents(true);
-                    // The bitmap is created once and reused for every page and every later export,
-                    // so it keeps the pixel size CanvasPage had when it was first created. At 96
-                    // dpi, one canvas unit maps to one pixel.
-                    if (m_RenderTargetBitmap == null) m_RenderTargetBitmap = new RenderTargetBitmap(Convert.ToInt32(CanvasPage.Width), Convert.ToInt32(CanvasPage.Height), 96, 96, PixelFormats.Default);
+                    // The bitmap is reused for every page and created anew when the page size
+                    // has changed. At 96 dpi, one canvas unit maps to one pixel.
+                    if (m_RenderTargetBitmap == null || m_RenderTargetBitmap.PixelWidth != Convert.ToInt32(CanvasPage.Width) || m_RenderTargetBitmap.PixelHeight != Convert.ToInt32(CanvasPage.Height)) m_RenderTargetBitmap = new RenderTargetBitmap(Convert.ToInt32(CanvasPage.Width), Convert.ToInt32(CanvasPage.Height), 96, 96, PixelFormats.Default);
                     m_RenderTargetBitmap.Render(CanvasPage);
                     if (bInversePrintable)
                     {
