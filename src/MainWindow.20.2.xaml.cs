@@ -415,6 +415,7 @@ namespace Designer
             catch (Exception ex)
             {
                 this.Cursor = null;
+                CanvasPage.Opacity = 1;
                 AddError("Date_SelectionChanged", ex.Message);
             }
         }

@@ -362,6 +362,7 @@ namespace Designer
             catch (Exception mye)
             {
                 Cursor = null;
+                CanvasPage.Opacity = 1;
                 AddError("Date_SelectionChanged", mye.Message);
             }
         }
