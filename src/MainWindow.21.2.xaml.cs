@@ -325,7 +325,7 @@ namespace Designer
                             // Each remote path such as "/folder/a/b.xml" is appended to the
                             // download root with backslashes. The root text must therefore not end
                             // with a separator, or the path gets a doubled one.
-                            session.GetFiles(fileInfo.FullName, strDownloadPath + fileInfo.FullName.Replace("/", "\\"));
+                            session.GetFiles(fileInfo.FullName, strDownloadPath + fileInfo.FullName.Replace("/", "\\")).Check();
                         }
 
                         session.Close();

@@ -724,7 +724,7 @@ namespace Designer
                             // Mirrors the remote tree under IS_Speicherort.Text by appending the
                             // remote full path with '/' turned into '\'. The remote path starts
                             // with '/', so the target text should not end with a separator.
-                            session.GetFiles(fi.FullName, strTargetPath + fi.FullName.Replace("/", "\\"));
+                            session.GetFiles(fi.FullName, strTargetPath + fi.FullName.Replace("/", "\\")).Check();
                         }
 
                         session.Close();

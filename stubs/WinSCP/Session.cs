@@ -36,6 +36,18 @@ namespace WinSCP
         public bool IsDirectory { get; internal set; }
     }
 
+    // A transfer failure is kept here and thrown by Check, not by GetFiles.
+    public class TransferOperationResult
+    {
+        internal Exception Failure { get; set; }
+
+        public void Check()
+        {
+            if (Failure != null)
+                throw Failure;
+        }
+    }
+
     public class Session : IDisposable
     {
         private SessionOptions m_Options;
@@ -70,16 +82,25 @@ namespace WinSCP
             }
         }
 
-        public void GetFiles(string remotePath, string localPath)
+        public TransferOperationResult GetFiles(string remotePath, string localPath)
         {
-            string strFolder = Path.GetDirectoryName(localPath);
-            if (!string.IsNullOrEmpty(strFolder))
-                Directory.CreateDirectory(strFolder);
+            TransferOperationResult result = new TransferOperationResult();
+            try
+            {
+                string strFolder = Path.GetDirectoryName(localPath);
+                if (!string.IsNullOrEmpty(strFolder))
+                    Directory.CreateDirectory(strFolder);
 
-            using (WebResponse response = Request(remotePath, WebRequestMethods.Ftp.DownloadFile).GetResponse())
-            using (Stream source = response.GetResponseStream())
-            using (FileStream target = File.Create(localPath))
-                source.CopyTo(target);
+                using (WebResponse response = Request(remotePath, WebRequestMethods.Ftp.DownloadFile).GetResponse())
+                using (Stream source = response.GetResponseStream())
+                using (FileStream target = File.Create(localPath))
+                    source.CopyTo(target);
+            }
+            catch (Exception ex) when (ex is WebException || ex is IOException)
+            {
+                result.Failure = ex;
+            }
+            return result;
         }
 
         public void Close()
