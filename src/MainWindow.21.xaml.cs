@@ -636,6 +636,10 @@ namespace Designer
                 this.Cursor = null;
                 this.IsHitTestVisible = true;
                 m_DateControl.m_bUploadRunning = false;
+                m_bUploadRunning = false;
+                EndBusyInfo();
+                CanvasBinding.Visibility = Visibility.Visible;
+                MakeSmartGuidesVisible(true);
                 AddError("ButtonSaveAsImagesYear_Click", Ex.Message);
             }
         }

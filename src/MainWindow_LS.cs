@@ -535,6 +535,9 @@ namespace Designer
 				this.Cursor = null;
 				this.IsHitTestVisible = true;
 				m_DateControl.m_bUploadRunning = false;
+				EndBusyInfo();
+				CanvasBinding.Visibility = Visibility.Visible;
+				MakeSmartGuidesVisible(true);
 				AddError("ButtonSaveAsImagesYear_Click", exception.Message);
 			}
 		}
