@@ -212,6 +212,8 @@ namespace Designer
                 bVisible = false;
                 foreach (MyImageControl img in ArrayStamps)
                 {
+                    if (img == null)
+                        break;
                     if (img.Visibility.Equals(System.Windows.Visibility.Visible))
                     {
                         bVisible = true;
@@ -254,6 +256,8 @@ namespace Designer
                 bVisible = false;
                 foreach (MyClipArtControl img in ArrayClipArts)
                 {
+                    if (img == null)
+                        break;
                     if (img.Visibility.Equals(System.Windows.Visibility.Visible))
                     {
                         bVisible = true;

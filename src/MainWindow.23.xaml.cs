@@ -234,6 +234,10 @@ namespace Designer
                 bVisible = false;
                 foreach (MyImageControl pEle in ArrayStamps)
                 {
+                    if (pEle == null)
+                    {
+                        break;
+                    }
                     if (pEle.Visibility.Equals(System.Windows.Visibility.Visible))
                     {
                         bVisible = true;
@@ -281,6 +285,10 @@ namespace Designer
                 bVisible = false;
                 foreach (MyClipArtControl pEle in ArrayClipArts)
                 {
+                    if (pEle == null)
+                    {
+                        break;
+                    }
                     if (pEle.Visibility.Equals(System.Windows.Visibility.Visible))
                     {
                         bVisible = true;
