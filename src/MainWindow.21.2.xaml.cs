@@ -339,8 +339,8 @@ namespace Designer
                         Xceed.Wpf.Toolkit.MessageBox.Show(Application.Current.MainWindow, "Vorlagen heruntergeladen", "Vorlagen", MessageBoxButton.OK, MessageBoxImage.Information);
                     }
 
-                    // The info and button visibility is restored on both branches, but not when an
-                    // exception is thrown. In that case the button stays hidden.
+                    // The info and button visibility is restored on both branches, and by the
+                    // catch below when an exception is thrown.
                     InfoDownloadTemplates01.Visibility = System.Windows.Visibility.Visible;
                     InfoDownloadTemplates02.Visibility = System.Windows.Visibility.Hidden;
                     ButtonDownloadTemplates.Visibility = System.Windows.Visibility.Visible;
@@ -350,6 +350,10 @@ namespace Designer
             catch (Exception ex)
             {
                 AddError("ButtonDownloadTemplates_Click", ex.Message);
+                this.Cursor = null;
+                InfoDownloadTemplates01.Visibility = System.Windows.Visibility.Visible;
+                InfoDownloadTemplates02.Visibility = System.Windows.Visibility.Hidden;
+                ButtonDownloadTemplates.Visibility = System.Windows.Visibility.Visible;
             }
         }
 

@@ -747,6 +747,10 @@ namespace Designer
             catch (Exception ex)
             {
                 AddError("ButtonDownloadTemplates_Click", ex.Message);
+                this.Cursor = null;
+                this.InfoDownloadTemplates01.Visibility = Visibility.Visible;
+                InfoDownloadTemplates02.Visibility = Visibility.Hidden;
+                ButtonDownloadTemplates.Visibility = Visibility.Visible;
             }
         }
         
