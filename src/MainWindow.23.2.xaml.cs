@@ -758,15 +758,18 @@ namespace Designer
                                                             m_Text.SetMirrorPosX(Convert.ToDouble(reader.Value));
 															break;
 														case "MirrorStrength":
-															// The stored strength is only clamped to 100 when
-															// the file value is above 100. The value from the
-															// file is otherwise not assigned here, so below 100
-															// the control keeps its current strength. The
-															// comparison replaces ',' with '.' before parsing,
-															// so it uses the current culture on that form.
+															// The stored strength is clamped to 100 when the
+															// file value is above 100 and is otherwise taken
+															// from the file. The value has ',' replaced with
+															// '.' before parsing, so it uses the current
+															// culture on that form.
 															if (Convert.ToDouble(reader.Value.Replace(",", ".")) > 100)
 															{
 																m_Text.m_dMirrorStrength = 100;
+															}
+															else
+															{
+																m_Text.m_dMirrorStrength = Convert.ToDouble(reader.Value.Replace(",", "."));
 															}
 															m_Text.SetMirrorStrength(m_Text.m_dMirrorStrength);
 															break;
@@ -997,6 +1000,10 @@ namespace Designer
 															if (Convert.ToDouble(reader.Value.Replace(",", ".")) > 100)
 															{
 																m_Image.m_dMirrorStrength = 100;
+															}
+															else
+															{
+																m_Image.m_dMirrorStrength = Convert.ToDouble(reader.Value.Replace(",", "."));
 															}
 															m_Image.SetMirrorStrength(m_Image.m_dMirrorStrength);
 															break;
