@@ -855,6 +855,10 @@ namespace Designer
                                                         {
                                                             myText.m_dMirrorStrength = 100;
                                                         }
+                                                        else
+                                                        {
+                                                            myText.m_dMirrorStrength = Convert.ToDouble(reader.Value.Replace(",", "."));
+                                                        }
                                                         myText.SetMirrorStrength(myText.m_dMirrorStrength);
                                                         break;
 
@@ -1165,6 +1169,10 @@ namespace Designer
                                                         if (Convert.ToDouble(reader.Value.Replace(",", ".")) > 100)
                                                         {
                                                             myImage.m_dMirrorStrength = 100;
+                                                        }
+                                                        else
+                                                        {
+                                                            myImage.m_dMirrorStrength = Convert.ToDouble(reader.Value.Replace(",", "."));
                                                         }
                                                         myImage.SetMirrorStrength(myImage.m_dMirrorStrength);
                                                         break;
