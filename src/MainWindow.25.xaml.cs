@@ -951,7 +951,7 @@ namespace Designer
                                                             imageComp.SetMirrorDistance(Convert.ToDouble(reader.Value.Replace(",", ".")));
                                                             break;
                                                         case "MirrorStrength":
-                                                            if (Convert.ToDouble(reader.Value.Replace(",", ".")) > 100) { imageComp.m_dMirrorStrength = 100; }
+                                                            if (Convert.ToDouble(reader.Value.Replace(",", ".")) > 100) { imageComp.m_dMirrorStrength = 100; } else { imageComp.m_dMirrorStrength = Convert.ToDouble(reader.Value.Replace(",", ".")); }
                                                             imageComp.SetMirrorStrength(imageComp.m_dMirrorStrength);
                                                             break;
                                                         case "MirrorGradientStop01":
@@ -1367,7 +1367,7 @@ namespace Designer
                                                             textComp.SetMirrorPosX(Convert.ToDouble(reader.Value.Replace(",", ".")));
                                                             break;
                                                         case "MirrorStrength":
-                                                            if (Convert.ToDouble(reader.Value.Replace(",", ".")) > 100) { textComp.m_dMirrorStrength = 100; }
+                                                            if (Convert.ToDouble(reader.Value.Replace(",", ".")) > 100) { textComp.m_dMirrorStrength = 100; } else { textComp.m_dMirrorStrength = Convert.ToDouble(reader.Value.Replace(",", ".")); }
                                                             textComp.SetMirrorStrength(textComp.m_dMirrorStrength);
                                                             break;
                                                         case "MirrorGradientStop01":
