@@ -199,7 +199,7 @@ namespace Designer
                         }
 
                         if (m_nProductType.Equals(0) || m_nProductType.Equals(1) ||
-                            m_nProductType.Equals(3) || m_nProductType.Equals(41))
+                            m_nProductType.Equals(3) || m_nProductType.Equals(4))
                         {
                             // Checks the years 2014 to 2039 for a month-0 page in the template and
                             // loads only the first one found. The current page is saved before
