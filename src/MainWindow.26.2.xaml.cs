@@ -533,7 +533,6 @@ namespace Designer
                         }
 
                         // For .xml templates the file itself becomes the project's settings file.
-                        // CopyFile throws if the target already exists.
                         string strFile = m_strProjectName + "/CalendarSettings.xml";
                         using (IsolatedStorageFile _ISF = IsolatedStorageFile.GetUserStoreForApplication())
                         {
@@ -542,7 +541,7 @@ namespace Designer
                                 _ISF.CreateDirectory(m_strProjectName);
                             }
 
-                            _ISF.CopyFile(m_strSelectedTemplate, strFile);
+                            _ISF.CopyFile(m_strSelectedTemplate, strFile, true);
                         }
                     }
 
@@ -555,10 +554,8 @@ namespace Designer
                             {
                                 _ISF.CreateDirectory(m_strProjectName);
                             }
-                            // The unpacked settings are copied into the project folder; if the
-                            // project already has a settings file, CopyFile throws and the images
-                            // below are not copied.
-                            _ISF.CopyFile(strFolder + "/CalendarSettings.xml", strFile1);
+                            // The unpacked settings are copied into the project folder.
+                            _ISF.CopyFile(strFolder + "/CalendarSettings.xml", strFile1, true);
 
                             string strDir1 = strFolder + "/images";
                             if (_ISF.DirectoryExists(strDir1) == true)
@@ -683,7 +680,7 @@ namespace Designer
                                     _ISF.CreateDirectory(m_strProjectName);
                                 }
 
-                                _ISF.CopyFile(m_strSelectedTemplate, strFile);
+                                _ISF.CopyFile(m_strSelectedTemplate, strFile, true);
                             }
                         }
 
@@ -696,7 +693,7 @@ namespace Designer
                                 {
                                     _ISF.CreateDirectory(m_strProjectName);
                                 }
-                                _ISF.CopyFile(strFolder + "/CalendarSettings.xml", strFile1);
+                                _ISF.CopyFile(strFolder + "/CalendarSettings.xml", strFile1, true);
                                 
                                 string strDir1 = strFolder + "/images";
                                 if (_ISF.DirectoryExists(strDir1) == true)
@@ -806,9 +803,7 @@ namespace Designer
                     {
                         _ISF.CreateDirectory(m_strProjectName);
                     }
-                    // CopyFile throws if the project already has a settings file, and then the
-                    // settings are not loaded.
-                    _ISF.CopyFile(strFileSource, strFileTarget);
+                    _ISF.CopyFile(strFileSource, strFileTarget, true);
                 }
 
                 UpdatePriceOverview();

@@ -449,7 +449,7 @@ namespace Designer
                                 isoStore.CreateDirectory(m_strProjectName);
                             // For an .xml template, the template file itself becomes the project's
                             // CalendarSettings.xml.
-                            isoStore.CopyFile(m_strSelectedTemplate, strSettingsFile);
+                            isoStore.CopyFile(m_strSelectedTemplate, strSettingsFile, true);
                         }
                     }
 
@@ -462,7 +462,7 @@ namespace Designer
                                 isoStore.CreateDirectory(m_strProjectName);
                             // For a .dwv, the unpacked temp settings become the project's
                             // CalendarSettings.xml.
-                            isoStore.CopyFile(strTempFolder + "/CalendarSettings.xml", strSettingsFile);
+                            isoStore.CopyFile(strTempFolder + "/CalendarSettings.xml", strSettingsFile, true);
 
                             string strTempImages = strTempFolder + "/images";
                             if (isoStore.DirectoryExists(strTempImages))
@@ -565,7 +565,7 @@ namespace Designer
                         {
                             if (!isoStore.DirectoryExists(m_strProjectName))
                                 isoStore.CreateDirectory(m_strProjectName);
-                            isoStore.CopyFile(m_strSelectedTemplate, strSettingsFile);
+                            isoStore.CopyFile(m_strSelectedTemplate, strSettingsFile, true);
                         }
                     }
 
@@ -576,7 +576,7 @@ namespace Designer
                             string strSettingsFile = m_strProjectName + "/CalendarSettings.xml";
                             if (!isoStore.DirectoryExists(m_strProjectName))
                                 isoStore.CreateDirectory(m_strProjectName);
-                            isoStore.CopyFile(strTempFolder + "/CalendarSettings.xml", strSettingsFile);
+                            isoStore.CopyFile(strTempFolder + "/CalendarSettings.xml", strSettingsFile, true);
 
                             string strTempImages = strTempFolder + "/images";
                             if (isoStore.DirectoryExists(strTempImages))
@@ -664,7 +664,7 @@ namespace Designer
                         isoStore.CreateDirectory(m_strProjectName);
                     // The source is read from isolated storage under "templates/", not from the
                     // file system.
-                    isoStore.CopyFile(strSource, strSettingsFile);
+                    isoStore.CopyFile(strSource, strSettingsFile, true);
                 }
 
                 UpdatePriceOverview();
