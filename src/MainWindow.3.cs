@@ -576,6 +576,10 @@ public partial class MainWindow
                                     if (!bWriteFile)
                                     {
                                         writerResult.WriteStartElement(readerSource.Name);
+                                        if (readerSource.IsEmptyElement)
+                                        {
+                                            writerResult.WriteEndElement();
+                                        }
                                     }
                                     else
                                     {
@@ -589,6 +593,10 @@ public partial class MainWindow
                                         {
                                             // element may not be written if we are already in sub-element (f.e. <text><width>100</width></text>)
                                             writerResult.WriteStartElement(readerSource.Name);
+                                            if (readerSource.IsEmptyElement)
+                                            {
+                                                writerResult.WriteEndElement();
+                                            }
                                         }
 
                                         #endregion simple: write all elements
@@ -616,7 +624,6 @@ public partial class MainWindow
                                                         if (test[2].Equals("0"))
                                                         {
                                                             // es gibt eine Seite 1
-                                                            writerResult.WriteStartElement(readerSource.Name);
                                                             // Aber erste Seite überspringen
                                                             bWriteFile = false;
                                                             // continue skips the section flags, the list
@@ -718,6 +725,12 @@ public partial class MainWindow
                                         #endregion specific main elements that should be overwritten
 
                                         currentElementName = readerSource.Name;
+                                        // An empty child inside an overwritten section has no text
+                                        // node, so it is passed to the Text handler from here.
+                                        if (readerSource.IsEmptyElement && (bIsInsideBG | bIsInsideDays | bIsInsideText | bIsInsideImage | bIsInsideMonthThumb | bIsInsideLine | bIsInsideRectangle))
+                                        {
+                                            goto case XmlNodeType.Text;
+                                        }
                                     }
                                     break;
                                 case XmlNodeType.Text:
@@ -733,10 +746,9 @@ public partial class MainWindow
                                         // Inside an overwritten section the child's start tag was
                                         // suppressed, so each case writes the whole element with
                                         // the current value. A child stored empty, such as
-                                        // <BackgroundPatternImage />, has no text node and never
-                                        // reaches this point, so it is not carried into the
-                                        // result. A child name with no case below is dropped as
-                                        // well.
+                                        // <BackgroundPatternImage />, has no text node and is
+                                        // passed here from the Element handler. A child name with
+                                        // no case below is dropped.
                                         if (bIsInsideBG)
                                         {
                                             // These cases mirror the fresh-file background block
