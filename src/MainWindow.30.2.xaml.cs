@@ -671,6 +671,7 @@ namespace Designer
                 {
                     Xceed.Wpf.Toolkit.MessageBox.Show(Application.Current.MainWindow, "Bei Bestellungen aus der Schweiz ist die Angabe eines anderen Liefer-Landes erforderlich.", "", MessageBoxButton.OK, MessageBoxImage.Asterisk);
                     RadioLief02.IsChecked = true;
+                    UpdateTabAnschrift();
                 }
                 RadioLief01.IsEnabled = false;
             }
