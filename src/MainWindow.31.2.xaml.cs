@@ -560,6 +560,7 @@ namespace Designer
                 }
 
                 m_bOrderDataOK = bResult;
+                CheckOrderData();
 
                 string strPageSize;
                 strPageSize = m_sizePage.Width.ToString() + "x" + m_sizePage.Height.ToString();

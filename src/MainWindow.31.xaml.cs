@@ -30,8 +30,8 @@ namespace Designer
             try
             {
                 // CheckOrderData runs here with the m_bOrderDataOK left by the previous pass,
-                // because the page result is only stored further down. Its message and button
-                // visibility therefore lag one call behind this page check.
+                // and again once the page result is stored further down, so its final message
+                // and button visibility follow this page check.
                 CheckOrderData();
 
                 decimal dPrice = new decimal(12.35);                    // Kalendarblatt: 12,35
@@ -67,6 +67,8 @@ namespace Designer
                 }
 
                 m_bOrderDataOK = bAllOk;
+
+                CheckOrderData();
 
                 // The pixel size is the lookup key, and both orientations map to the same price
                 // entry. A size not listed keeps 12.35 € per page and 3.50 € shipping.
@@ -443,14 +445,14 @@ namespace Designer
                     int nPages1 = nMax - nMonthStart + 1;               // von start bis zum jahreswechsel, also 12.2016 bis 31.12.2016, = 1; == nMax = 12 - nMonthStart = 0 + 1
                     int nPages2 = nMonthEnd;                            // von 01.2017 bis nMonthEnd      12.2016 bis 02.2017 also nMonthEnd = 2
 
-                    // Each full year between start and end adds Maximum pages. With Maximum 12,
+                    // Each full year between start and end adds nMax pages. With nMax 12,
                     // 2016 to 2019 adds 2 × 12 = 24.
-                    int nPages3 = (nYearEnd - 1 - nYearStart) * Convert.ToInt32(RadioOrderMonthStart.Maximum);
+                    int nPages3 = (nYearEnd - 1 - nYearStart) * nMax;
 
                     nNumberPages = nPages1 + nPages2 + nPages3;
 
                     // 1. Jahr: nMonthStart bis nMax
-                    for (int i = nMonthStart; i <= Convert.ToInt32(RadioOrderMonthStart.Maximum); i++)
+                    for (int i = nMonthStart; i <= nMax; i++)
                     {
                         if (!IsPageInXML(nYearStart, i))
                         {
