@@ -140,12 +140,12 @@ namespace Designer
                     {
                         int nYearStartCount = nMaxMonth - nMonthStart + 1;
                         int nYearEndCount = nMonthEnd;
-                        // Each full year between start and end adds the spinner maximum as its
-                        // page count. With start year Y and end year Y+3, the two years Y+1 and
-                        // Y+2 add 2 × Maximum pages.
-                        int nYearsInBetween = (nYearEnd - 1 - nYearStart) * System.Convert.ToInt32(RadioOrderMonthStart.Maximum);
+                        // Each full year between start and end adds the pages per year (nMaxMonth)
+                        // as its page count. With start year Y and end year Y+3, the two years Y+1 and
+                        // Y+2 add 2 × nMaxMonth pages.
+                        int nYearsInBetween = (nYearEnd - 1 - nYearStart) * nMaxMonth;
                         nPagesOverLong = nYearStartCount + nYearEndCount + nYearsInBetween;
-                        for (int nIndex = nMonthStart; nIndex <= System.Convert.ToInt32(RadioOrderMonthStart.Maximum); nIndex++)
+                        for (int nIndex = nMonthStart; nIndex <= nMaxMonth; nIndex++)
                         {
                             if (!IsPageInXML(nYearStart, nIndex))
                             {
