@@ -479,6 +479,7 @@ namespace Designer
                         AddLog("FEHLER [SendOrder] FTP status: " + OrdnerHochladenResponse.StatusCode.ToString() + " " + OrdnerErstellenFtpStatus);
                         Xceed.Wpf.Toolkit.MessageBox.Show(Application.Current.MainWindow,
                             "Das Verzeichnis auf dem Server konnte nicht erstellt werden:\n" + OrdnerHochladenResponse.StatusCode.ToString() + " " + OrdnerErstellenFtpStatus, "Fehler bei Datenübertragung", MessageBoxButton.OK, MessageBoxImage.Error);
+                        UploadEnd(false);
                         return;
                     }
                     OrdnerHochladenResponse.Close();
@@ -513,6 +514,7 @@ namespace Designer
                         AddLog("FEHLER.. [SendOrder] FTP status: " + FtpResponse.StatusCode.ToString() + " " + OrderReadFtpStatus);
                         Xceed.Wpf.Toolkit.MessageBox.Show(Application.Current.MainWindow,
                             "Auftragsdatei konnte nicht übertragen werden:\n" + FtpResponse.StatusCode.ToString() + " " + OrderReadFtpStatus, "Fehler bei Datenübertragung", MessageBoxButton.OK, MessageBoxImage.Error);
+                        UploadEnd(false);
                         return;
                     }
                     FtpResponse.Close();
