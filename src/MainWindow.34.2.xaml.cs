@@ -334,6 +334,11 @@ namespace Designer
                 catch (Exception e)
                 {
                     AddUploadInfoListBox("Fehler: " + e.Message, 2);
+                    AddUploadInfoListBox("Starte erneute Übertragung von " + m_strFile4Upload + "...", 1);
+                    System.Threading.Thread.Sleep(2000);
+                    // einen neuen Versuch starten
+                    LoadPage4Upload();
+                    return;
                 }
 
                 if (m_nPage4Upload == m_nLastPage4Upload && m_nPageYear4Upload == m_nLastYear4Upload)
