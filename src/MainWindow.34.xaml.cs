@@ -420,6 +420,7 @@ namespace Designer
             {
                 foreach (MyTextControl uce in ArrayTexts)
                 {
+                    if (null == uce) break;
                     if (uce.m_bHasFocus)
                     {
                         // The colour is stored on the control first, because SetTextColor takes no
@@ -436,6 +437,7 @@ namespace Designer
             {
                 foreach (MyTextControl uce in ArrayTexts)
                 {
+                    if (null == uce) break;
                     if (uce.m_bHasFocus)
                     {
                         uce.m_Font_Color2 = theColor.TheColor;
@@ -530,6 +532,7 @@ namespace Designer
             {
                 foreach (MyTextControl uce in ArrayTexts)
                 {
+                    if (null == uce) break;
                     if (uce.m_bHasFocus)
                     {
                         uce.SetBGColor(theColor.TheColor);
@@ -542,6 +545,7 @@ namespace Designer
             {
                 foreach (MyTextControl uce in ArrayTexts)
                 {
+                    if (null == uce) break;
                     if (uce.m_bHasFocus)
                     {
                         uce.SetBorderColor(theColor.TheColor);
@@ -555,6 +559,7 @@ namespace Designer
             {
                 foreach (MyTextControl uce in ArrayTexts)
                 {
+                    if (null == uce) break;
                     if (uce.m_bHasFocus)
                     {
                         uce.SetShadowColor(theColor.TheColor);
