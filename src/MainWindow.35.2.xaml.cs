@@ -92,7 +92,7 @@ namespace Designer
                                 var image = new BitmapImage();
 
                                 image.BeginInit();
-                                image.CacheOption = BitmapCacheOption.None;
+                                image.CacheOption = BitmapCacheOption.OnLoad;
                                 image.StreamSource = stream;
                                 image.EndInit();
 
@@ -143,10 +143,10 @@ namespace Designer
                     return;
                 }
 
-                // RenderTargetBitmap takes its size from the Viewbox's ActualWidth and
+                // RenderTargetBitmap takes its size from the WrapPanel's ActualWidth and
                 // ActualHeight, which are only non-zero after the Viewbox has been made visible
                 // and laid out above. The WrapPanel is rendered at that size.
-                var bitmap = new RenderTargetBitmap(Convert.ToInt32(Viewbox_OverviewImageLarge.ActualWidth), Convert.ToInt32(Viewbox_OverviewImageLarge.ActualHeight), 96, 96, PixelFormats.Default);
+                var bitmap = new RenderTargetBitmap(Convert.ToInt32(WrapPanel_OverviewImageLarge.ActualWidth), Convert.ToInt32(WrapPanel_OverviewImageLarge.ActualHeight), 96, 96, PixelFormats.Default);
                 bitmap.Render(WrapPanel_OverviewImageLarge);
                 var encoder = new System.Windows.Media.Imaging.PngBitmapEncoder();
                 encoder.Frames.Add(BitmapFrame.Create(bitmap));
@@ -286,7 +286,7 @@ namespace Designer
                                 var image = new BitmapImage();
 
                                 image.BeginInit();
-                                image.CacheOption = BitmapCacheOption.None;
+                                image.CacheOption = BitmapCacheOption.OnLoad;
                                 image.StreamSource = stream;
                                 image.EndInit();
 
@@ -502,8 +502,9 @@ namespace Designer
                 string strText = e.Data.GetData(DataFormats.Text) as string;
 
                 // The drag data is the page number set in WrapPanel_Overview_PreviewMouseMove.
-                // Non-numeric text makes Convert throw, and this handler has no catch.
-                var iSrc = Convert.ToInt32(strText);
+                // Non-numeric text, such as text dragged from another application, is ignored.
+                int iSrc;
+                if (!int.TryParse(strText, out iSrc)) return;
                 var iDst = t.m_nDestPage;
 
                 var bCollage = false;
@@ -561,6 +562,7 @@ namespace Designer
 
                     GetPageCollage(ComboPage.SelectedIndex + 1);
 
+                    TabEditor.IsEnabled = true;
                     TabEditor.IsSelected = true;
 
                     ScrollViewerTabOverview.Opacity = 1;
