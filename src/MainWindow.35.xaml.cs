@@ -83,7 +83,7 @@ namespace Designer
                             {
                                 BitmapImage anImage = new BitmapImage();
                                 anImage.BeginInit();
-                                anImage.CacheOption = BitmapCacheOption.None;
+                                anImage.CacheOption = BitmapCacheOption.OnLoad;
                                 anImage.StreamSource = LoadClass;
                                 anImage.EndInit();
                                 int nWidth = anImage.PixelWidth;
@@ -138,10 +138,10 @@ namespace Designer
                 }
 
                 ////// create PNG image
-                RenderTargetBitmap renderTarget = new RenderTargetBitmap(Convert.ToInt32(Viewbox_OverviewImageLarge.ActualWidth),
-                                                                        Convert.ToInt32(Viewbox_OverviewImageLarge.ActualHeight),
+                RenderTargetBitmap renderTarget = new RenderTargetBitmap(Convert.ToInt32(WrapPanel_OverviewImageLarge.ActualWidth),
+                                                                        Convert.ToInt32(WrapPanel_OverviewImageLarge.ActualHeight),
                                                                         96, 96, PixelFormats.Default);
-                // The size comes from the viewbox, but the wrap panel is what gets rendered, at 96
+                // The size comes from the wrap panel, which is what gets rendered, at 96
                 // dpi, one pixel per device-independent unit.
                 renderTarget.Render(WrapPanel_OverviewImageLarge);
 
@@ -301,7 +301,7 @@ namespace Designer
                             {
                                 BitmapImage anImage = new BitmapImage();
                                 anImage.BeginInit();
-                                anImage.CacheOption = BitmapCacheOption.None;
+                                anImage.CacheOption = BitmapCacheOption.OnLoad;
                                 anImage.StreamSource = LoadClass;
                                 anImage.EndInit();
 
@@ -467,10 +467,10 @@ namespace Designer
                     string month = nMonth.ToString();
                     if (nMonth < 10)
                         month = "0" + month;
-                    // The thumb name uses m_nYear and a two-digit month, e.g. "2020_03.jpg", while
-                    // the settings tag and the image mask use the thumb's own year and the
+                    // The thumb name uses the thumb's own year and a two-digit month, e.g.
+                    // "2020_03.jpg", while the settings tag and the image mask use the
                     // unpadded month.
-                    string strFilename = m_nYear.ToString() + "_" + month + ".jpg";
+                    string strFilename = nYear.ToString() + "_" + month + ".jpg";
 
                     ////// delete thumb from thumbs dir
                     if (storage.FileExists(m_strProjectName + "/thumbs/" + strFilename))
@@ -525,7 +525,8 @@ namespace Designer
             {
                 string strText = (e.Data.GetData(DataFormats.Text) as string);
 
-                int nOrgPos = Convert.ToInt32(strText);
+                int nOrgPos;
+                if (!int.TryParse(strText, out nOrgPos)) { return; }
                 int nDestPos = currentThumb.m_nDestPage;
 
                 // target position is different from source postion?
@@ -582,6 +583,7 @@ namespace Designer
                     m_bHandleDateSelection = true;
                     // ComboPage is zero-based while collage pages start at 1.
                     GetPageCollage(ComboPage.SelectedIndex + 1);
+                    TabEditor.IsEnabled = true;
                     TabEditor.IsSelected = true;
                     ScrollViewerTabOverview.Opacity = 1.0;
                     return;
@@ -629,7 +631,7 @@ namespace Designer
                     string nNumber = thumb.m_nMonth.ToString();
 
                     // The page number travels as text; theDropTarget_Drop parses it back with
-                    // Convert.ToInt32.
+                    // int.TryParse.
                     DataObject data = new DataObject(DataFormats.Text, nNumber);
                     DragDrop.DoDragDrop(thumb, data, DragDropEffects.Move);
                 }
