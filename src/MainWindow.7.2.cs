@@ -391,6 +391,10 @@ namespace Designer
                 // to the first focused text.
                 foreach (MyTextControl myTextControl in ArrayTexts)
                 {
+                    if (myTextControl == null)
+                    {
+                        break;
+                    }
                     if (myTextControl.m_bHasFocus)
                     {
                         myTextControl.m_Font_Color = theColor.TheColor;
@@ -404,6 +408,10 @@ namespace Designer
             {
                 foreach (MyTextControl myTextControl in ArrayTexts)
                 {
+                    if (myTextControl == null)
+                    {
+                        break;
+                    }
                     if (myTextControl.m_bHasFocus)
                     {
                         myTextControl.m_Font_Color2 = theColor.TheColor;
@@ -496,6 +504,10 @@ namespace Designer
             {
                 foreach (MyTextControl myTextControl in ArrayTexts)
                 {
+                    if (myTextControl == null)
+                    {
+                        break;
+                    }
                     if (myTextControl.m_bHasFocus)
                     {
                         myTextControl.SetBGColor(theColor.TheColor);
@@ -508,6 +520,10 @@ namespace Designer
             {
                 foreach (MyTextControl myTextControl in ArrayTexts)
                 {
+                    if (myTextControl == null)
+                    {
+                        break;
+                    }
                     if (myTextControl.m_bHasFocus)
                     {
                         myTextControl.SetBorderColor(theColor.TheColor);
@@ -520,6 +536,10 @@ namespace Designer
             {
                 foreach (MyTextControl myTextControl in ArrayTexts)
                 {
+                    if (myTextControl == null)
+                    {
+                        break;
+                    }
                     if (myTextControl.m_bHasFocus)
                     {
                         myTextControl.SetShadowColor(theColor.TheColor);
