@@ -436,6 +436,7 @@ namespace Designer
 						if (frame.PixelWidth < 2 || frame.PixelHeight < 2)
 						{
 							MessageBox.Show("Bild kann nicht geöffnet werden.", "Fehler beim Laden", MessageBoxButton.OK, MessageBoxImage.Hand);
+							m_bUpdateControls = true;
 							return;
 						}
 					}
@@ -443,6 +444,7 @@ namespace Designer
 				catch (Exception ex)
 				{
 					MessageBox.Show("Bild kann nicht geöffnet werden. Fehlermeldung vom System:\n" + ex.Message, "", MessageBoxButton.OK, MessageBoxImage.Hand);
+					m_bUpdateControls = true;
 					return;
 				}
 
