@@ -489,8 +489,33 @@ namespace Designer
                         "",
                         MessageBoxButton.OK,
                         MessageBoxImage.Error);
-                    // This early return leaves the cursor on Wait, with guides and hit testing
-                    // still off.
+                    // The cursor, guides, binding, corner radius and hit testing are restored
+                    // before this early return.
+                    this.Cursor = null;
+                    CanvasBinding.Visibility = Visibility.Visible;
+                    MakeSmartGuidesVisible(true);
+                    m_RectangleBG.RadiusX = m_RectangleBG.RadiusY = m_nProductType == 11 ? 30 : 0;
+                    foreach (object item in ArrayImages)
+                    {
+                        ((MyImageControl)item).IsHitTestVisible = true;
+                    }
+                    foreach (object item in ArrayStamps)
+                    {
+                        ((MyImageControl)item).IsHitTestVisible = true;
+                    }
+                    foreach (object item in ArrayClipArts)
+                    {
+                        ((MyClipArtControl)item).IsHitTestVisible = true;
+                    }
+                    foreach (object item in ArrayTexts)
+                    {
+                        ((MyTextControl)item).IsHitTestVisible = true;
+                    }
+                    foreach (object item in ArrayMonthThumbs)
+                    {
+                        ((MyMonthThumbControl)item).IsHitTestVisible = true;
+                    }
+                    m_DateControl.IsHitTestVisible = true;
                     return;
                 }
 
