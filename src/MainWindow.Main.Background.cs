@@ -433,6 +433,7 @@ namespace Designer
                         // Only the width is set, so the height follows the image's aspect ratio;
                         // images already within the limit are decoded at full size.
                         if (nWidth > nResizeMax) bim.DecodePixelWidth = nResizeMax;
+                        bim.CacheOption = BitmapCacheOption.OnLoad;
                         bim.StreamSource = imageStreamSource;
                         bim.EndInit();
 
