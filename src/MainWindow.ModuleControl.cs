@@ -400,10 +400,10 @@ namespace Designer
             
             foreach (MyTextControl myTextControl in ArrayTexts)
             {
-                // m_strPublicHolidaysStaat still holds the state stored before this change.
-                // SetPublicHolidays below updates it only while the checkbox is on. Matching
-                // holiday text fields are hidden and reset to the placeholder text.
-                if (myTextControl.Visibility.Equals(Visibility.Visible) && myTextControl.m_bIsFreeDaysTextField && !m_DateControl.m_strPublicHolidaysStaat.Equals("Deutschland"))
+                // m_strPublicHolidaysStaat still holds the state stored before this change, so the
+                // new state is read from the combo. Holiday text fields are hidden and reset to the
+                // placeholder text unless the new state is Germany.
+                if (myTextControl.Visibility.Equals(Visibility.Visible) && myTextControl.m_bIsFreeDaysTextField && !ComboFeiertageStaat.SelectedItem.ToString().Equals("Deutschland"))
                 {
                     myTextControl.Visibility = Visibility.Collapsed;
                     myTextControl.SetText("Hier Text einfügen");
@@ -465,7 +465,9 @@ namespace Designer
             try
             {
                 // The country is taken from the combo before the lookup, so a caller that has just
-                // changed the Land gets the new list before SetPublicHolidays runs.
+                // changed the Land gets the new list before SetPublicHolidays runs. Only German
+                // holidays are listed, so any other state gives an empty list.
+                if (!m_DateControl.m_strPublicHolidaysStaat.Equals("Deutschland")) return strHolidays;
                 m_DateControl.m_strPublicHolidaysCountry = ComboFeiertageLaender.SelectedItem.ToString();
                 string strDay = "";
                 string strMonth = "";
