@@ -441,8 +441,7 @@ namespace Designer
             ButtonRedo.IsEnabled = false;
 
 
-            // Redo reads the next snapshot directly instead of copying it over the live file
-            // first. The live file is rewritten from the loaded state further below.
+            // As in Undo, the next snapshot is copied over the live file before it is loaded.
             int nStep = m_nUndoStep + 1;
             string strStep = "";
             if (nStep < 10)
@@ -483,6 +482,11 @@ namespace Designer
                         storage.CopyFile(strImageDirPattern + strFileName, strNewImageSource);
 
                     }
+                }
+                string strSrc = m_strProjectName + strStep;
+                if (storage.FileExists(strSrc))
+                {
+                    storage.CopyFile(strSrc, m_strProjectName + "/CalendarSettings.xml", true);
                 }
             }
 

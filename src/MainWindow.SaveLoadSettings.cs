@@ -416,6 +416,11 @@ namespace Designer
                         storage.CopyFile(undoFolderImages + strImageFileName, fullPath);
                     }
                 }
+                string fullPathSettings = m_strProjectName + strStep;
+                if (storage.FileExists(fullPathSettings))
+                {
+                    storage.CopyFile(fullPathSettings, m_strProjectName + "/CalendarSettings.xml", true);
+                }
             }
             m_nUndoStep++;
             m_DateControl.m_bSchoolHolidays = false;
@@ -440,8 +445,8 @@ namespace Designer
             {
                 ComboMonth.SelectedIndex = m_nMonth;
             }
-            // Redo does not copy the snapshot over CalendarSettings.xml. Instead, the loaded state
-            // is saved as a normal save, which also refreshes that page's thumbnail.
+            // As in Undo, the snapshot has been copied over CalendarSettings.xml. The loaded state
+            // is then saved as a normal save, which also refreshes that page's thumbnail.
             SaveSettings2XML(m_strProjectName);
             m_bHandleDateSelection = true;
             PanelEditorSelectColors.Visibility = System.Windows.Visibility.Collapsed;
