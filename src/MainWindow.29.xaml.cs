@@ -259,7 +259,7 @@ namespace Designer
 				this.TextPriceProductsType.Text = "Fotocollage";
 				this.GridOrderData.RowDefinitions[3].Height = new GridLength(30.0);
 				strBindungUse = (this.ComboBindungUse.SelectedItem as ComboBoxItem).Content.ToString();
-				this.TextBindungFarbe.Visibility = (this.ComboBindungFarbe.Visibility = (strBindungUse.Equals("keine") ? Visibility.Collapsed : Visibility.Collapsed));
+				this.TextBindungFarbe.Visibility = (this.ComboBindungFarbe.Visibility = (strBindungUse.Equals("keine") ? Visibility.Collapsed : Visibility.Visible));
 				this.RadioWandkalender.Visibility = (this.RadioTischkalender.Visibility = (this.CheckFolie.Visibility = Visibility.Collapsed));
 				this.ComboBindungUse_Left.Visibility = Visibility.Visible;
 				bool bAllowPapierArtLustersAndPearls = true;

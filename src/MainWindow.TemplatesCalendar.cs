@@ -29,7 +29,7 @@ namespace Designer
 
                 //Handle cover
                 string bind = (ComboBindungUse.SelectedItem as ComboBoxItem).Content.ToString();
-                TextBindungFarbe.Visibility = ComboBindungFarbe.Visibility = bind.Equals("keine") ? Visibility.Collapsed : Visibility.Collapsed;
+                TextBindungFarbe.Visibility = ComboBindungFarbe.Visibility = bind.Equals("keine") ? Visibility.Collapsed : Visibility.Visible;
 
                 //Handle calendars parameters
                 RadioWandkalender.Visibility = RadioTischkalender.Visibility = CheckFolie.Visibility = Visibility.Collapsed;
