@@ -608,8 +608,7 @@ namespace Designer
                     if (MyMonthThumb.Visibility.Equals(Visibility.Visible)) nAnzahlMonthThumbs++;
                 }
 
-                // Both date controls are checked for null here, but the expander code below uses
-                // them without a check.
+                // Both date controls are checked for null here and in the expander code below.
                 if (m_DateControl != null)
                 {
                     m_DateControl.UpdateActivation();
@@ -657,9 +656,9 @@ namespace Designer
                     ExpanderText.IsExpanded = bHasfocusText;
 
                     // Tage:
-                    ExpanderDays.IsExpanded = m_DateControl.m_bHasFocus || m_DateControl02.m_bHasFocus;
+                    ExpanderDays.IsExpanded = (m_DateControl != null && m_DateControl.m_bHasFocus) || (m_DateControl02 != null && m_DateControl02.m_bHasFocus);
                     // Only the second date control opens the layout subsection.
-                    if (m_DateControl02.m_bHasFocus) ExpanderDaysLayout.IsExpanded = true;
+                    if (m_DateControl02 != null && m_DateControl02.m_bHasFocus) ExpanderDaysLayout.IsExpanded = true;
 
                     // Kalenderblatt Thumb:
                     ExpanderMonthThumbs.IsExpanded = bHasfocusMonthThumb;
@@ -730,7 +729,7 @@ namespace Designer
                     // The non-short-circuit | is used between the flags, which only yields the
                     // same bool result; text and month grid are left out of this group.
                     if (bHasfocusImage | bHasfocusStamp | bHasfocusClipart | bHasfocusRectangle | bHasfocusLine
-                        || m_DateControl.m_bHasFocus || m_DateControl02.m_bHasFocus)
+                        || (m_DateControl != null && m_DateControl.m_bHasFocus) || (m_DateControl02 != null && m_DateControl02.m_bHasFocus))
                     {
                         PanelEditorSelectColors.Visibility = PanelEditorSelectFont.Visibility = Visibility.Hidden;
                         PanelEditorExpanders.Visibility = Panel_ObjectCopyPaste.Visibility = Visibility.Visible;
@@ -758,7 +757,7 @@ namespace Designer
 
                     // Any focused object shows the z-order and delete buttons.
                     bool bHasFocus = bHasfocusImage | bHasfocusText | bHasfocusStamp | bHasfocusClipart | bHasfocusMonthThumb | bHasfocusRectangle | bHasfocusLine
-                                    || m_DateControl.m_bHasFocus || m_DateControl02.m_bHasFocus;
+                                    || (m_DateControl != null && m_DateControl.m_bHasFocus) || (m_DateControl02 != null && m_DateControl02.m_bHasFocus);
                     ButtonObject2Front.Visibility
                         = ButtonObject2Back.Visibility
                         = ButtonObjectDelete.Visibility

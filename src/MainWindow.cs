@@ -477,8 +477,8 @@ namespace Designer
                     this.ExpanderStamps.IsExpanded = flag7;
                     this.ExpanderCliparts.IsExpanded = flag6;
                     this.ExpanderText.IsExpanded = flag5;
-                    this.ExpanderDays.IsExpanded = (this.m_DateControl.m_bHasFocus || this.m_DateControl02.m_bHasFocus);
-                    if (this.m_DateControl02.m_bHasFocus) {
+                    this.ExpanderDays.IsExpanded = ((this.m_DateControl != null && this.m_DateControl.m_bHasFocus) || (this.m_DateControl02 != null && this.m_DateControl02.m_bHasFocus));
+                    if (this.m_DateControl02 != null && this.m_DateControl02.m_bHasFocus) {
                         this.ExpanderDaysLayout.IsExpanded = true;
                     }
                     this.ExpanderMonthThumbs.IsExpanded = flag8;
@@ -504,7 +504,7 @@ namespace Designer
                     // the colour and font choosers and brings back the sections and the copy and
                     // paste bar. Text and month thumb focus are not in this test. For text, the
                     // next branch decides; for a month thumb, the choosers stay as they are.
-                    if ((flag7 || flag2 || flag6 || flag || flag4 || flag3 || this.m_DateControl.m_bHasFocus || this.m_DateControl02.m_bHasFocus) == true) {
+                    if ((flag7 || flag2 || flag6 || flag || flag4 || flag3 || (this.m_DateControl != null && this.m_DateControl.m_bHasFocus) || (this.m_DateControl02 != null && this.m_DateControl02.m_bHasFocus)) == true) {
                         this.PanelEditorSelectColors.Visibility = (this.PanelEditorSelectFont.Visibility = System.Windows.Visibility.Collapsed);
                         this.PanelEditorExpanders.Visibility = (this.Panel_ObjectCopyPaste.Visibility = System.Windows.Visibility.Visible);
                     }
@@ -522,7 +522,7 @@ namespace Designer
                     }
                     // Bring-to-front, send-to-back and delete need any focused object, month
                     // thumbs included. They stay hidden while a page is loading.
-                    bool flag9 = flag2 || flag5 || flag6 || flag7 || flag4 || flag3 || flag || flag8 || this.m_DateControl.m_bHasFocus || this.m_DateControl02.m_bHasFocus;
+                    bool flag9 = flag2 || flag5 || flag6 || flag7 || flag4 || flag3 || flag || flag8 || (this.m_DateControl != null && this.m_DateControl.m_bHasFocus) || (this.m_DateControl02 != null && this.m_DateControl02.m_bHasFocus);
                     if (this.m_bPageLoading) {
                         flag9 = false;
                     }
