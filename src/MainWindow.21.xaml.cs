@@ -612,7 +612,10 @@ namespace Designer
                     // always set on this path.
                     if (pdf.PageCount > 0)
                     {
-                        pdf.Save(sfdPdf.OpenFile());
+                        using (Stream pdfStream = sfdPdf.OpenFile())
+                        {
+                            pdf.Save(pdfStream);
+                        }
                         MessageBox.Show(Application.Current.MainWindow, "Die Seiten wurden als pdf-Datei gespeichert.", "", MessageBoxButton.OK, MessageBoxImage.Information);
                     }
                     else MessageBox.Show(Application.Current.MainWindow, "Keine Seiten für das gewählte Jahr vorhanden!", "", MessageBoxButton.OK, MessageBoxImage.Error);

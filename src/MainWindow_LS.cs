@@ -510,7 +510,10 @@ namespace Designer
 					// never opened.
 					if (doc.PageCount > 0)
 					{
-						doc.Save(saveFileDialog.OpenFile());
+						using (Stream pdfStream = saveFileDialog.OpenFile())
+						{
+							doc.Save(pdfStream);
+						}
 						MessageBox.Show(Application.Current.MainWindow, "Die Seiten wurden als pdf-Datei gespeichert.", "", MessageBoxButton.OK, MessageBoxImage.Asterisk);
 					}
 					else
