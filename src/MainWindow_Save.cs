@@ -37,7 +37,7 @@ namespace Designer
                     }
 
                     MyTextControl myTextControl;
-                    if (ArrayTexts.GetValue(nIndex) != null)
+                    if (ArrayTexts.GetValue(nIndex) != null && ((MyTextControl)ArrayTexts.GetValue(nIndex)).Visibility.Equals(Visibility.Collapsed))
                     {
                         myTextControl = (MyTextControl)ArrayTexts.GetValue(nIndex);
                         myTextControl.Visibility = Visibility.Visible;
@@ -178,7 +178,7 @@ namespace Designer
                     }
 
                     MyImageControl myImageControl;
-                    if (ArrayImages.GetValue(nIndex) != null)
+                    if (ArrayImages.GetValue(nIndex) != null && ((MyImageControl)ArrayImages.GetValue(nIndex)).Visibility.Equals(Visibility.Collapsed))
                     {
                         myImageControl = (MyImageControl)ArrayImages.GetValue(nIndex);
                         myImageControl.Visibility = Visibility.Visible;
