@@ -478,13 +478,13 @@ namespace Designer
                     }
                     else
                     {
-                        // This return leaves the controls disabled and the upload flags set,
-                        // because UploadEnd is not called here.
+                        // UploadEnd restores the controls and the upload flags before returning.
                         this.Cursor                 = Cursors.Arrow;
                         AddUploadInfoListBox("FTP status: " + ftpResponse1.StatusCode.ToString() + " " + strMessage, 2);
                         AddLog("FEHLER [SendOrder] FTP status: " + ftpResponse1.StatusCode.ToString() + " " + strMessage);
                         MessageBox.Show(Application.Current.MainWindow, "Das Verzeichnis auf dem Server konnte nicht erstellt werden:\n" + ftpResponse1.StatusCode.ToString() + " " + strMessage, "Fehler bei Datenübertragung",
                                                     MessageBoxButton.OK, MessageBoxImage.Error);
+                        UploadEnd(false);
                         return;
                     }
 
@@ -528,6 +528,7 @@ namespace Designer
                         AddLog("FEHLER.. [SendOrder] FTP status: " + ftpResponse2.StatusCode.ToString() + " " + strMessage);
                         MessageBox.Show(Application.Current.MainWindow, "Auftragsdatei konnte nicht übertragen werden:\n" + ftpResponse2.StatusCode.ToString() + " " + strMessage, "Fehler bei Datenübertragung",
                                                     MessageBoxButton.OK, MessageBoxImage.Error);
+                        UploadEnd(false);
                         return;
                     }
                     ftpResponse2.Close();
@@ -833,11 +834,13 @@ namespace Designer
                 {
                     AddError("LoadPage4Upload", exc.Message);
                 }
+                UploadEnd(false);
                 return false;
             }
             catch(Exception exc)
             {
                 MessageBox.Show(Application.Current.MainWindow, "Fehler bei LoadPage4Upload", exc.Message);
+                UploadEnd(false);
                 return false;
             }
             return true;

@@ -167,11 +167,13 @@ namespace Designer
 				{
 					AddError("LoadPage4Upload", eOOM.Message);
 				}
+				UploadEnd(false);
 				return false;
 			}
 			catch (Exception eLoadPage4Upload)
 			{
 				Xceed.Wpf.Toolkit.MessageBox.Show(Application.Current.MainWindow, "Fehler bei LoadPage4Upload", eLoadPage4Upload.Message);
+				UploadEnd(false);
 				return false;
 			}
 		}
