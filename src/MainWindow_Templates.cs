@@ -356,7 +356,7 @@ namespace Designer
                         if (!isoFile.DirectoryExists(strDir))
                             isoFile.CreateDirectory(strDir);
 
-                        strFileName = strDir + "/" + strFileName;
+                        strFileName = strDir + "/" + Path.GetFileName(strFileName);
 
                         if (m_nProductType.Equals(12))
                         {
