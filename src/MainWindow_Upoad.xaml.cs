@@ -491,6 +491,10 @@ namespace Designer
 					catch (Exception eRename)
 					{
 						AddUploadInfoListBox("Fehler: " + eRename.Message, 2);
+						AddUploadInfoListBox("Starte erneute Übertragung von " + m_strFile4Upload + "...", 1);
+						Thread.Sleep(2000);
+						LoadPage4Upload();
+						return;
 					}
 
 
