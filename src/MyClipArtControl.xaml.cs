@@ -353,6 +353,7 @@ namespace Designer
                 {
                     if (y3 <= m_dMinPosX)
                     {
+                        m_PosX = m_dMinPosX;
                         SetValue(Canvas.LeftProperty, m_dMinPosX);
                     }
                     else
@@ -361,6 +362,7 @@ namespace Designer
                         // then not clamped.
                         if (y3 >= m_dMaxPosX && m_dMaxPosX > 0)
                         {
+                            m_PosX = m_dMaxPosX;
                             SetValue(Canvas.LeftProperty, m_dMaxPosX);
                         }
                     }
@@ -378,6 +380,7 @@ namespace Designer
                 {
                     if (y4 <= m_dMinPosY)
                     {
+                        m_PosY = m_dMinPosY;
                         SetValue(Canvas.TopProperty, m_dMinPosY);
                     }
                     else
@@ -385,6 +388,7 @@ namespace Designer
                         // Same rule as for X: a max of zero or less leaves the bottom unclamped.
                         if (y4 >= m_dMaxPosY && m_dMaxPosY > 0)
                         {
+                            m_PosY = m_dMaxPosY;
                             SetValue(Canvas.TopProperty, m_dMaxPosY);
                         }
                     }
