@@ -41,8 +41,11 @@ namespace Designer
         {
             if (e.Data.GetDataPresent(DataFormats.Text))
             {
-                // A non-numeric string throws FormatException here. A null string gives 0.
-                int nSrcPage = Convert.ToInt32(e.Data.GetData(DataFormats.Text) as string);
+                // A non-numeric string is ignored here. A null string gives 0.
+                string sText = e.Data.GetData(DataFormats.Text) as string;
+                int nSrcPage = 0;
+                if (sText != null && !int.TryParse(sText, out nSrcPage))
+                    return;
                 bool bLegal = false;
 
                 // Zones numbered nSrcPage and nSrcPage + 1 sit directly before and after the
