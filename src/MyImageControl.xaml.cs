@@ -401,9 +401,10 @@ namespace Designer
                     MessageBox.Show("DrawOtherRatioAreaFromMember m_bKeepImageRatio");
                 }
 
-                if (m_BitmapImage.Equals(null))
+                if (m_BitmapImage == null)
                 {
                     MessageBox.Show("DrawOtherRatioAreaFromMember m_BitmapImage.Equals(null)");
+                    return;
                 }
                 // move image on image
                 if ((m_nImageOtherRatioMoveH.Equals(0)) && (m_nImageOtherRatioMoveV.Equals(0)))
@@ -1496,7 +1497,7 @@ namespace Designer
                     dImageMarginRel = ((dImageMargin * 2) / 1000.0) / 2.0 * 100.0 / m_WidthRel;
                 }
 
-                if ((1.0 - (dImageMarginRel * 2)) > 0 && (1.0 - (dImageMarginRel * m_dImageSizeRatio * 2)) > 0)
+                if ((1.0 - (dImageMarginRel * 2)) > 0 && (1.0 - (dImageMarginRel * dImageRatio * 2)) > 0)
                 {
                      // Viewport values are fractions of the bounding box, so the vertical inset is
                      // the horizontal one times width/height. On a 4:3 picture 0.02 becomes about
@@ -2863,11 +2864,13 @@ namespace Designer
                         {
                             if (dLeft <= m_dMinPosX)
                             {
-                                this.SetValue(Canvas.LeftProperty, m_dMinPosX);
+                                m_PosX = m_dMinPosX;
+                                this.SetValue(Canvas.LeftProperty, m_PosX);
                             }
                             else if (dLeft >= m_dMaxPosX && m_dMaxPosX > 0)
                             {
-                                this.SetValue(Canvas.LeftProperty, m_dMaxPosX);
+                                m_PosX = m_dMaxPosX;
+                                this.SetValue(Canvas.LeftProperty, m_PosX);
                             }
                         }
                     }
