@@ -253,8 +253,7 @@ namespace Designer
 				// The cast throws if the parent is not a Canvas, and the message box reports it on
 				// every move.
 				double dTest = _currentLocation.X - _imageOffset.X;
-				// Only a position inside the limits is stored in m_PosX. When clamped, Canvas.Left
-				// moves to the limit but m_PosX keeps its last in-range value.
+				// When clamped, Canvas.Left and m_PosX both move to the limit.
 				if ((dTest >= (this.m_dMinPosX)) && (dTest <= (this.m_dMaxPosX)))
 				{
 					this.m_PosX = dTest;
@@ -262,10 +261,12 @@ namespace Designer
 				}
 				else if (dTest <= (this.m_dMinPosX))
 				{
+					this.m_PosX = m_dMinPosX;
 					this.SetValue(Canvas.LeftProperty, m_dMinPosX);
 				}
 				else if ((dTest >= (this.m_dMaxPosX)) && (this.m_dMaxPosX > 0))
 				{
+					this.m_PosX = m_dMaxPosX;
 					this.SetValue(Canvas.LeftProperty, m_dMaxPosX);
 				}
 
