@@ -717,7 +717,15 @@ namespace Designer
                             myTextBox.Text.Equals("Pfingstferien") ||
                             myTextBox.Text.Equals("Sommerferien") ||
                             myTextBox.Text.Equals("Herbstferien") ||
-                            myTextBox.Text.Equals("Weihnachtsferien")
+                            myTextBox.Text.Equals("Weihnachtsferien") ||
+                            myTextBox.Text.Equals("Ostersonntag") ||
+                            myTextBox.Text.Equals("Oster\nsonntag") ||
+                            myTextBox.Text.Equals("Frauentag") ||
+                            myTextBox.Text.Equals("Frauen\ntag") ||
+                            myTextBox.Text.Equals("Tag der Befreiung") ||
+                            myTextBox.Text.Equals("Tag der\nBefreiung") ||
+                            new[] { "Winterferien", "Osterferien", "Pfingstferien", "Sommerferien", "Herbstferien", "Weihnachtsferien" }
+                                .Any(f => myTextBox.Text.Equals("Beginn " + f) || myTextBox.Text.Equals("Ende " + f))
                         )
                     {
                         myTextBox.Text = "";
@@ -825,10 +833,9 @@ namespace Designer
                                 Grid.SetColumn(myTextBox, nColumn);
                                 // Row layout when day names are shown: row 0 holds the names, week
                                 // n has its day numbers in row 2n−1 and its notes in row 2n.
-                                // Example: week 1 uses rows 1 and 2, week 2 uses rows 3 and 4. The
-                                // note row is not shifted when day names are hidden, while the day
-                                // row is shifted by one.
-                                Grid.SetRow(myTextBox, nRowWeek * 2);
+                                // Example: week 1 uses rows 1 and 2, week 2 uses rows 3 and 4. When
+                                // day names are hidden, both rows are shifted up by one.
+                                Grid.SetRow(myTextBox, m_bShowDayNames ? nRowWeek * 2 : nRowWeek * 2 - 1);
                             }
                             Grid.SetColumn(borderDay, nColumn);
                             Grid.SetColumn(textBlockDay, nColumn);
