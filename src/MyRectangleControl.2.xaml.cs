@@ -372,11 +372,13 @@ namespace Designer
                             }
                             else if (dPos <= m_dMinPosX)
                             {
-                                this.SetValue(Canvas.LeftProperty, m_dMinPosX);
+                                m_PosX = m_dMinPosX;
+                                this.SetValue(Canvas.LeftProperty, m_PosX);
                             }
                             else if (((dPos >= m_dMaxPosX) && m_dMaxPosX > 0))
                             {
-                                this.SetValue(Canvas.LeftProperty, m_dMaxPosX);
+                                m_PosX = m_dMaxPosX;
+                                this.SetValue(Canvas.LeftProperty, m_PosX);
                             }
                         }
 
