@@ -24,8 +24,7 @@ namespace Designer
                 int nArrayIndex = 0;
                 foreach (MyLineControl theLine in ArrayLines)
                 {
-                    // Deleted lines are Hidden, not Collapsed, so they are never reused as free
-                    // slots.
+                    // Deleted lines are Collapsed too, so their slots are reused.
                     if (theLine.Visibility.Equals(Visibility.Collapsed))
                     {
                         break;
@@ -135,9 +134,9 @@ namespace Designer
             {
                 if (MessageBox.Show(Application.Current.MainWindow, "Linie aus der Ansicht entfernen?", "", MessageBoxButton.YesNo) == MessageBoxResult.Yes)
                 {
-                    // Hidden keeps the slot out of reuse; the line keeps its settings but loses
+                    // Collapsed frees the slot for reuse; the line keeps its settings but loses
                     // focus so edits skip it.
-                    theLine.Visibility = Visibility.Hidden;
+                    theLine.Visibility = Visibility.Collapsed;
                     theLine.m_bHasFocus = false;
 
                     ButtonAddLine.Visibility = Visibility.Visible;

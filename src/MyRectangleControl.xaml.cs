@@ -23,8 +23,8 @@ namespace Designer
                 m_bUpdateControlsRunning = true;
 
                 int nArrayIndex = 0;
-                // Only Collapsed counts as a free slot. A deleted rectangle is set to Hidden, not
-                // Collapsed, so this search never hands a deleted slot out again.
+                // Only Collapsed counts as a free slot. A deleted rectangle is set to Collapsed,
+                // so this search hands a deleted slot out again.
                 foreach (MyRectangleControl theRectangle in ArrayRectangles)
                 {
                     if (theRectangle.Visibility.Equals(Visibility.Collapsed))
@@ -142,9 +142,9 @@ namespace Designer
             {
                 if (MessageBox.Show(Application.Current.MainWindow, "Rechteck aus der Ansicht entfernen?", "", MessageBoxButton.YesNo) == MessageBoxResult.Yes)
                 {
-                    // Hidden rather than Collapsed, which keeps this slot out of the free-slot
-                    // search in ButtonAddRectangle_Click.
-                    theRectangle.Visibility = Visibility.Hidden;
+                    // Collapsed, which returns this slot to the free-slot search in
+                    // ButtonAddRectangle_Click.
+                    theRectangle.Visibility = Visibility.Collapsed;
                     theRectangle.m_bHasFocus = false;
 
                     ButtonAddRectangle.Visibility = Visibility.Visible;
