@@ -660,7 +660,7 @@ namespace Designer
             // Breite und Höhe aktualisieren
             m_dRTB_Width = TextBox_Column02.ActualWidth;
             m_dTextBox_ActualWidth = TheTextBox.ActualWidth;
-            if (m_dRTB_Width > 0 && m_dRTB_Height > 0)
+            if (m_dRTB_Width > 0 && m_dRTB_Height > 0 && MyEventSizeChanged != null)
             {
                 MyEventSizeChanged(this, new MyEventArgs02());
             }
