@@ -179,7 +179,7 @@ namespace Designer
             this.Add(new PredefinedColor("Lavender", "FFE6E6FA"));
             this.Add(new PredefinedColor("LavenderBlush", "FFFFF0F5"));
             this.Add(new PredefinedColor("LawnGreen", "FF7CFC00"));
-            this.Add(new PredefinedColor("Lime", "FFFAF0E6"));
+            this.Add(new PredefinedColor("Lime", "FF00FF00"));
             this.Add(new PredefinedColor("Magenta", "FFFF00FF"));
             this.Add(new PredefinedColor("Maroon", "FF800000"));
             this.Add(new PredefinedColor("MidnightBlue", "FF191970"));
