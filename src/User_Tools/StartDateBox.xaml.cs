@@ -24,6 +24,8 @@ namespace Designer.User_Tools
         {
             // StartDate is set before DialogResult so it holds the picked date when ShowDialog
             // returns true.
+            if (!c.Value.HasValue)
+                return;
             StartDate = (DateTime)c.Value;
 
             // WPF throws InvalidOperationException here unless the window was opened with
