@@ -903,6 +903,9 @@ namespace Designer
                             {
                                 // GIFs are saved from a render of LoadedImage at 96 dpi, so the
                                 // copy has LoadedImage's size in pixels, not the file's.
+                                this.LoadedImage.Height = (m_bKeepImageRatio == true) ? this.LoadedImage.Width * nPixelHeightImageSource / nPixelWidthImageSource : this.LoadedImage.Width * this.ImageContainer.Height / this.ImageContainer.Width;
+                                this.LoadedImage.Fill = this.theImageBrush;
+                                this.LoadedImage.UpdateLayout();
                                 RenderTargetBitmap bmp2 = new RenderTargetBitmap(Convert.ToInt32(LoadedImage.Width), Convert.ToInt32(LoadedImage.Height), 96d, 96d, PixelFormats.Default);
                                 bmp2.Render(LoadedImage);
 

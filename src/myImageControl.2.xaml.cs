@@ -360,7 +360,7 @@ namespace Designer
 
             int width = bitmapImage.PixelWidth;
             int height = bitmapImage.PixelHeight;
-            int stride = width * bitmapImage.Format.BitsPerPixel;
+            int stride = (width * bitmapImage.Format.BitsPerPixel + 7) / 8;
             byte[] pixelData = new byte[stride * height];
 
             bitmapImage.CopyPixels(pixelData, stride, 0);
@@ -477,6 +477,9 @@ namespace Designer
                                 {
                                 // GIFs are stored by rendering the sized rectangle at 96 DPI
                                 // instead of encoding the decoded frame.
+                                LoadedImage.Height = m_bKeepImageRatio ? LoadedImage.Width * nPixelHeight / nOrgPixelWidth : LoadedImage.Width * this.ImageContainer.Height / this.ImageContainer.Width;
+                                LoadedImage.Fill = theImageBrush;
+                                LoadedImage.UpdateLayout();
                                 RenderTargetBitmap theRenderTargetBitmap = new RenderTargetBitmap(Convert.ToInt32(LoadedImage.Width), Convert.ToInt32(LoadedImage.Height), 96, 96, PixelFormats.Default);
                                 theRenderTargetBitmap.Render(LoadedImage);
                                 encoder.Frames.Add(BitmapFrame.Create(theRenderTargetBitmap));
@@ -533,7 +536,7 @@ namespace Designer
 
                 // The ratio uses the original pixel width and height, so a reduced decode width
                 // does not change it.
-                this.m_dImageSizeRatio = Convert.ToDouble(nOrgPixelWidth) / Convert.ToDouble(nPixelHeight);
+                this.m_dImageSizeRatio = nAngle.Equals(90) ? Convert.ToDouble(nPixelHeight) / Convert.ToDouble(nOrgPixelWidth) : Convert.ToDouble(nOrgPixelWidth) / Convert.ToDouble(nPixelHeight);
 
                 if (m_bKeepImageRatio)
                     {
@@ -1280,14 +1283,15 @@ namespace Designer
             try
                 {
                 m_bShowStamp = bValue;
-                LoadedImage.Visibility = Visibility.Hidden;
-                LoadedStamp.Visibility = Visibility.Visible;
+                LoadedImage.Visibility = bValue ? Visibility.Hidden : Visibility.Visible;
+                LoadedStamp.Visibility = bValue ? Visibility.Visible : Visibility.Hidden;
                 this.TextStamp.Foreground = new SolidColorBrush(m_colorStamp);
                 this.TextStamp.Text = this.m_strStampChar;
                 this.TextStamp.FontFamily = new System.Windows.Media.FontFamily(this.m_strStampFontFamily);
 
                 // A stamp is always square.
-                this.m_dImageSizeRatio = 1;
+                if (bValue)
+                    this.m_dImageSizeRatio = 1;
                 }
             catch (Exception ex)
                 {
@@ -2076,9 +2080,9 @@ namespace Designer
                         this.SetValue(Canvas.LeftProperty, m_PosX);
                         }
                     else if (posX <= m_dMinPosX)
-                        this.SetValue(Canvas.LeftProperty, m_dMinPosX);
+                        this.SetValue(Canvas.LeftProperty, m_PosX = m_dMinPosX);
                     else if (posX >= m_dMaxPosX && m_dMaxPosX > 0)
-                        this.SetValue(Canvas.LeftProperty, m_dMaxPosX);
+                        this.SetValue(Canvas.LeftProperty, m_PosX = m_dMaxPosX);
                     }
 
                 double posY = position.Y - this._imageOffset.Y;
