@@ -654,6 +654,16 @@ namespace Designer
                         iTextBox.Text = "";
                     else if (iTextBox.Text.Equals("Weihnachtsferien"))
                         iTextBox.Text = "";
+                    else if (iTextBox.Text.Equals("Ostersonntag"))
+                        iTextBox.Text = "";
+                    else if (iTextBox.Text.Equals("Oster\nsonntag"))
+                        iTextBox.Text = "";
+                    else if (iTextBox.Text.Equals("Frauentag"))
+                        iTextBox.Text = "";
+                    else if (iTextBox.Text.Equals("Frauen\ntag"))
+                        iTextBox.Text = "";
+                    else if (IsSchoolHolidayStartEndLabel(iTextBox.Text))
+                        iTextBox.Text = "";
 
                     if (this.m_bPublicHolidays == true)
                     {
@@ -732,7 +742,10 @@ namespace Designer
                         if (this.m_bTextBelowDays == true)
                         {
                             Grid.SetColumn(iTextBox, nColumn);
-                            Grid.SetRow(iTextBox, nRow * 2);
+                            if (this.m_bShowDayNames == true)
+                                Grid.SetRow(iTextBox, nRow * 2);
+                            else
+                                Grid.SetRow(iTextBox, nRow * 2 - 1);
                         }
                         Grid.SetColumn(iBorder, nColumn);
                         Grid.SetColumn(iTextBlock, nColumn);
@@ -2046,6 +2059,17 @@ namespace Designer
                 else
                     m_strHolidayText = "Stefanitag";
                 return true;
+            }
+            return false;
+        }
+
+        private static bool IsSchoolHolidayStartEndLabel(string strText)
+        {
+            string[] arrNames = { "Winterferien", "Osterferien", "Pfingstferien", "Sommerferien", "Herbstferien", "Weihnachtsferien" };
+            foreach (string strName in arrNames)
+            {
+                if (strText.Equals("Beginn " + strName) || strText.Equals("Ende " + strName))
+                    return true;
             }
             return false;
         }
