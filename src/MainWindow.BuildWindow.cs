@@ -1669,7 +1669,7 @@ namespace Designer
             BackgroundPatternsAnzahl = AddTo(patterns, new IntegerUpDown { Minimum = 1, Value = 10 });
             BackgroundPatternsAnzahl.ValueChanged += BackgroundPatternsAnzahl_ValueChanged;
             GridBackgroundSettings = AddTo(background, new Grid());
-            // MainWindow.13.2 shows and hides the rows of GridBackgroundSettings by index, one row
+            // MainWindow.Background.cs shows and hides the rows of GridBackgroundSettings by index, one row
             // per box: 0-3 linear gradient, 4-7 radial gradient, 8 image transparency. Each label
             // therefore shares the row of its box, in a horizontal panel.
             StackPanel SettingsRow(string strLabel)
