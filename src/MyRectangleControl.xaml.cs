@@ -1,638 +1,606 @@
 using System;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Input;
 using System.Windows.Media;
-using System.Windows.Threading;
-using Xceed.Wpf.Toolkit;
-using MessageBox = Xceed.Wpf.Toolkit.MessageBox;
+using System.Windows.Media.Imaging;
+using System.Windows.Media.Animation;
+using System.Windows.Navigation;
 
 namespace Designer
 {
-    public partial class MainWindow : Window
+    /// <summary>
+    /// Interaction logic for MyRectangleControl.xaml
+    /// </summary>
+    public partial class MyRectangleControl : UserControl
     {
-        // Neues Rechteck erstellen ========================================================================================================
-        private void ButtonAddRectangle_Click(object sender, RoutedEventArgs e)
-        {
-            // Adds a rectangle by reusing the first collapsed control in the fixed ArrayRectangles
-            // pool; nothing is created here, a slot is only made visible and reset to defaults.
-            try
+            /// <summary>
+            /// Pointer position within this control at mouse-down; subtracted from the parent
+            /// Canvas position during a drag so the control keeps the same grab point under the
+            /// cursor.
+            /// </summary>
+            Point _imageOffset;
+            public double m_dMinPosX;
+            public double m_dMaxPosX;
+            public bool m_bCenterX;
+            public double m_dMinPosY;
+            public double m_dMaxPosY;
+            public int m_nZIndex;
+            public double m_ProjectionZ;
+            
+            public double m_PosXRel;
+            public double m_PosYRel;
+            public double m_WidthRel;
+            public double m_HeightRel;
+
+            public Color m_colorBackground1 = Colors.LightGray;
+
+
+            private double m_Width_Temp;
+            private double m_Height_Temp;
+
+            private double m_PosX_Temp;
+            private double m_PosY_Temp;
+
+            // absolute values
+            public double m_PosX;
+            public double m_PosY;
+            public double m_Width;
+            public double m_Height;
+
+            private double m_dMinHeight;
+            private double m_dMinWidth;
+            public double m_dCanvasPageWidth;
+            public double m_dCanvasPageHeight;
+
+            public bool m_bIsDragging;
+            public bool m_bIsDraggingXRight;
+            public bool m_bIsDraggingXLeft;
+            public bool m_bIsDraggingYTop;
+            public bool m_bIsDraggingYBottom;
+
+            public bool m_bHasFocus;
+            public bool m_bHadFocus;
+            public bool m_bMouseLeftButtonDown;
+
+            public bool m_bShowStroke;
+            public double m_dStrokeThickness = 10;
+            public Color m_StrokeColor = Colors.Gray;
+            public double m_dStrokeRadius;
+
+            public bool m_bShowOpacityBrushImage;
+            public string m_strOpacityBrushImage = "mask01";
+
+            // Declare the event using EventHandler<T>
+            public event EventHandler<MyEventArgs02> MyEventDeleteControl;
+            public event EventHandler<MyEventArgs02> MyEventDataChanged;
+            public event EventHandler<MyEventArgs02> MyEventSizeChanged;
+
+            // This class extends System.EventArgs
+            public class MyEventArgs02 : EventArgs
             {
-                // Set before any control value is written so the ValueChanged handlers below
-                // return early instead of applying and recording each default separately; this
-                // method never resets it.
-                m_bUpdateControlsRunning = true;
-
-                int nArrayIndex = 0;
-                // Only Collapsed counts as a free slot. A deleted rectangle is set to Collapsed,
-                // so this search hands a deleted slot out again.
-                foreach (MyRectangleControl theRectangle in ArrayRectangles)
+                public MyEventArgs02()
                 {
-                    if (theRectangle.Visibility.Equals(Visibility.Collapsed))
-                    {
-                        break;
-                    }
-                    nArrayIndex++;
-                }
-
-                DeactivateAllObjects();
-
-                // Index 29 is taken as the last slot the pool offers, so the add button is hidden
-                // once it is used; deleting any rectangle shows the button again.
-                if (nArrayIndex == 29)
-                {
-                    ButtonAddRectangle.Visibility = Visibility.Hidden;
-                }
-
-                // If every slot is in use, nArrayIndex equals the pool length and GetValue throws;
-                // the catch below then logs the error and no rectangle is added.
-                if ((MyRectangleControl)ArrayRectangles.GetValue(nArrayIndex) != null)
-                {
-                    MyRectangleControl theRectangleNew = (MyRectangleControl)ArrayRectangles.GetValue(nArrayIndex);
-
-                    theRectangleNew.Visibility = Visibility.Visible;
-                    theRectangleNew.m_bHasFocus = true;
-
-                    CheckRectangleCenterX.IsChecked = false;
-                    theRectangleNew.m_bCenterX = false;
-
-                    // Each new rectangle is offset by one percent per slot index so stacked
-                    // defaults stay visible, for example slot 3 lands at X 5% and Y 13%.
-                    UpDownRectanglePosX.Value = theRectangleNew.m_PosXRel = 2 + nArrayIndex;
-                    // Absolute position is derived from the percentage and the page size, for
-                    // example 5% of a 600 pixel wide canvas gives a Canvas.Left of 30.
-                    theRectangleNew.m_PosX = CanvasPage.Width * theRectangleNew.m_PosXRel / 100;
-                    Canvas.SetLeft(theRectangleNew, theRectangleNew.m_PosX);
-
-                    UpDownRectanglePosY.Value = theRectangleNew.m_PosYRel = 10 + nArrayIndex;
-                    theRectangleNew.m_PosY = CanvasPage.Height * theRectangleNew.m_PosYRel / 100;
-                    Canvas.SetTop(theRectangleNew, theRectangleNew.m_PosY);
-
-                    // Every default is written both to the editor control and to the rectangle, so
-                    // the panel shows the new rectangle's state without needing a refresh from it.
-                    UpDownRectangleWidth.Value = 20;
-                    theRectangleNew.SetWidth(20);
-
-                    UpDownRectangleHeight.Value = 20;
-                    theRectangleNew.SetHeight(20);
-
-                    UpDownRectangleRotationZ.Value = 0;
-                    theRectangleNew.SetProjectionZ(0);
-
-                    ColorPickerRectangleBackground1.Background = new SolidColorBrush(Colors.LightGray);
-                    theRectangleNew.SetBGColor(Colors.LightGray);
-
-                    UpDownRectangleBorderRadius.Value = 0;
-                    theRectangleNew.SetStrokeRadius(0);
-
-                    CheckRectangleBorder.IsChecked = false;
-                    theRectangleNew.ShowStroke(false);
-
-                    UpDownRectangleBorderThickness.Value = 10;
-                    theRectangleNew.SetStrokeThickness(10);
-
-                    ColorPickerRectangleBorder.Background = new SolidColorBrush(Colors.Red);
-                    theRectangleNew.SetStrokeColor(Colors.Red);
-
-                    // The border settings grid stays hidden because the border starts switched
-                    // off.
-                    GridRectangleStroke.Visibility = Visibility.Hidden;
-
-                    CheckRectangleOpacityBrushFromImage.IsChecked = false;
-                    ComboRectangleOpacityBrushFromImage.Visibility = Visibility.Hidden;
-                    ComboRectangleOpacityBrushFromImage.SelectedIndex = 0;
-                    // The mask name is stored while the mask checkbox is off, so it is only a
-                    // preset for when the user turns the opacity mask on.
-                    theRectangleNew.m_strOpacityBrushImage = "mask01";
-
-                    // Moving the new rectangle to the top of the stacking order keeps it from
-                    // appearing under objects already placed.
-                    BringObject2Front(theRectangleNew.m_nZIndex);
-                    InfoObjectZIndex.Text = "Z-Index: " + theRectangleNew.m_nZIndex;
-                }
-
-                UpdateActivation(true);
-
-                // The whole set of defaults is recorded as a single undo step.
-                SaveUndoSettings(false);
-            }
-            catch (Exception ex)
-            {
-                AddError("ButtonAddRectangle_Click", ex.Message);
-            }
-        }
-
-        // Rectangle löschen ===============================================================================================================
-        private void theRectangle_MyEventDeleteControl(object sender, MyRectangleControl.MyEventArgs02 e)
-        {
-            DeleteRectangle((MyRectangleControl)sender);
-        }
-
-        private void theRectangle_MyEventDataChanged(object sender, MyRectangleControl.MyEventArgs02 e)
-        {
-            SaveUndoSettings(false);
-        }
-
-        /// <summary>
-        /// Asks for confirmation and then hides the rectangle. It stays in the pool with all its
-        /// settings, but drops its focus so the edit handlers skip it.
-        /// </summary>
-        private void DeleteRectangle(MyRectangleControl theRectangle)
-        {
-            try
-            {
-                if (MessageBox.Show(Application.Current.MainWindow, "Rechteck aus der Ansicht entfernen?", "", MessageBoxButton.YesNo) == MessageBoxResult.Yes)
-                {
-                    // Collapsed, which returns this slot to the free-slot search in
-                    // ButtonAddRectangle_Click.
-                    theRectangle.Visibility = Visibility.Collapsed;
-                    theRectangle.m_bHasFocus = false;
-
-                    ButtonAddRectangle.Visibility = Visibility.Visible;
-
-                    // Undo is recorded before UpdateActivation runs, so the saved state has the
-                    // rectangle already hidden and unfocused.
-                    SaveUndoSettings(false);
-
-                    UpdateActivation(false);
                 }
             }
-            catch (Exception ex)
-            {
-                AddError("DeleteRectangle", ex.Message);
-            }
-        }
 
-        // Rectangle Breite ändern ========================================================================================================
-        private void UpDownRectangleWidth_ValueChanged(object sender, RoutedPropertyChangedEventArgs<object> e)
-        {
-            // Returns while controls are being filled in programmatically, or before the window is
-            // fully built, so that loading values does not write them back or create undo entries.
-            if (CanvasPage == null || UpDownRectangleWidth == null || !m_bUpdateControls || m_bUpdateControlsRunning)
+            
+            public MyRectangleControl()
             {
-                return;
+                InitializeComponent();
             }
 
-            // A cleared field gives a null value. The old value is put back, and that assignment
-            // raises this handler again with a non-null value, which then goes through the normal
-            // path.
-            if (e.NewValue == null)
+            public void SetInitialValues(double dCanvasPageWidth, double dCanvasPageHeight)
             {
-                MessageBox.Show(Application.Current.MainWindow, "Bitte gültigen Wert eingeben", "Fehler", MessageBoxButton.OK, MessageBoxImage.Error);
-                UpDownRectangleWidth.Value = Convert.ToDouble(e.OldValue);
-                return;
+                m_dCanvasPageWidth = dCanvasPageWidth;
+                m_dCanvasPageHeight = dCanvasPageHeight;
+
+                // Minimum width and height are both 0.5 % of the page width. For a page 800 wide
+                // that is 4.
+                m_dMinHeight = m_dCanvasPageWidth * 0.5 / 100.0;
+                m_dMinWidth = m_dCanvasPageWidth * 0.5 / 100.0;
             }
 
-            try
+            public void UpdateActivation()
             {
-                // Edits apply only to the first focused rectangle. The break stops the loop, so
-                // exactly one undo entry is recorded per change.
-                foreach (MyRectangleControl theRectangle in ArrayRectangles)
+                // Handles and the delete button are shown only while the control has focus;
+                // without focus their cursors are cleared, so hovering over them shows no resize
+                // cursor.
+                this.GridHorizontalBar.Opacity = this.GridVerticalBar.Opacity = m_bHasFocus ? 1 : 0;
+
+                this.ThumbLeft.Visibility = this.ThumbTop.Visibility = this.ThumbRight.Visibility = this.ThumbBottom.Visibility = this.ButtonDeleteControl.Visibility = m_bHasFocus ? Visibility.Visible : Visibility.Collapsed;
+
+                this.ThumbTop.Cursor = m_bHasFocus ? Cursors.SizeNS: null;
+                this.ThumbBottom.Cursor = m_bHasFocus ? Cursors.SizeNS : null;
+
+                this.ThumbLeft.Cursor = m_bHasFocus ? Cursors.SizeWE : null;
+                this.ThumbRight.Cursor = m_bHasFocus ? Cursors.SizeWE : null;
+            }
+
+            public void SetWidth(double dValue) // vm 0-100
+            {
+                m_WidthRel = dValue;
+                // The input is a percentage of the page width, so 25 on a page 800 wide gives 200.
+                double dWidth = m_dCanvasPageWidth * dValue / 100.0;
+                this.LoadedImage.Width = dWidth;
+                m_Width = dWidth;           
+            }
+
+            
+            public void SetHeight(double dValue) // vm 0-100
+            {
+                m_HeightRel = dValue;
+                // The input is a percentage of the page height.
+                double dHeight = m_dCanvasPageHeight * dValue / 100.0;
+                this.LoadedImage.Height = dHeight;
+                m_Height = dHeight;          
+            }
+
+            public void SetThumbSize(double dValue) // vm 0-100
+            {
+                try
                 {
-                    if (theRectangle.m_bHasFocus)
-                    {
-                        // Both the stored percentage and the rendered size are updated, so saving
-                        // and undo see the same value the canvas shows.
-                        theRectangle.m_WidthRel = Convert.ToDouble(UpDownRectangleWidth.Value);
+                    // One thickness value sets the handle bars and the delete button, so all of
+                    // them keep the same size.
+                    GridLength gl = new GridLength(dValue);
+                    this.GridHorizontalBar.ColumnDefinitions[0].Width = gl;
+                    this.GridHorizontalBar.ColumnDefinitions[2].Width = gl;
+                    this.GridHorizontalBar.ColumnDefinitions[3].Width = gl;
+                    this.GridHorizontalBar.Height = dValue;
 
-                        theRectangle.SetWidth(Convert.ToDouble(UpDownRectangleWidth.Value));
-
-                        UpdateControls();
-
-                        SaveUndoSettings(false);
-
-                        break;
-                    }
+                    
+                    this.GridVerticalBar.RowDefinitions[0].Height = gl;
+                    this.GridVerticalBar.RowDefinitions[2].Height = gl;
+                    this.GridVerticalBar.Width = dValue;
+                }
+                catch(Exception ex1)
+                {
+                    MessageBox.Show("Ausnahme bei SetThumbSize:\n" + ex1.Message);
                 }
             }
-            catch (Exception ex)
-            {
-                AddError("UpDownRectangleWidth_ValueChanged", ex.Message);
-            }
-        }
 
-        // Rectangle Höhe ändern ==========================================================================================================
-        private void UpDownRectangleHeight_ValueChanged(object sender, RoutedPropertyChangedEventArgs<object> e)
-        {
-            if (CanvasPage == null || UpDownRectangleHeight == null || !m_bUpdateControls || m_bUpdateControlsRunning)
+            public void SetProjectionZ(double dValue) // relativ vm 0-360°
             {
-                return;
-            }
+                this.PlaneProjectionImage.Angle = dValue;
 
-            if (e.NewValue == null)
-            {
-                MessageBox.Show(Application.Current.MainWindow, "Bitte gültigen Wert eingeben", "Fehler", MessageBoxButton.OK, MessageBoxImage.Error);
-                UpDownRectangleHeight.Value = Convert.ToDouble(e.OldValue);
-                return;
-            }
-
-            try
-            {
-                foreach (MyRectangleControl theRectangle in ArrayRectangles)
+                // The rotation centre is updated only once the Viewbox has a layout size; before
+                // the first layout it stays at its previous value, which is the top-left corner by
+                // default.
+                if ((this.TransformerImage.ActualWidth > 0) && (this.TransformerImage.ActualHeight > 0))
                 {
-                    if (theRectangle.m_bHasFocus)
-                    {
-                        theRectangle.m_HeightRel = Convert.ToDouble(UpDownRectangleHeight.Value);
+                    this.PlaneProjectionImage.CenterX = this.TransformerImage.ActualWidth / 2.0;
+                    this.PlaneProjectionImage.CenterY = this.TransformerImage.ActualHeight / 2.0;
 
-                        // Same pattern as width: the relative height is stored first, then applied
-                        // to the control.
-                        theRectangle.SetHeight(Convert.ToDouble(UpDownRectangleHeight.Value));
+                }
+                
+                m_ProjectionZ = dValue;
+            }
 
-                        UpdateControls();
-
-                        SaveUndoSettings(false);
-
-                        break;
-                    }
+            public void SetBGColor(System.Windows.Media.Color theColor)
+            {
+                if (this.LoadedImage != null)
+                {
+                    this.LoadedImage.Fill = new SolidColorBrush(theColor);
+                    m_colorBackground1 = theColor;
                 }
             }
-            catch (Exception ex)
-            {
-                // Errors from the height handler are logged under the width handler's name.
-                AddError("UpDownRectangleWidth_ValueChanged", ex.Message);
-            }
-        }
 
-        // Rectangle X ========================================================================================================
-        private void UpDownRectanglePosX_ValueChanged(object sender, RoutedPropertyChangedEventArgs<object> e)
-        {
-            if (CanvasPage == null || UpDownRectanglePosX == null || !m_bUpdateControls || m_bUpdateControlsRunning)
+            public void ShowOpacityBrushFromImage(bool bValue, string strImage)
             {
-                return;
-            }
+                m_bShowOpacityBrushImage = bValue;
 
-            if (e.NewValue == null)
-            {
-                MessageBox.Show(Application.Current.MainWindow, "Bitte gültigen Wert eingeben", "Fehler", MessageBoxButton.OK, MessageBoxImage.Error);
-                UpDownRectanglePosX.Value = Convert.ToDouble(e.OldValue);
-                return;
-            }
-
-            try
-            {
-                foreach (MyRectangleControl theRectangle in ArrayRectangles)
+                if (m_bShowOpacityBrushImage)
                 {
-                    if (theRectangle.m_bHasFocus)
-                    {
-                        // While the rectangle is being dragged, the drag code owns the position.
-                        // Values the drag pushes into this control must not be written back or
-                        // saved as separate undo steps.
-                        if (theRectangle.m_bIsDragging)
-                        {
-                            return;
-                        }
-
-                        theRectangle.m_PosXRel = Convert.ToDouble(UpDownRectanglePosX.Value);
-
-                        // The percentage is turned into pixels against the current canvas width,
-                        // for example 25% of 800 gives a Canvas.Left of 200.
-                        theRectangle.m_PosX = (CanvasPage.Width * Convert.ToDouble(UpDownRectanglePosX.Value)) / 100;
-                        Canvas.SetLeft(theRectangle, theRectangle.m_PosX);
-                        UpdateControls();
-
-                        SaveUndoSettings(false);
-
-                        break;
-                    }
+                    m_strOpacityBrushImage = strImage;
                 }
-            }
-            catch (Exception ex)
-            {
-                AddError("UpDownRectanglePosX_ValueChanged", ex.Message);
-            }
-        }
-
-        // Rectangle X zentrieren =============================================================================================================
-        private void CheckRectangleCenterX_Click(object sender, RoutedEventArgs e)
-        {
-            // Centring is applied inside UpdateControls from the checkbox state; this handler only
-            // triggers a refresh and records the change for undo.
-            UpdateControls();
-
-            SaveUndoSettings(false);
-        }
-
-        // Rectangle Y ========================================================================================================
-        private void UpDownRectanglePosY_ValueChanged(object sender, RoutedPropertyChangedEventArgs<object> e)
-        {
-            if (CanvasPage == null || UpDownRectanglePosY == null || !m_bUpdateControls || m_bUpdateControlsRunning)
-            {
-                return;
-            }
-
-            if (e.NewValue == null)
-            {
-                MessageBox.Show(Application.Current.MainWindow, "Bitte gültigen Wert eingeben", "Fehler", MessageBoxButton.OK, MessageBoxImage.Error);
-                UpDownRectanglePosY.Value = Convert.ToDouble(e.OldValue);
-                return;
-            }
-
-            try
-            {
-                foreach (MyRectangleControl theRectangle in ArrayRectangles)
+                else
                 {
-                    if (theRectangle.m_bHasFocus)
-                    {
-                        if (theRectangle.m_bIsDragging)
-                        {
-                            return;
-                        }
-
-                        theRectangle.m_PosYRel = Convert.ToDouble(UpDownRectanglePosY.Value);
-
-                        // Y is scaled against the canvas height, not the width, for example 10% of
-                        // a height of 1000 gives a Canvas.Top of 100.
-                        theRectangle.m_PosY = (CanvasPage.Height * Convert.ToDouble(UpDownRectanglePosY.Value)) / 100;
-                        Canvas.SetTop(theRectangle, theRectangle.m_PosY);
-                        UpdateControls();
-
-                        SaveUndoSettings(false);
-
-                        break;
-                    }
-                }
-            }
-            catch (Exception ex)
-            {
-                AddError("UpDownRectanglePosY_ValueChanged", ex.Message);
-            }
-        }
-
-        // Rectangle Drehung Z ============================================================================================================
-        private void UpDownRectangleRotationZ_ValueChanged(object sender, RoutedPropertyChangedEventArgs<object> e)
-        {
-            if (CanvasPage == null || UpDownRectangleRotationZ == null || !m_bUpdateControls || m_bUpdateControlsRunning)
-            {
-                return;
-            }
-
-            if (e.NewValue == null)
-            {
-                MessageBox.Show(Application.Current.MainWindow, "Bitte gültigen Wert eingeben", "Fehler", MessageBoxButton.OK, MessageBoxImage.Error);
-                UpDownRectangleRotationZ.Value = Convert.ToDouble(e.OldValue);
-                return;
-            }
-
-            try
-            {
-                foreach (MyRectangleControl theRectangle in ArrayRectangles)
-                {
-                    if (theRectangle.m_bHasFocus)
-                    {
-                        // Rotation is passed straight to the rectangle and is not kept in a
-                        // relative field here; UpdateControls is not called because no other panel
-                        // value depends on it.
-                        theRectangle.SetProjectionZ(Convert.ToDouble(UpDownRectangleRotationZ.Value));
-
-                        SaveUndoSettings(false);
-
-                        break;
-                    }
-                }
-            }
-            catch (Exception ex)
-            {
-                AddError("UpDownRectangleRotationZ_ValueChanged", ex.Message);
-            }
-        }
-
-        // Rectangle Hintergrundfarbe =========================================================================================================
-        private void ColorPickerRectangleBackground1_Click(object sender, RoutedEventArgs e)
-        {
-            try
-            {
-                foreach (MyRectangleControl theRectangle in ArrayRectangles)
-                {
-                    if (theRectangle.m_bHasFocus)
-                    {
-                        // Tells the shared colour picker which property the picked colour is for;
-                        // 40 is the rectangle background. The value is handled in
-                        // SetSelectedColor, which is not part of this file.
-                        m_nColorButtonPressed = 40;
-                        // Starts the picker on the rectangle's current background colour.
-                        SetSelectedColor(theRectangle.m_colorBackground1);
-
-                        break;
-                    }
-                }
-            }
-            catch (Exception ex)
-            {
-                AddError("ColorPickerTextBackground_Click", ex.Message);
-            }
-        }
-
-        // Rectangle Border Radius ========================================================================================================
-        private void UpDownRectangleBorderRadius_ValueChanged(object sender, RoutedPropertyChangedEventArgs<object> e)
-        {
-            if (CanvasPage == null || UpDownRectangleBorderRadius == null || !m_bUpdateControls || m_bUpdateControlsRunning)
-            {
-                return;
-            }
-
-            if (e.NewValue == null)
-            {
-                MessageBox.Show(Application.Current.MainWindow, "Bitte gültigen Wert eingeben", "Fehler", MessageBoxButton.OK, MessageBoxImage.Error);
-                UpDownRectangleBorderRadius.Value = Convert.ToDouble(e.OldValue);
-                return;
-            }
-
-            try
-            {
-                foreach (MyRectangleControl theRectangle in ArrayRectangles)
-                {
-                    if (theRectangle.m_bHasFocus)
-                    {
-                        theRectangle.SetStrokeRadius(Convert.ToDouble(UpDownRectangleBorderRadius.Value));
-
-                        SaveUndoSettings(false);
-
-                        break;
-                    }
-                }
-            }
-            catch (Exception ex)
-            {
-                AddError("UpDownRectangleBorderRadius_ValueChanged", ex.Message);
-            }
-        }
-
-        // Rectangle Border an =============================================================================================================
-        private void CheckRectangleBorder_Click(object sender, RoutedEventArgs e)
-        {
-            // The border checkbox is ignored while controls are being filled in, so loading a
-            // rectangle does not switch its border on or off.
-            if (CanvasPage == null || CheckRectangleBorder == null || !m_bUpdateControls || m_bUpdateControlsRunning)
-            {
-                return;
-            }
-
-            try
-            {
-                foreach (MyRectangleControl theRectangle in ArrayRectangles)
-                {
-                    if (theRectangle.m_bHasFocus)
-                    {
-                        // IsChecked is a nullable bool; the cast assumes a two-state checkbox and
-                        // would throw if it were ever left indeterminate.
-                        theRectangle.ShowStroke((bool)CheckRectangleBorder.IsChecked);
-
-                        // UpdateControls runs after the toggle so the panel reflects the new
-                        // border state; the toggle itself is stored on the rectangle.
-                        UpdateControls();
-
-                        SaveUndoSettings(false);
-
-                        break;
-                    }
-                }
-            }
-            catch (Exception ex)
-            {
-                AddError("CheckImageBorder_Click", ex.Message);
-            }
-        }
-
-        // Rectangle Border Stärke =========================================================================================================
-        private void UpDownRectangleBorderThickness_ValueChanged(object sender, RoutedPropertyChangedEventArgs<object> e)
-        {
-            if (CanvasPage == null || UpDownRectangleBorderThickness == null || !m_bUpdateControls || m_bUpdateControlsRunning)
-            {
-                return;
-            }
-
-            if (e.NewValue == null)
-            {
-                MessageBox.Show(Application.Current.MainWindow, "Bitte gültigen Wert eingeben", "Fehler", MessageBoxButton.OK, MessageBoxImage.Error);
-                UpDownRectangleBorderThickness.Value = Convert.ToDouble(e.OldValue);
-                return;
-            }
-
-            try
-            {
-                foreach (MyRectangleControl theRectangle in ArrayRectangles)
-                {
-                    if (theRectangle.m_bHasFocus)
-                    {
-                        theRectangle.SetStrokeThickness(Convert.ToDouble(UpDownRectangleBorderThickness.Value));
-
-                        SaveUndoSettings(false);
-
-                        break;
-                    }
-                }
-            }
-            catch (Exception ex)
-            {
-                AddError("UpDownRectangleBorderThickness_ValueChanged", ex.Message);
-            }
-        }
-
-        // Rectangle Border Farbe =========================================================================================================
-        private void ColorPickerRectangleBorder_Click(object sender, RoutedEventArgs e)
-        {
-            // Unlike the other handlers, this one does not test m_bUpdateControlsRunning. A click
-            // is always user input, so only readiness is checked.
-            if (CanvasPage == null || ColorPickerRectangleBorder == null || !m_bUpdateControls)
-            {
-                return;
-            }
-
-            try
-            {
-                foreach (MyRectangleControl theRectangle in ArrayRectangles)
-                {
-                    if (theRectangle.m_bHasFocus)
-                    {
-                        // 41 routes the picked colour to the rectangle border rather than the
-                        // background.
-                        m_nColorButtonPressed = 41;
-                        SetSelectedColor(theRectangle.m_StrokeColor);
-
-                        break;
-                    }
-                }
-            }
-            catch (Exception ex)
-            {
-                AddError("ColorPickerRectangleBorder_Click", ex.Message);
-            }
-        }
-
-        // Rectangle Opacity Brush From Image an -----------------------------------------------------------------------------------------
-        private void CheckRectangleOpacityBrushFromImage_Click(object sender, RoutedEventArgs e)
-        {
-            SetRectangleOpacityBrushFromImage();
-        }
-
-        // Rectangle Opacity Brush From Image Combo -----------------------------------------------------------------------------------------
-        private void ComboRectangleOpacityBrushFromImage_SelectionChanged(object sender, System.Windows.Controls.SelectionChangedEventArgs e)
-        {
-            // Combo selection also changes while a rectangle's settings are loaded. These guards
-            // stop that from re-applying the mask and saving undo.
-            if (!m_bInitReady || !m_bUpdateControls || m_bUpdateControlsRunning)
-            {
-                return;
-            }
-
-            SetRectangleOpacityBrushFromImage();
-        }
-
-        // Rectangle Opacity From Image Imagebox selektieren   ------------------------------------------
-        public void SelectRectangleOpacityBrushImage(string strImage)
-        {
-            foreach (ComboBoxItem comboBoxItem in ComboRectangleOpacityBrushFromImage.Items)
-            {
-                if (comboBoxItem.Tag.ToString().Equals(strImage))
-                {
-                    ComboRectangleOpacityBrushFromImage.SelectedItem = comboBoxItem;
-                    // Pumps pending UI events so the selection, and any handlers it triggers, are
-                    // processed before the caller continues.
-                    DoEvents(true);
+                    // Switching the mask off clears it and resets the stored name to "mask01", so
+                    // a later save records the same name as a freshly created control.
+                    this.LoadedImage.OpacityMask=null;
+                    m_strOpacityBrushImage = "mask01";
                     return;
                 }
-            }
-        }
-        
-        // Setzt die Imagebox für Opacity
-        private void SetRectangleOpacityBrushFromImage()
-        {
-            // Shared by the checkbox and the combo, so either change applies both the on/off state
-            // and the chosen mask together.
-            if (CanvasPage == null || CheckRectangleOpacityBrushFromImage == null || ComboRectangleOpacityBrushFromImage == null)
-            {
-                return;
-            }
 
-            try
-            {
-                foreach (MyRectangleControl theRectangle in ArrayRectangles)
+                BitmapImage bi1 = new BitmapImage();
+
+                bi1.BeginInit();
+                // The mask is loaded from a "Masks" folder next to this control's base URI, using
+                // the given name plus ".jpg".
+                bi1.UriSource = new Uri(BaseUriHelper.GetBaseUri(this), "Masks\\" + strImage + ".jpg");
+                bi1.EndInit();
+
+                
+
+                FormatConvertedBitmap fcb = new FormatConvertedBitmap();
+                fcb.BeginInit();
+                fcb.Source = bi1;
+                fcb.DestinationFormat = PixelFormats.Bgra32;
+                fcb.EndInit();
+
+                int nImageHeight=fcb.PixelHeight;
+                int nImageWidth = fcb.PixelWidth;
+             
+                // Bytes per row, rounded up to whole bytes. Bgra32 is 32 bits per pixel, so a
+                // 200-pixel-wide image gives (200 * 32 + 7) / 8 = 800.
+                int stride = (fcb.PixelWidth * fcb.Format.BitsPerPixel + 7) / 8; 
+
+                // Create data array to hold source pixel data 
+                byte[] colorsFrom = new byte[fcb.PixelHeight * stride];
+
+                fcb.CopyPixels(colorsFrom, stride, 0);
+
+
+
+                // The writable copy starts from the converted bitmap, so its size and format match
+                // the buffer and stride used in WritePixels below.
+                WriteableBitmap wb = new WriteableBitmap(fcb);
+
+
+                // The loop bounds come from bi1 while the buffer was sized from fcb; the two share
+                // pixel dimensions because fcb only converts the format of bi1.
+                for (int nRow = 0; nRow < bi1.PixelHeight; nRow++)
                 {
-                    // A null pool entry ends the search altogether, so any focused rectangle after
-                    // it is never updated.
-                    if (theRectangle == null)
+                    int rowoffset = nRow * stride;
+                    for (int nPixel = 0; nPixel < bi1.PixelWidth; nPixel++)
                     {
-                        return;
-                    }
+                        // Four bytes per pixel in Bgra32, stored in the order blue, green, red,
+                        // alpha.
+                        int location = rowoffset + (nPixel * 4);
 
-                    if (theRectangle.m_bHasFocus)
-                    {
-                        // Needs a selected combo item whose Tag is set; a missing selection
-                        // throws, and the catch below logs it.
-                        theRectangle.ShowOpacityBrushFromImage((bool)CheckRectangleOpacityBrushFromImage.IsChecked, 
-                         ((ComboBoxItem)ComboRectangleOpacityBrushFromImage.SelectedItem).Tag.ToString());
+                        byte b = colorsFrom[location];
+                        byte g = colorsFrom[location + 1];
+                        byte r = colorsFrom[location + 2];
+                        byte alpha = colorsFrom[location + 3];
 
-                        UpdateControls();
+                        // http://stackoverflow.com/questions/596216/formula-to-determine-brightness-of-rgb-color
+                        int brightness = (b + g + r) / 3;
 
-                        SaveUndoSettings(false);
+                        // The alpha byte is replaced by the average of the three colour bytes, so
+                        // white areas of the mask leave the rectangle opaque and black areas make
+                        // it transparent. The average of three bytes never exceeds 255, so the
+                        // conversion cannot overflow.
+                        colorsFrom[location + 3] = Convert.ToByte(brightness);
 
-                        break;
                     }
                 }
+
+                wb.WritePixels(new Int32Rect(0, 0, bi1.PixelWidth, bi1.PixelHeight), colorsFrom, stride, 0);
+
+
+                ImageBrush ib = new ImageBrush();
+                ib.ImageSource = wb;
+                this.LoadedImage.OpacityMask = ib;
+
             }
-            catch (Exception ex)
+
+            public void SetStrokeRadius(double dValue) // 0-100
             {
-                AddError("SetRectangleOpacityBrushFromImage", ex.Message);
+                m_dStrokeRadius = dValue;
+                // Corner radius is m_dStrokeRadius in 250ths of the page width. For a page 1000
+                // wide, a value of 25 gives a radius of 100.
+                double dRadius = m_dCanvasPageWidth / 250.0 * m_dStrokeRadius;
+                this.LoadedImage.RadiusX = dRadius;
+                this.LoadedImage.RadiusY = dRadius;
             }
-        }
+
+            public void SetStrokeColor(System.Windows.Media.Color theColor)
+            {
+                this.LoadedImage.Stroke = new SolidColorBrush(theColor);
+                m_StrokeColor = theColor;
+            }
+
+            public void ShowStroke(bool bValue)
+            {
+                m_bShowStroke = bValue;
+                DrawStroke();
+            }
+
+            public void SetStrokeThickness(double dValue)
+            {
+                m_dStrokeThickness = dValue;
+                DrawStroke();
+            }
+
+            private void DrawStroke()
+            {
+                // Nothing is drawn while the control is collapsed, and nothing while the container
+                // width is under 10. m_bShowStroke and m_dStrokeThickness are still stored by the
+                // callers, so the stroke appears on the next call once these conditions no longer
+                // hold.
+                if (this.Visibility.Equals(Visibility.Collapsed))
+                    return;
+
+                if (this.ImageContainer.Width < 10) return;
+
+                // Thickness scales with the page: m_dStrokeThickness is in thousandths of the page
+                // width, with a floor of 1. For a page 800 wide and the default 10, that gives 8.
+                double dValue = m_dCanvasPageWidth / 1000.0 * m_dStrokeThickness;
+                if (dValue < 1)
+                    dValue = 1;
+                this.LoadedImage.StrokeThickness = m_bShowStroke ? dValue : 0;
+            }
+
+            private void ButtonDeleteControl_Click(object sender, RoutedEventArgs e)
+            {
+                // Marked handled so the click does not go on to the host and start other mouse
+                // handling there.
+                e.Handled = true;
+                // Raise the event by using the () operator.
+                if (MyEventDeleteControl != null)
+                    MyEventDeleteControl(this, new MyEventArgs02());
+            }
+
+            void LoadedImage_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)
+            {
+                _imageOffset.X = e.GetPosition(this).X;
+                _imageOffset.Y = e.GetPosition(this).Y;
+
+                m_bIsDragging = true;
+
+                m_bMouseLeftButtonDown = true;
+
+                // Capturing the mouse keeps MouseMove and MouseLeftButtonUp arriving even when the
+                // pointer leaves the rectangle during a fast drag.
+                this.LoadedImage.CaptureMouse();
+
+                m_PosX_Temp = m_PosX;
+                m_PosY_Temp = m_PosY;
+            }
+
+
+            void LoadedImage_MouseMove(object sender, MouseEventArgs e)
+            {
+                try
+                {
+                    if (m_bIsDragging)
+                    {
+                        // Assumes the control is placed directly on a Canvas; any other parent
+                        // makes this cast throw, and the exception ends up in the message box
+                        // below.
+                        Point currentPosition = e.GetPosition((Canvas)this.Parent);
+
+                        double dPos = (currentPosition.X - _imageOffset.X);
+                        // With m_bCenterX set, horizontal position is left unchanged and only
+                        // vertical dragging applies.
+                        if (!m_bCenterX)
+                        {
+                            if ((dPos >= m_dMinPosX) && (dPos <= m_dMaxPosX))
+                            {
+                                m_PosX = dPos;
+                                this.SetValue(Canvas.LeftProperty, m_PosX);
+                            }
+                            else if (dPos <= m_dMinPosX)
+                            {
+                                m_PosX = m_dMinPosX;
+                                this.SetValue(Canvas.LeftProperty, m_PosX);
+                            }
+                            else if (((dPos >= m_dMaxPosX) && m_dMaxPosX > 0))
+                            {
+                                m_PosX = m_dMaxPosX;
+                                this.SetValue(Canvas.LeftProperty, m_PosX);
+                            }
+                        }
+
+                        dPos = (currentPosition.Y - _imageOffset.Y);
+                        if ((dPos >= m_dMinPosY) && (dPos <= m_dMaxPosY))
+                        {
+                            m_PosY = dPos;
+                            this.SetValue(Canvas.TopProperty, m_PosY);
+                        }
+                    }
+                }
+                catch (Exception ex1)
+                {
+                    MessageBox.Show("LoadedImage_MouseMove " + ex1.Message);
+                }
+            }
+
+            void LoadedImage_MouseLeftButtonUp(object sender, MouseButtonEventArgs e)
+            {
+                m_bIsDragging = false;
+                m_bMouseLeftButtonDown = false;
+
+                this.LoadedImage.ReleaseMouseCapture();
+
+                // The host is notified only if the drag actually changed the position; a plain
+                // click raises no event.
+                if ((m_PosX_Temp != m_PosX) || (m_PosY_Temp != m_PosY))
+                {
+                    // Raise the event by using the () operator.
+                    if (MyEventDataChanged != null)
+                        MyEventDataChanged(this, new MyEventArgs02());
+
+                }
+
+            }
+
+            /// <summary>
+            /// Raised on any size change of the container, including changes from layout or from
+            /// the setters, not only from user resizes.
+            /// </summary>
+            private void LoadedImage_SizeChanged(object sender, SizeChangedEventArgs e)
+            {
+                // Raise the event by using the () operator.
+                if (MyEventSizeChanged != null)
+                    MyEventSizeChanged(this, new MyEventArgs02());
+            }
+
+
+            private void LoadedImage_MouseEnter(object sender, MouseEventArgs e)
+            {
+                this.LoadedImage.Cursor = Cursors.SizeAll;
+            }
+
+            private void LoadedImage_MouseLeave(object sender, MouseEventArgs e)
+            {
+                this.LoadedImage.Cursor = Cursors.Arrow;
+            }
+
+            private void ThumbTop_DragDelta(object sender, System.Windows.Controls.Primitives.DragDeltaEventArgs e)
+            {
+                double dMoveY = e.VerticalChange;
+
+                // Moving the top edge down shrinks the height; the step is ignored if it would
+                // drop below the minimum or move the top above the page.
+                if (m_Height - dMoveY < m_dMinHeight) return;
+                double dTempPosY = m_PosY + dMoveY;
+                if (dTempPosY < 0) return;
+
+                m_bIsDraggingYTop = true;
+
+                // Height and top move by the same amount, so the bottom edge stays in place.
+                this.LoadedImage.Height -= dMoveY;
+                m_Height = this.LoadedImage.Height;
+                m_PosY = dTempPosY;
+
+                this.SetValue(Canvas.TopProperty, m_PosY);
+             
+            }
+
+            private void ThumbBottom_DragDelta(object sender, System.Windows.Controls.Primitives.DragDeltaEventArgs e)
+            {
+                double dMoveY = e.VerticalChange;
+
+                double dNewHeight = m_Height + dMoveY;
+
+                if (dNewHeight < m_dMinHeight) return;
+                // The bottom edge may not pass the page height.
+                if (m_PosY + dNewHeight > m_dCanvasPageHeight) return;
+
+                m_bIsDraggingYBottom = true;
+
+                this.LoadedImage.Height += dMoveY;
+                m_Height = this.LoadedImage.Height;
+            }
+
+            private void ThumbRight_DragDelta(object sender, System.Windows.Controls.Primitives.DragDeltaEventArgs e)
+            {
+                double dMoveX = e.HorizontalChange;
+              
+                // Despite the name, this is the new right-edge X position, not a width.
+                double dNewWidth = m_PosX + m_Width + dMoveX;
+
+                // The right edge may reach past the page by 2 % of the page width. For a page 1000
+                // wide that is a limit of 1020.
+                double dAdd = m_dCanvasPageWidth / 50.0;
+
+                if (dNewWidth > (m_dCanvasPageWidth + dAdd))
+                    dNewWidth = (m_dCanvasPageWidth + dAdd);
+
+                double dTempPosX = m_PosX + m_dMinWidth;
+
+                // The right edge must stay at least the minimum width to the right of the left
+                // edge.
+                if (dNewWidth >= dTempPosX)
+                {
+                    m_bIsDraggingXRight = true;
+
+                    // When the limit was hit, width is set exactly to the limit instead of adding
+                    // the raw delta, so the edge ends precisely at the allowed maximum.
+                    if (dNewWidth.Equals(m_dCanvasPageWidth + dAdd))
+                    {
+                        this.LoadedImage.Width = (m_dCanvasPageWidth + dAdd) - m_PosX;
+                    }
+                    else
+                    {
+                        this.LoadedImage.Width += dMoveX;
+                    }
+
+                    m_Width = this.LoadedImage.Width;
+                }
+            }
+
+
+            private void ThumbLeft_DragDelta(object sender, System.Windows.Controls.Primitives.DragDeltaEventArgs e)
+            {
+                double dMoveX = e.HorizontalChange;
+
+                if (m_Width - dMoveX < m_dMinWidth) return;
+
+
+                double dTempPosX = m_PosX + dMoveX;
+
+                // Caps the new left position at page width plus the current width.
+                if (dTempPosX > m_dCanvasPageWidth + m_Width)
+                {
+                    dTempPosX = m_dCanvasPageWidth + m_Width;
+                }
+
+                if (dTempPosX >= m_dMinPosX)
+                {
+                    m_bIsDraggingXLeft = true;
+
+                    // Width and left edge change together, so the right edge stays in place.
+                    this.LoadedImage.Width -= dMoveX;
+                    m_Width = this.LoadedImage.Width;
+                    m_PosX = dTempPosX;
+                    this.SetValue(Canvas.LeftProperty, m_PosX);
+                }
+            }
+
+            private void ThumbLeft_DragStarted(object sender, System.Windows.Controls.Primitives.DragStartedEventArgs e)
+            {
+                // The width at drag start is kept so DragCompleted notifies the host only when a
+                // resize actually happened.
+                m_Width_Temp = m_Width;
+            }
+
+            private void ThumbRight_DragStarted(object sender, System.Windows.Controls.Primitives.DragStartedEventArgs e)
+            {
+                m_Width_Temp = m_Width;
+            }
+
+            private void ThumbLeft_DragCompleted(object sender, System.Windows.Controls.Primitives.DragCompletedEventArgs e)
+            {
+                if (m_Width_Temp != m_Width)
+                {
+                    // Raise the event by using the () operator.
+                    if (MyEventDataChanged != null)
+                        MyEventDataChanged(this, new MyEventArgs02());
+                }
+            }
+
+            private void ThumbRight_DragCompleted(object sender, System.Windows.Controls.Primitives.DragCompletedEventArgs e)
+            {
+                if (m_Width_Temp != m_Width)
+                {
+                    // Raise the event by using the () operator.
+                    if (MyEventDataChanged != null)
+                        MyEventDataChanged(this, new MyEventArgs02());
+                }
+            }
+
+            private void ThumbTop_DragStarted(object sender, System.Windows.Controls.Primitives.DragStartedEventArgs e)
+            {
+                // The height at drag start is kept so DragCompleted notifies the host only when a
+                // resize actually happened.
+                m_Height_Temp = m_Height;
+            }
+
+            private void ThumbTop_DragCompleted(object sender, System.Windows.Controls.Primitives.DragCompletedEventArgs e)
+            {
+                if (m_Height_Temp != m_Height)
+                {
+                    // Raise the event by using the () operator.
+                    if (MyEventDataChanged != null)
+                        MyEventDataChanged(this, new MyEventArgs02());
+                }
+            }
+
+            private void ThumbBottom_DragStarted(object sender, System.Windows.Controls.Primitives.DragStartedEventArgs e)
+            {
+                m_Height_Temp = m_Height;
+            }
+
+            private void ThumbBottom_DragCompleted(object sender, System.Windows.Controls.Primitives.DragCompletedEventArgs e)
+            {
+                if (m_Height_Temp != m_Height)
+                {
+                    // Raise the event by using the () operator.
+                    if (MyEventDataChanged != null)
+                        MyEventDataChanged(this, new MyEventArgs02());
+                }
+            }
     }
 }
