@@ -135,7 +135,7 @@ namespace Designer
             /// the last successful setter decides the stored postcode.
             /// </summary>
             [Required(ErrorMessage = "Eingabe erforderlich")]
-            [RegularExpression(@"^[0-9]*[0-9](|.[0-9]*[0-9]|,[0-9]*[0-9])?$", ErrorMessage = "nur Ziffern zulässig")]
+            [RegularExpression(@"^[0-9]*[0-9](|\.[0-9]*[0-9]|,[0-9]*[0-9])?$", ErrorMessage = "nur Ziffern zulässig")]
             [StringLength(5, MinimumLength = 5, ErrorMessage = "5 Zeichen erforderlich")]
             public string PLZ
             {
@@ -154,7 +154,7 @@ namespace Designer
             /// PLZ afterwards returns this 4-character value even though PLZ itself requires 5.
             /// </summary>
             [Required(ErrorMessage = "Eingabe erforderlich")]
-            [RegularExpression(@"^[0-9]*[0-9](|.[0-9]*[0-9]|,[0-9]*[0-9])?$", ErrorMessage = "nur Ziffern zulässig")]
+            [RegularExpression(@"^[0-9]*[0-9](|\.[0-9]*[0-9]|,[0-9]*[0-9])?$", ErrorMessage = "nur Ziffern zulässig")]
             [StringLength(4, MinimumLength = 4, ErrorMessage = "4 Zeichen erforderlich")]
             public string PLZ_AUT
             {
@@ -339,7 +339,7 @@ namespace Designer
             /// share m_PLZLief, and each setter enforces only its own attributes.
             /// </summary>
             [Required(ErrorMessage = "Eingabe erforderlich")]
-            [RegularExpression(@"^[0-9]*[0-9](|.[0-9]*[0-9]|,[0-9]*[0-9])?$", ErrorMessage = "nur Ziffern zulässig")]
+            [RegularExpression(@"^[0-9]*[0-9](|\.[0-9]*[0-9]|,[0-9]*[0-9])?$", ErrorMessage = "nur Ziffern zulässig")]
             [StringLength(5, MinimumLength = 5, ErrorMessage = "5 Zeichen erforderlich")]
             public string PLZLief
             {
@@ -357,7 +357,7 @@ namespace Designer
             /// The 4-character rule applies to the shared m_PLZLief field.
             /// </summary>
             [Required(ErrorMessage = "Eingabe erforderlich")]
-            [RegularExpression(@"^[0-9]*[0-9](|.[0-9]*[0-9]|,[0-9]*[0-9])?$", ErrorMessage = "nur Ziffern zulässig")]
+            [RegularExpression(@"^[0-9]*[0-9](|\.[0-9]*[0-9]|,[0-9]*[0-9])?$", ErrorMessage = "nur Ziffern zulässig")]
             [StringLength(4, MinimumLength = 4, ErrorMessage = "4 Zeichen erforderlich")]
             public string PLZLief_AUT
             {

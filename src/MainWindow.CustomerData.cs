@@ -131,7 +131,7 @@ namespace Designer
             /// "10115" passes with 5 characters, and PLZ_AUT = "1010" passes with 4.
             /// </summary>
             [Required(ErrorMessage = "Eingabe erforderlich")]
-            [RegularExpression("^[0-9]*[0-9](|.[0-9]*[0-9]|,[0-9]*[0-9])?$", ErrorMessage = "nur Ziffern zulässig")]
+            [RegularExpression("^[0-9]*[0-9](|\\.[0-9]*[0-9]|,[0-9]*[0-9])?$", ErrorMessage = "nur Ziffern zulässig")]
             [StringLength(5, MinimumLength = 5, ErrorMessage = "5 Zeichen erforderlich")]
             public string PLZ
             {
@@ -143,7 +143,7 @@ namespace Designer
                 }
             }
             [Required(ErrorMessage = "Eingabe erforderlich")]
-            [RegularExpression("^[0-9]*[0-9](|.[0-9]*[0-9]|,[0-9]*[0-9])?$", ErrorMessage = "nur Ziffern zulässig")]
+            [RegularExpression("^[0-9]*[0-9](|\\.[0-9]*[0-9]|,[0-9]*[0-9])?$", ErrorMessage = "nur Ziffern zulässig")]
             [StringLength(4, MinimumLength = 4, ErrorMessage = "4 Zeichen erforderlich")]
             public string PLZ_AUT
             {
@@ -272,7 +272,7 @@ namespace Designer
             /// billing PLZ group shares m_PLZ.
             /// </summary>
             [Required(ErrorMessage = "Eingabe erforderlich")]
-            [RegularExpression("^[0-9]*[0-9](|.[0-9]*[0-9]|,[0-9]*[0-9])?$", ErrorMessage = "nur Ziffern zulässig")]
+            [RegularExpression("^[0-9]*[0-9](|\\.[0-9]*[0-9]|,[0-9]*[0-9])?$", ErrorMessage = "nur Ziffern zulässig")]
             [StringLength(5, MinimumLength = 5, ErrorMessage = "5 Zeichen erforderlich")]
             public string PLZLief
             {
@@ -284,7 +284,7 @@ namespace Designer
                 }
             }
             [Required(ErrorMessage = "Eingabe erforderlich")]
-            [RegularExpression("^[0-9]*[0-9](|.[0-9]*[0-9]|,[0-9]*[0-9])?$", ErrorMessage = "nur Ziffern zulässig")]
+            [RegularExpression("^[0-9]*[0-9](|\\.[0-9]*[0-9]|,[0-9]*[0-9])?$", ErrorMessage = "nur Ziffern zulässig")]
             [StringLength(4, MinimumLength = 4, ErrorMessage = "4 Zeichen erforderlich")]
             public string PLZLief_AUT
             {

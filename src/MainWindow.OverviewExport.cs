@@ -816,7 +816,7 @@ namespace Designer
         /// <summary>
         /// Writes images/, thumbs/ and the project's xml files at the root into a zip on the given
         /// stream; disposing the ZipOutputStream also closes that stream by default, and errors are
-        /// logged, not rethrown.
+        /// logged and rethrown, so the caller does not report a broken archive as a backup made.
         /// </summary>
         private void ExportProjekt(System.IO.Stream theFileSteam)
         {
@@ -927,6 +927,7 @@ namespace Designer
             {
                 EndBusyInfo();
                 AddError("ExportProjekt", ex.Message);
+                throw;
             }
         }
 

@@ -843,9 +843,11 @@ namespace Designer
             catch (Exception exc)
             {
                 // The busy display is cleared on failure as well, so the window is not left dimmed
-                // with the wait cursor.
+                // with the wait cursor. The error is rethrown so the caller does not report the
+                // broken archive as a backup made.
                 EndBusyInfo();
                 AddError("ExportProjekt", exc.Message);
+                throw;
             }
         }
 

@@ -2181,6 +2181,10 @@ namespace Designer
                     MyMonthThumbControl thumb1 = (MyMonthThumbControl)ArrayMonthThumbs.GetValue(0);
                     foreach (MyMonthThumbControl thumb in ArrayMonthThumbs)
                     {
+                        if (thumb == null)
+                        {
+                            break;
+                        }
                         thumb.SetInitialValues(CanvasPage.Width);
                         // Except for product types 2 and 11, the first thumb takes its holiday
                         // settings from the main date control.

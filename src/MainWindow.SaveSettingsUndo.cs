@@ -62,7 +62,7 @@ namespace Designer
                     MakeSmartGuidesVisible(false);
                     DeactivateAllObjects();
 
-                    double dWidthOutput = bLargeThumb ? 500 : NR_OF_MAX_PRICES;
+                    double dWidthOutput = bLargeThumb ? 500 : 200;
                     // Output height keeps the canvas aspect ratio: a 1000 x 700 canvas at 500 px
                     // width gives 350 px height.
                     double dHeightOutput = dWidthOutput * CanvasPage.Height / CanvasPage.Width;

@@ -2260,6 +2260,10 @@ namespace Designer
 
                 foreach (MyMonthThumbControl thumbComp in ArrayMonthThumbs)
                 {
+                    if (thumbComp == null)
+                    {
+                        break;
+                    }
                     thumbComp.SetInitialValues(CanvasPage.Width);
                     if (ucMonthThumbNo.Equals(0))
                     {

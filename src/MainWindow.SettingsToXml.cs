@@ -31,8 +31,8 @@ namespace Designer
        /// Writes the whole page design as XML child elements of the writer's current element, one
        /// group per kind of object, in this fixed order: images, rectangles, lines, stamps, clip
        /// art, texts, month thumbs, background, days. Any exception ends the write at the point it
-       /// was raised and is shown in a message box, so the caller can receive a partly written
-       /// document with open elements.
+       /// was raised, is shown in a message box and is rethrown, so the caller stops and reports
+       /// it instead of finishing the partly written document as if it were complete.
        /// </summary>
        private void WriteSettings(System.Xml.XmlWriter writer)
         {
@@ -814,7 +814,7 @@ namespace Designer
                 writer.WriteEndElement();
 
             }
-            catch (Exception e){  Xceed.Wpf.Toolkit.MessageBox.Show(System.Windows.Application.Current.MainWindow, "WriteSettings:\n" + e.Message); }
+            catch (Exception e){  Xceed.Wpf.Toolkit.MessageBox.Show(System.Windows.Application.Current.MainWindow, "WriteSettings:\n" + e.Message); throw; }
         }
 
     }

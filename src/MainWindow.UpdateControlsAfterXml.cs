@@ -103,7 +103,7 @@ namespace Designer
 				bool bDinPossible = bDinNotPossible && bIsPriceList;
 				this.ExpanderOrderSyriRel.Visibility = bDinPossible ? Visibility.Visible : Visibility.Collapsed;
 				this.Text_TabOrder.Text = bDinPossible ? "Drucken / Bestellen" : "Drucken";
-				this.ButtonTabOrder.Width = (bDinPossible ? NR_OF_MAX_PRICES : 110);
+				this.ButtonTabOrder.Width = (bDinPossible ? 200 : 110);
 
 				// Shown exactly where the order expander is ruled out by page size (A size or
 				// customer size), and only for types below 5.

@@ -50,8 +50,9 @@ namespace Designer
         /// Writes the whole page layout as child elements of the element the writer is currently
         /// in. The sections are images, rectangles, lines, stamps, clip art, texts, month thumbs,
         /// background and days, in that order. The element names and their order make up the file
-        /// format. Any exception stops writing at that point and is only reported in a message box;
-        /// elements opened so far stay open and the method returns normally.
+        /// format. Any exception stops writing at that point, is reported in a message box and is
+        /// rethrown, so the caller stops and reports it instead of finishing the partly written
+        /// document as if it were complete.
         /// </summary>
         private void WriteSettings(XmlWriter writer)
         {
@@ -837,6 +838,7 @@ namespace Designer
             catch (Exception xx)
             {
                 MessageBox.Show(Application.Current.MainWindow, "WriteSettings:\n" + xx.Message);
+                throw;
             }
         }
     }

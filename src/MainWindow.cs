@@ -50,7 +50,7 @@ namespace Designer
             // values.
             UpDownRectanglePosX.Maximum = (UpDownRectanglePosY.Maximum = new double?(double.MaxValue));
             UpDownImagePosX.Maximum = (UpDownImagePosY.Maximum = new double?(double.MaxValue));
-            UpDownImageWidth.Maximum = new double?((double)Designer.MainWindow.NR_OF_MAX_PRICES);
+            UpDownImageWidth.Maximum = new double?(200.0);
             UpDownTextPosX.Maximum = (UpDownTextPosY.Maximum = new double?(double.MaxValue));
             UpDownDaysPosX.Maximum = (UpDownDaysPosY.Maximum = new double?(double.MaxValue));
             UpDownMonthThumbDaysPosX.Maximum = (UpDownMonthThumbDaysPosY.Maximum = new double?((double)int.MaxValue));

@@ -41,7 +41,7 @@ namespace Designer
 
                 case 4:
                     //The language is Spain
-                    ColorPickerBackground1.Content = "| 1 | Contexte";
+                    ColorPickerBackground1.Content = "| 1 | Fondo";
 
                     break;
 

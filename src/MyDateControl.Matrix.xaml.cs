@@ -1107,7 +1107,7 @@ namespace Designer
                     // Hidden weekday names collapse their column or row to zero width or height
                     // instead of removing it, so all the indices above stay the same.
                     if (!m_bShowDayNames)
-                        if (2 == m_nLayout && ii.Equals(0))
+                        if (2 == m_nLayout && ii.Equals(m_bShowWeekNumbers ? 1 : 0))
                             objColumn.Width = new GridLength(0);
 
                     LayoutRoot.ColumnDefinitions.Add(objColumn);
@@ -1803,7 +1803,7 @@ namespace Designer
                         {
                             if (m_bTextBelowDays)
                             {
-                                Grid.SetColumn(theRTB, nColumn);
+                                Grid.SetColumn(theRTB, (m_bShowWeekNumbers && m_strWeekNumbersPosition.Equals("left")) ? nColumn + 1 : nColumn);
                                 // With notes under the days, each week uses two grid rows: the
                                 // number at 2*nRow-1 and the note at 2*nRow. Row 0 stays for the
                                 // weekday names. Example: week row 2 puts the numbers in grid row

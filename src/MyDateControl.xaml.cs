@@ -1418,11 +1418,11 @@ namespace Designer
 
                     if (this.m_bShowDayNames.Equals(false))
                     {
-                        if (this.m_nLayout.Equals(2) && i.Equals(0))
+                        if (this.m_nLayout.Equals(2) && i.Equals(this.m_bShowWeekNumbers ? 1 : 0))
                         {
-                            // With day names hidden, column 0 of layout 2 collapses to zero width
-                            // instead of being removed, so every column index used below stays the
-                            // same.
+                            // With day names hidden, the day-name column of layout 2 (column 1
+                            // when week numbers take column 0) collapses to zero width instead of
+                            // being removed, so every column index used below stays the same.
                             theCol.Width = new GridLength(0);
                         }
                     }
@@ -2202,7 +2202,7 @@ namespace Designer
                             // and 2, week 3 rows 5 and 6.
                             if (this.m_bTextBelowDays)
                             {
-                                Grid.SetColumn(theRTB, nCol);                       //  <<<   *.xaml.cs 
+                                Grid.SetColumn(theRTB, (this.m_bShowWeekNumbers && this.m_strWeekNumbersPosition.Equals("left")) ? nCol + 1 : nCol);                       //  <<<   *.xaml.cs 
                                 Grid.SetRow(theRTB, nWeekOfTable * 2);
                             }
 
@@ -3067,7 +3067,7 @@ namespace Designer
 
             if (2 == this.m_nLayout)
             {
-                if (this.m_bShowWeekNumbers.Equals(true))
+                if (this.m_bShowWeekNumbers.Equals(true) && !this.m_nProductType.Equals((byte)1))
                 {
                     nFactor = 3;
                 }
